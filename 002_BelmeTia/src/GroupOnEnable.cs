@@ -1,0 +1,16 @@
+using UnityEngine;
+
+
+public class GroupOnEnable : MonoBehaviour
+{
+
+    private void OnEnable()
+    {
+    }
+
+	private void tweenDialog()
+	{
+	
+	}
+
+}

@@ -1,0 +1,331 @@
+using UnityEngine;
+using System; 
+
+public enum Swipe {None, Up , Down , Left, Right, UpLeft,UpRight, DownLeft, DownRight}
+/// <summary>
+/// Turns the first touch, or the left mouse button when no touch is present, into a Swipe direction
+/// and fires lane events for left and right swipes.
+/// </summary>
+public class SwipeManager: MonoBehaviour {
+
+    private Vector2 _firstPressPos;
+    private Vector2 _secondPressPos;
+    private Vector2 _currentSwipe;
+    private float _newDistance;
+    private float startPos;
+    private float endPos;
+    int moveSpeed = 1;
+    public static event Action SwipeLeftEvent; 
+    public static event Action SwipeRightEvent;
+    public static Swipe SwipeDirection;
+
+    public float MinSwipeLength = 20f;
+
+
+    private class GetCardinalDirections
+    {
+        public static readonly Vector2 Up = new Vector2 (0, 1);
+        public static readonly Vector2 Down = new Vector2 (0, -1);
+        public static readonly Vector2 Right = new Vector2 (1, 0);
+        public static readonly Vector2 Left = new Vector2 (-1, 0);
+        public static readonly Vector2 UpRight = new Vector2(1, 1);
+        public static readonly Vector2 UpLeft = new Vector2(-1, 1);
+        public static readonly Vector2 DownRight = new Vector2(1, -1);
+        public static readonly Vector2 DownLeft = new Vector2(-1, -1);
+        
+    }
+
+    void Update ()
+    {
+        DetectSwipe ();
+    }
+
+    public void DetectSwipe()
+    {
+        // Touch input takes priority; the mouse path below is used only when the screen has no
+        // touches.
+        if(Input.touches.Length > 0)
+        {
+            Touch t = Input.GetTouch(0);
+            
+            if(t.phase == TouchPhase.Began)
+            {
+                _firstPressPos = new Vector2(t.position.x, t.position.y);
+                startPos = Time.time;
+            }
+            if(t.phase == TouchPhase.Ended)
+            {
+                // Seconds between touch begin and end, used as the divisor for swipe speed below.
+                endPos = Time.time - startPos;
+                _secondPressPos = new Vector2(t.position.x, t.position.y);
+                _currentSwipe = new Vector3(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
+                
+                // Make sure it was a legit swipe, not a tap
+                if(_currentSwipe.magnitude < MinSwipeLength)
+                {
+                    SwipeDirection = Swipe.None;
+                    return;
+                }
+                
+                // Speed in pixels per second over the whole gesture, e.g. 400 px in 0.1 s gives
+                // 4000, which maps to moveSpeed 3.
+                _newDistance = Vector2.Distance(_firstPressPos, _secondPressPos)/endPos;
+                
+                // Bands use strict comparisons, so a speed of exactly 3500, 4500 or 5500, or
+                // anything up to 3000, leaves moveSpeed unchanged at its default of 1.
+                if ( _newDistance > 3000 && _newDistance < 3500 ) 
+                {
+                	moveSpeed = 2;
+                }
+                else if ( _newDistance > 3500 && _newDistance < 4500 ) 
+                {
+                	moveSpeed = 3;
+                }
+                else if ( _newDistance > 4500 && _newDistance < 5500 ) 
+                {
+                	moveSpeed = 4;
+                }
+                else if ( _newDistance > 5500 ) 
+                {
+                	moveSpeed = 5;
+                }
+                
+                
+                // Normalized so each dot product is the cosine against an axis; above 0.5 means
+                // within 60 degrees of that axis.
+                _currentSwipe.Normalize();
+                
+                // Swipe up
+                if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Up) > 0.5f)
+                {
+                    SwipeDirection = Swipe.Up;
+                    print("Up!");
+                }
+                // Swipe down
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Down) > 0.5f)
+                {
+                    SwipeDirection = Swipe.Down;
+                    print("Down!");
+                }
+                // Swipe left
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Left) > 0.5f)
+                {
+                    SwipeDirection = Swipe.Left;
+                    if (SwipeLeftEvent != null)
+                    {
+                        if ( moveSpeed > 1 )
+                        {
+                            // Fires the event moveSpeed minus one times, so moveSpeed 3 moves two
+                            // lanes and moveSpeed 2 moves one, the same as a slow swipe.
+                            for ( ;moveSpeed != 1; moveSpeed-- ) 
+                            {
+                                SwipeLeftEvent();
+                            }
+                        }
+                        else
+                        {
+                            SwipeLeftEvent();
+                        }
+                    }
+                    
+                    // Reset so the next swipe starts from a single-lane move.
+                    moveSpeed = 1; 
+                }
+                // Swipe right
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Right) > 0.5f)
+                {
+                    SwipeDirection = Swipe.Right;
+                    print("Right");
+                    if (SwipeRightEvent != null)
+                    {
+                        if ( moveSpeed > 1 )
+                        {
+                            for ( ;moveSpeed != 1; moveSpeed-- ) 
+                            {
+                                SwipeRightEvent();
+                            }
+                        }
+                        else
+                        {
+                            SwipeRightEvent();
+                        }
+                    }
+                    moveSpeed = 1;
+                }
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpRight) > 0.5f)
+                {
+                    SwipeDirection = Swipe.UpRight;
+                    print ("UpRight");
+                    
+                }
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpLeft) > 0.5f)
+                {
+                    SwipeDirection = Swipe.UpLeft;
+                    print ("UpLeft");
+                    
+                }
+                
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownLeft) > 0.5f)
+                {
+                    SwipeDirection = Swipe.DownLeft;
+                    print ("DownLeft");
+                    
+                }
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownRight) > 0.5f)
+                {
+                    SwipeDirection = Swipe.DownRight;
+                    print ("DownRight");
+                }
+            }
+        }
+        else
+        {
+            
+            
+            // ________________________________________________________Editor Mouse Controls
+            
+            if (Input.GetMouseButtonDown(0)) 
+            {
+                startPos = Time.time;
+                _firstPressPos = new Vector2(Input.mousePosition.x,Input.mousePosition.y);
+            }
+            else
+            {
+                // Any frame without a fresh mouse press clears the direction, so SwipeDirection
+                // holds a value for at most the frame it was set in.
+                SwipeDirection = Swipe.None;
+                
+            }
+            
+            if(Input.GetMouseButtonUp(0))
+            {
+                endPos = Time.time - startPos;
+                _secondPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+                _currentSwipe = new Vector3(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
+                
+                // Make sure it was a legit swipe, not a tap
+                if(_currentSwipe.magnitude < MinSwipeLength)
+                {
+                    SwipeDirection = Swipe.None;
+                    return;
+                }
+                
+                _newDistance = Vector2.Distance(_firstPressPos, _secondPressPos)/endPos;
+                
+                if ( _newDistance > 3000 && _newDistance < 3500 ) 
+                {
+                	moveSpeed = 2;
+                }
+                else if ( _newDistance > 3500 && _newDistance < 4500 ) 
+                {
+                	moveSpeed = 3;
+                }
+                else if ( _newDistance > 4500 && _newDistance < 5500 ) 
+                {
+                	moveSpeed = 4;
+                }
+                else if ( _newDistance > 5500 ) 
+                {
+                	moveSpeed = 5;
+                }
+                
+                
+                
+                _currentSwipe.Normalize();
+                
+                // Swipe up
+                if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Up) > 0.5f)
+                {
+                    // Swipe up and diagonally
+                    if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpRight) > 0.25f)
+                    {
+                        SwipeDirection = Swipe.UpRight;
+                        print ("UpRight");
+                        
+                    }
+                    else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpLeft) > 0.5f)
+                    {
+                        
+                        SwipeDirection = Swipe.UpLeft;
+                        print ("UpLeft");
+                        
+                    }
+                    else
+                    {
+                        SwipeDirection = Swipe.Up;
+                        print("Up!");
+                    }
+                }
+                // Swipe down
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Down) > 0.5f)
+                {
+                    // Swipe down and diagonally
+                    if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownLeft) > 0.5f)
+                    {
+                        SwipeDirection = Swipe.DownLeft;
+                        print ("DownLeft");
+                        
+                    }
+                    else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownRight) > 0.5f)
+                    {
+                        SwipeDirection = Swipe.DownRight;
+                        print ("DownRight");
+                    }
+                    
+                    else
+                    {
+                        SwipeDirection = Swipe.Down;
+                        
+                        print("Down!");
+                    }
+                    
+                }
+                // Swipe left
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Left) > 0.5f)
+                {
+                    SwipeDirection = Swipe.Left;
+                    if (SwipeLeftEvent != null)
+                    {
+                        if ( moveSpeed > 1 )
+                        {
+                            for ( ;moveSpeed != 1; moveSpeed-- ) 
+                            {
+                                SwipeLeftEvent();
+                            }
+                        }
+                        else
+                        {
+                            SwipeLeftEvent();
+                        }
+                    }
+                    
+                    moveSpeed = 1;
+                }
+                // Swipe right
+                else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Right) > 0.5f)
+                {
+                    SwipeDirection = Swipe.Right;
+                    
+                    if (SwipeRightEvent != null)
+                    {
+                        if ( moveSpeed > 1 )
+                        {
+                            for ( ;moveSpeed != 1; moveSpeed-- ) 
+                            {
+                                SwipeRightEvent();
+                            }
+                        }
+                        else
+                        {
+                            SwipeRightEvent();
+                        }
+                    }
+                    moveSpeed = 1;
+                    
+                    
+                    
+                }
+            }
+        }
+    }
+}
