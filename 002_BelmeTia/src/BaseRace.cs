@@ -40,20 +40,20 @@ public abstract class BaseRace{
 	public string GetBetTypeAsString()
 	{
 		switch (BetType) {
-		case Constants.BetType.CASH:
+		case Constants.BetType.BetMyCash:
 		{
 			return "Cash";
 		}
-		case Constants.BetType.FUEL:
+		case Constants.BetType.BetMyFeul:
 		{
 			return "Fuel";
 			
 		}
-		case Constants.BetType.SHIELD:
+		case Constants.BetType.BetMyShield:
 		{
 			return "Shield";
 		}
-		case Constants.BetType.BIKE:
+		case Constants.BetType.BetMyBike:
 		{
 			return "Bike";
 		}

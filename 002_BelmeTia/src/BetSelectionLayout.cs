@@ -28,27 +28,27 @@ public class BetSelectionLayout : BaseLayout
         StringBuilder stringBuilder = new StringBuilder("Bet : ");
         switch (betType)
         {
-            case Constants.BetType.NONE:
+            case Constants.BetType.Nothing:
                 {
                     stringBuilder.Append("Nothing");
                 }
                 break;
-            case Constants.BetType.CASH:
+            case Constants.BetType.BetMyCash:
                 {
                     stringBuilder.Append("Cash");
                 }
                 break;
-            case Constants.BetType.FUEL:
+            case Constants.BetType.BetMyFeul:
                 {
                     stringBuilder.Append("Feul");
                 }
                 break;
-            case Constants.BetType.SHIELD:
+            case Constants.BetType.BetMyShield:
                 {
                     stringBuilder.Append("Shield");
                 }
                 break;
-            case Constants.BetType.BIKE:
+            case Constants.BetType.BetMyBike:
                 {
                     stringBuilder.Append("Bike");
                 }
@@ -59,7 +59,7 @@ public class BetSelectionLayout : BaseLayout
         }
         title.text = stringBuilder.ToString();
 
-        if(betType == Constants.BetType.BIKE)
+        if(betType == Constants.BetType.BetMyBike)
         {
             betInfo.text = string.Empty +GameManager.instance.currentBike.Name.Trim();
         }
@@ -105,7 +105,7 @@ public class BetSelectionLayout : BaseLayout
 	
 	public void OnSelection01()
     {
-        betType = Constants.BetType.NONE;
+        betType = Constants.BetType.Nothing;
         incrementFactor = 0;
 
         amount =0;
@@ -119,7 +119,7 @@ public class BetSelectionLayout : BaseLayout
 	
 	public void OnSelection02()
     {
-        betType = Constants.BetType.CASH;
+        betType = Constants.BetType.BetMyCash;
         incrementFactor = 100;
         limit = UserState.SharedInstance.Data.Coins;
         limit = limit - (limit % incrementFactor);
@@ -135,7 +135,7 @@ public class BetSelectionLayout : BaseLayout
 	
 	public void OnSelection03()
     {
-        betType = Constants.BetType.FUEL;
+        betType = Constants.BetType.BetMyFeul;
         incrementFactor = 1;
         limit = UserState.SharedInstance.Data.Fuel;
         amount = limit;
@@ -149,7 +149,7 @@ public class BetSelectionLayout : BaseLayout
 	
 	public void OnSelection04()
     {
-        betType = Constants.BetType.SHIELD;
+        betType = Constants.BetType.BetMyShield;
         incrementFactor = 1;
         limit = UserState.SharedInstance.Data.Shields;
         amount = limit;
@@ -162,7 +162,7 @@ public class BetSelectionLayout : BaseLayout
 	}
     public void OnSelection05()
     {
-        betType = Constants.BetType.BIKE;
+        betType = Constants.BetType.BetMyBike;
         incrementFactor = 0;
         limit = 1;
         amount = limit;
@@ -191,11 +191,11 @@ public class BetSelectionLayout : BaseLayout
         if (isChallengeWithFriend)
         {
 
-            GameManager.instance.raceManager.InitilializeRace(new P2PRace(UserState.SharedInstance.SelectedBike, GameManager.instance.currentBike.Type.Trim(), betType, amount, opponentFbid), Constants.MultiplayerMode.P2P_FB_FRIEND); 
+            GameManager.instance.raceManager.InitilializeRace(new P2PRace(UserState.SharedInstance.SelectedBike, GameManager.instance.currentBike.Type.Trim(), betType, amount, opponentFbid), Constants.MultiplayerMode.P2P); 
         }
         else
         {
-            GameManager.instance.raceManager.InitilializeRace(new ThrowRace(UserState.SharedInstance.SelectedBike, GameManager.instance.currentBike.Type.Trim(), betType, amount), Constants.MultiplayerMode.THROWNET); 
+            GameManager.instance.raceManager.InitilializeRace(new ThrowRace(UserState.SharedInstance.SelectedBike, GameManager.instance.currentBike.Type.Trim(), betType, amount), Constants.MultiplayerMode.Throw); 
         }
          Application.LoadLevel("W1L1N");
     }   

@@ -53,15 +53,15 @@ public class ChallengeCardLayout:BaseLayout
         StringBuilder sb = new StringBuilder("Bet: ");
 		// A bet type outside these five cases leaves the text as "BET: ".
 		switch (this.race.BetType) {
-		    case Constants.BetType.NoBet: sb.Append("No Bet"); 
+		    case Constants.BetType.Nothing: sb.Append("No Bet"); 
                 break;
-            case Constants.BetType.Cash: sb.Append("Cash X ").Append(this.race.BetAmount);
+            case Constants.BetType.BetMyCash: sb.Append("Cash X ").Append(this.race.BetAmount);
                 break;
-            case Constants.BetType.Shield: sb.Append("Shield X ").Append(this.race.BetAmount); 
+            case Constants.BetType.BetMyShield: sb.Append("Shield X ").Append(this.race.BetAmount); 
                 break;
-            case Constants.BetType.Fuel: sb.Append("Fuel X ").Append(this.race.BetAmount); 
+            case Constants.BetType.BetMyFeul: sb.Append("Fuel X ").Append(this.race.BetAmount); 
                 break;
-            case Constants.BetType.Bike: sb.Append("Bike"); 
+            case Constants.BetType.BetMyBike: sb.Append("Bike"); 
                 break;
 		}
         betDetail.text = sb.ToString().ToUpper();
@@ -158,7 +158,7 @@ public class ChallengeCardLayout:BaseLayout
     public override void OnButtonNext()
     {
         // The race must be set before the pushed layout reads CurrentRace.
-        GameManager.instance.raceManager.InitilializeRace(race, Constants.MultiplayerMode.PVP);
+        GameManager.instance.raceManager.InitilializeRace(race, Constants.MultiplayerMode.P2P);
         LayoutManager.instance.Pop();
         LayoutManager.instance.Push (groupCompetingChallengeLayout, ()=>{});
     }

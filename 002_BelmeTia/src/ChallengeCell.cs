@@ -17,7 +17,7 @@ public class ChallengeCell : Cell {
 	private bool EnoughBetAmount(ChallengeRace race)
 	{
 		switch (race.BetType) {
-		case Constants.BetType.CASH:
+		case Constants.BetType.BetMyCash:
 		{
 			if (UserState.SharedInstance.Data.Coins > race.BetAmount)
 			{
@@ -25,7 +25,7 @@ public class ChallengeCell : Cell {
 			}
 		}
 			break;
-		case Constants.BetType.FUEL:
+		case Constants.BetType.BetMyFeul:
 		{
 			
 			if (UserState.SharedInstance.Data.Fuel > race.BetAmount)
@@ -35,7 +35,7 @@ public class ChallengeCell : Cell {
 			
 			
 		}break;
-		case Constants.BetType.SHIELD:
+		case Constants.BetType.BetMyShield:
 		{
 			if (UserState.SharedInstance.Data.Shields > race.BetAmount)
 			{

@@ -29,7 +29,7 @@ public class ChallengeRace:BaseRace,ICellData
 		Bike = new UserBikeModel(data["bikes"]);
 		WorldId = (int) data["world_id"].AsInt();
 		BetType = (Constants.BetType)  data["bet_type"].AsInt();
-		BetAmount = BetType==Constants.BetType.NONE?0: (int) data["bet_ammount"].AsInt();
+		BetAmount = BetType==Constants.BetType.Nothing?0: (int) data["bet_ammount"].AsInt();
 		UserName = data["user_name"].AsString();
 		ChallengeId = data["challange_id"].AsString();
 	}
@@ -97,16 +97,16 @@ public class ChallengeRace:BaseRace,ICellData
         int pulledAmount = Score < opponentScore? 1*BetAmount : -1*BetAmount;
         switch (BetType)
         {
-            case Constants.BetType.CASH:
+            case Constants.BetType.BetMyCash:
                 UserState.SharedInstance.Data.Coins += pulledAmount;
                 break;
-            case Constants.BetType.FUEL:
+            case Constants.BetType.BetMyFeul:
                 UserState.SharedInstance.Data.Fuel += pulledAmount;
                 break;
-            case Constants.BetType.SHIELD:
+            case Constants.BetType.BetMyShield:
                 UserState.SharedInstance.Data.Shields += pulledAmount;
                 break;
-            case Constants.BetType.NONE:
+            case Constants.BetType.Nothing:
             default:
                 break;
         }

@@ -13,19 +13,19 @@ public class ChallengeRaceEndUI : MonoBehaviour {
 	{
         System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		switch (betType) {
-		case Constants.BetType.NONE:
+		case Constants.BetType.Nothing:
 		{
             stringBuilder.Append("No Bet");
 		}break;
-		case Constants.BetType.CASH:
+		case Constants.BetType.BetMyCash:
 		{
 			stringBuilder.Append("Cash");
 		}break;
-		case Constants.BetType.SHIELD:
+		case Constants.BetType.BetMyShield:
 		{
             stringBuilder.Append("Shield");
 		}break;
-		case Constants.BetType.FUEL:
+		case Constants.BetType.BetMyFeul:
 		{
 			stringBuilder.Append("Feul");
 		}break;
@@ -44,7 +44,7 @@ public class ChallengeRaceEndUI : MonoBehaviour {
 		Status.text = "You WON";
 		Time.text = "TIME : " + System.Math.Round((GameManager.instance.sec-4), 2).ToString();
 		ChallengeRace challenge= (ChallengeRace) GameManager.instance.raceManager.CurrentRace;
-		if (challenge.BetType != Constants.BetType.NONE)
+		if (challenge.BetType != Constants.BetType.Nothing)
 		{
 			PlayerAward.text = challenge.BetAmount+" x "+BetNameFromType(challenge.BetType);
 		}
@@ -57,7 +57,7 @@ public class ChallengeRaceEndUI : MonoBehaviour {
         Status.color = Color.red;
 		Time.text = "TIME : " + System.Math.Round(GameManager.instance.sec-4, 2).ToString();
 		ChallengeRace challenge= (ChallengeRace) GameManager.instance.raceManager.CurrentRace;
-		if (challenge.BetType != Constants.BetType.NONE)
+		if (challenge.BetType != Constants.BetType.Nothing)
 		{
 			PlayerAward.text = "-" +challenge.BetAmount+" x "+BetNameFromType(challenge.BetType);
 		}
@@ -71,7 +71,7 @@ public class ChallengeRaceEndUI : MonoBehaviour {
         Status.text = "You WON";
         Time.text = "TIME : " + System.Math.Round((GameManager.instance.sec - 4), 2).ToString();
         P2PRace challenge = (P2PRace)GameManager.instance.raceManager.CurrentRace;
-        if (challenge.BetType != Constants.BetType.NONE)
+        if (challenge.BetType != Constants.BetType.Nothing)
         {
             PlayerAward.text = challenge.BetAmount + " x " + BetNameFromType(challenge.BetType);
         }
@@ -85,7 +85,7 @@ public class ChallengeRaceEndUI : MonoBehaviour {
         Status.color = Color.red;
         Time.text = "TIME : " + System.Math.Round(GameManager.instance.sec - 4, 2).ToString();
         P2PRace challenge = (P2PRace)GameManager.instance.raceManager.CurrentRace;
-        if (challenge.BetType != Constants.BetType.NONE)
+        if (challenge.BetType != Constants.BetType.Nothing)
         {
             PlayerAward.text = "-" + challenge.BetAmount + " x " + BetNameFromType(challenge.BetType);
         }

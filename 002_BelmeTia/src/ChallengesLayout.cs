@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using BelmeTia;
 using LitJson;
+using Constants;
 
 /// <summary>
 /// Lists head-to-head challenges filtered by wager; one fetch fills the list and the tabs after it
@@ -62,7 +63,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         if (!fetchWithBet)
             RefreshChallenges(true);
         else
-            PopulateCellsWithType(Constants.BetType.Cash);
+            PopulateCellsWithType(Constants.BetType.BetMyCash);
     }
 
     public void SwitchToBetWithFuel()
@@ -76,7 +77,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         if (!fetchWithBet)
             RefreshChallenges(true);
         else
-            PopulateCellsWithType(Constants.BetType.Fuel);
+            PopulateCellsWithType(Constants.BetType.BetMyFeul);
     }
 
     public void SwitchToBetWithShield()
@@ -90,7 +91,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         if (!fetchWithBet)
             RefreshChallenges(true);
         else
-            PopulateCellsWithType(Constants.BetType.Shield);
+            PopulateCellsWithType(Constants.BetType.BetMyShield);
     }
 
     public void SwitchToBetWithBike()
@@ -104,7 +105,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         if (!fetchWithBet)
             RefreshChallenges(true);
         else
-            PopulateCellsWithType(Constants.BetType.Bike);
+            PopulateCellsWithType(Constants.BetType.BetMyBike);
     }
 
     public void SwitchToBetWithAllBets()
@@ -125,7 +126,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
             for (int i = 0; i < challenges.Count; i++)
             {
                 // The all-bets tab shows every wager type and leaves out only no-bet challenges.
-                if (challenges[i].BetType != Constants.BetType.NoBet)
+                if (challenges[i].BetType != Constants.BetType.Nothing)
                     challenge1.Add(challenges[i]);
             }
             challengeContentView.PopulateCells(challenge1);
@@ -143,7 +144,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         selectionWithAll.SetActive(false);
         // This tab never fetches; it only filters what is already cached, so no-bet races appear
         // only if that response included them.
-        PopulateCellsWithType(Constants.BetType.NoBet);
+        PopulateCellsWithType(Constants.BetType.Nothing);
     }
 
     private void PopulateCellsWithType(Constants.BetType betType)
@@ -255,12 +256,12 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         // The first response is shown under the cash tab; the second, if any, under no bet.
         if (!fetchWithBet)
         {
-            PopulateCellsWithType(Constants.BetType.Cash);
+            PopulateCellsWithType(Constants.BetType.BetMyCash);
             fetchWithBet = true;
         }
         else if (!fetchWithoutBet)
         {
-            PopulateCellsWithType(Constants.BetType.NoBet);
+            PopulateCellsWithType(Constants.BetType.Nothing);
             fetchWithoutBet = true;
         }
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using FBWrapper;
+using static FBWrapper;
 
 public class FriendsLayout:BaseLayout
 {

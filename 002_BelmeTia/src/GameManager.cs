@@ -176,7 +176,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 			instance.currentBike = new BikeModel();
 			instance.currentBike.Type = "type1";
 
-			instance.raceManager.InitilializeRace(new SinglePlayRace(UserState.SharedInstance.SelectedBike, instance.currentBike.Type), Constants.MultiplayerMode.None);
+			instance.raceManager.InitilializeRace(new SinglePlayRace(UserState.SharedInstance.SelectedBike, instance.currentBike.Type), Constants.MultiplayerMode.Single);
 		}
 	}
 

@@ -336,7 +336,7 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             // Fuel is deducted and saved before the race starts, so leaving mid-race still costs
             // the fuel.
             this.BankManager(1);
-            GameManager.instance.raceManager.InitilializeRace(new SinglePlayRace(UserState.SharedInstance.SelectedBike, GameManager.instance.currentBike.Type.Trim()),Constants.MultiplayerMode.NONE);
+            GameManager.instance.raceManager.InitilializeRace(new SinglePlayRace(UserState.SharedInstance.SelectedBike, GameManager.instance.currentBike.Type.Trim()),Constants.MultiplayerMode.Single);
             GameManager.instance.RunScene("W1L1N");
         }
 		else

@@ -260,7 +260,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
         storeRevision = 0;
         gameVersion = PlayerPrefs.GetFloat("game_version",0);
         if (Application.platform == RuntimePlatform.IPhonePlayer)
-            this.deviceType = Constants.DeviceOSType.IOS;
+            this.deviceType = Constants.DeviceOSType.Iphone;
         else
             this.deviceType = Constants.DeviceOSType.Android;
 

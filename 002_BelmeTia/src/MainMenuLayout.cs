@@ -2,6 +2,7 @@ using UnityEngine;
 using LitJson;
 using System.Collections;
 using System.Collections.Generic;
+using Constants;
 
 public class MainMenuLayout:BaseLayout, BelmeTia.IGetChallenges
 {

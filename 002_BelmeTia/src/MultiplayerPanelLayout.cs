@@ -18,7 +18,7 @@ public class MultiplayerPanelLayout : BaseLayout
 		gameObject.SetActive (false);
 		// The race mode is set before the push so the pushed layout and the bike selection that
 		// follows read the chosen mode.
-		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.ThrowChallenge;
+		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.Throw;
 		LayoutManager.instance.Push (groupThrowChallengeLayout, 
 			() => MainGameManagers.SharedInstance._userName (false)
 			);
@@ -29,7 +29,7 @@ public class MultiplayerPanelLayout : BaseLayout
 	public void OnButtonChallenges ()
 	{
 		gameObject.SetActive (false);
-		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.Challenges;
+		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.Compete;
 		LayoutManager.instance.Push (groupChallengesLayout, 
 			() => MainGameManagers.SharedInstance._userName (false)
 				);
@@ -37,7 +37,7 @@ public class MultiplayerPanelLayout : BaseLayout
 
 	public void OnButtonPvP ()
 	{
-		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.PvP;
+		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.P2P;
 		// An empty stored Facebook id means this account has no Facebook link yet, so it must be
 		// attached before friends can be listed.
 		if (string.IsNullOrEmpty (UserState.SharedInstance.Data.UserfbId)) {

@@ -55,7 +55,7 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
     {
         // In MaintainLead challenges bike "1" is left out as well as bikes on a bet. Bikes missing
         // from the catalogue are skipped.
-        if (GameManager.instance.raceManager.mode == Constants.MultiplayerMode.Challenges && GameManager.instance.raceManager.currentRace.BetType == Constants.BetType.MaintainLead) {
+        if (GameManager.instance.raceManager.mode == Constants.MultiplayerMode.Compete && GameManager.instance.raceManager.currentRace.BetType == Constants.BetType.MaintainLead) {
             List<UserBikeModel> UserBikes = UserState.SharedInstance.Data.Bikes;
             userBikes = new List<BikeModel> ();
             for (int j = 0; j < UserBikes.Count; j++) {

@@ -16,7 +16,7 @@ public class RaceManager : BelmeTia.CallBackDelegate {
 		// Only one delegate is kept; a second request before the first reply replaces the delegate
 		// that receives both replies.
 		this.challengesDelegate = challengesDelegate;
-		NetworkHandler handler = new NetworkHandler (tag, GameConstants.GET_CHALLANGES, this);
+		NetworkHandler handler = new NetworkHandler (tag, GameConstants.GET_CHALLENGES, this);
 		handler.PostDataToServer (body);
 	}
 	

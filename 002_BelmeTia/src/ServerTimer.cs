@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Friends;
 using System;
 
 public class ServerTimer : MonoBehaviour

@@ -96,7 +96,7 @@ class SinglePlayRace : BaseRace
 		if(UserState.SharedInstance.Data.UserId != String.Empty){
 			JsonData data = GetJsonData();
 			Debug.Log (data.ToJson());
-			BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler (Constants.GameConstants.TAG_SINGLE_PLAY_RACE, Constants.GameConstants.POST_SCORE, _callback);
+			BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler (Constants.GameConstants.TAG_SINGLE_PLAY_RACE, Constants.GameConstants.POST_SCORE_URL, _callback);
 			handler.PostDataToServer (data);
 		}
 	}

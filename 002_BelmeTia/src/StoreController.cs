@@ -36,7 +36,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 	
 	public GameObject[] UserSlots;
 
-	SelneNix.DownloadHandler downloadHandler;
+	EBDownloads.DownloadHandler downloadHandler;
 
 	private int totalBikes;
 
@@ -887,9 +887,9 @@ public class StoreController : BelmeTia.CallBackDelegate
 		downloadingCoolider.SetActive (true);
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor) 
 		{
-			downloadHandler = new SelneNix.DownloadHandler (currentBike.UrlAnd,currentBike.BikeAssetVersion,this,currentBike.Id,1);
+			downloadHandler = new EBDownloads.DownloadHandler (currentBike.UrlAnd,currentBike.BikeAssetVersion,this,currentBike.Id,1);
 		} else {
-			downloadHandler = new SelneNix.DownloadHandler (currentBike.UrlIos,currentBike.BikeAssetVersion,this,currentBike.Id,1);
+			downloadHandler = new EBDownloads.DownloadHandler (currentBike.UrlIos,currentBike.BikeAssetVersion,this,currentBike.Id,1);
 				}
 		downloadHandler.StartDownload ();
 		
@@ -910,7 +910,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 		downloadingCoolider.SetActive (true);
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor) 
 		{
-			downloadHandler = new SelneNix.DownloadHandler (currentCharacter.assetURL,1,this,currentCharacter.ItemId,2);
+			downloadHandler = new EBDownloads.DownloadHandler (currentCharacter.assetURL,1,this,currentCharacter.ItemId,2);
 		} 
 		downloadHandler.StartDownload ();
 	

@@ -97,7 +97,7 @@ public class ThrowRace : BaseRace{
 		if(UserState.SharedInstance.Data.UserId != String.Empty){
 			JsonData data = GetJsonData();
 			Debug.Log (data.ToJson());
-			BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler (Constants.GameConstants.TAG_POST_SCORE, Constants.GameConstants.POST_SCORE, _callback);
+			BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler (Constants.GameConstants.TAG_POST_SCORE, Constants.GameConstants.POST_SCORE_URL, _callback);
 			handler.PostDataToServer (data);
 		}
 	}

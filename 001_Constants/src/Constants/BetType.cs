@@ -14,7 +14,8 @@ public enum BetType
     /// <summary>
     /// Explicitly 6, so the values 4 and 5 name no member.
     /// </summary>
-    BetMyBike=6
+    BetMyBike=6,
+    MaintainLead=7
 }
    
    public enum DeviceOSType

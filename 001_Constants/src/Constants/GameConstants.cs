@@ -212,5 +212,14 @@ namespace Constants
 				public const string info_notApplicableForWorldCup = "Sorry\n You are not applicable for worldCup";
 				public const string info_NetworkFailer_onStartgame = "No Internet connection\n Go to offline mode \n progress will be saved locally";
 				public static float normalTimeScale = 0.9f;
+				public const int SC_200 = 200;
+				public const int TAG_GET_CHALLANGES = 1;
+				public const int TAG_POST_SCORE = 2;
+				public const int TAG_CHALLENGE_USER = 3;
+				public const int TAG_SINGLE_PLAY_RACE = 4;
+    }
+		public class REQUEST_TYPE
+		{
+				public const int CHALLENGE_RESULT_POST = 5;
     }
 }

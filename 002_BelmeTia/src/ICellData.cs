@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the data one list cell shows; ContentListView hands each item to its Cell.
+/// </summary>
+public interface ICellData
+{
+}
