@@ -376,8 +376,7 @@ namespace UnityEngine
 			for (Type t = source.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!standIn && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-					if (f.IsNotSerialized || f.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false) && !standIn) continue;
+					if (!standIn && (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false) || f.IsDefined(typeof(NonSerializedAttribute), false))) continue;
 					object v = f.GetValue(source);
 					Object o = v as Object, mapped;
 					if (!ReferenceEquals(o, null) && map.TryGetValue(o, out mapped)) v = mapped;

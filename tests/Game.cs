@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The tests' host: prefs in a temporary file, the game's server stand-in on a loopback port with
+/// WWW pointed at it, and a fresh game (scene, prefs and the game's singletons) for each test.
+/// </summary>
+public static class Game
+{
+	public static WebApplication Server;
+	public static string ServerUrl;
+
+	[ModuleInitializer]
+	internal static void Init()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId, "prefs.json"));
+		Server = GameServerApp.Create("http://127.0.0.1:0");
+		Server.StartAsync().Wait();
+		ServerUrl = System.Linq.Enumerable.First(Server.Urls);
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", ServerUrl);
+	}
+
+	/// <summary>An empty scene, no prefs, new singletons: as a first run of a newly installed game.</summary>
+	public static void Fresh()
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		foreach (Type t in new[] { typeof(UserState), typeof(WorldsManager), typeof(AchievmentsManager), typeof(StoreManager) })
+			NewSingleton(t);
+		FB.StandInUser = null;
+		FB.Login("", null);
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", ServerUrl);
+	}
+
+	/// <summary>The game's own singletons read prefs when built: a later run builds them again.</summary>
+	public static void NewSingleton(Type t)
+	{
+		FieldInfo field = t.GetField("sharedInstance", BindingFlags.Static | BindingFlags.NonPublic);
+		field.SetValue(null, Activator.CreateInstance(t, true));
+	}
+
+	/// <summary>Steps frames (with real time for the network) until the condition holds; fails after the timeout.</summary>
+	public static void StepUntil(Func<bool> condition, float seconds = 10)
+	{
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		while (!condition())
+		{
+			Assert.True(DateTime.Now < end, "timed out");
+			Engine.Step();
+			Thread.Sleep(2);
+		}
+	}
+
+	public static void Steps(int frames)
+	{
+		for (int i = 0; i < frames; i++) Engine.Step();
+	}
+
+	/// <summary>The first scene, started until game connect and its follow-up calls have been answered.</summary>
+	public static GameObject Start()
+	{
+		GameObject splash = FirstScene.Create(FirstScene.DefaultJson);
+		StepUntil(() => Logged("Store Downloaded Succes") && WorldsManager.SharedInstance.Bikes.Count > 1);
+		return splash;
+	}
+
+	public static bool Logged(string text)
+	{
+		lock (UnityEngine.Debug.logs) return UnityEngine.Debug.logs.Exists(l => l.Contains(text));
+	}
+}
