@@ -1,0 +1,132 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 1 (the start: first run, later run, game connect, pending scores, offline) and job 2 (the splash bike pick).</summary>
+public class StartTests
+{
+	/// <summary>A later run: the scene and the game's singletons are built again; the prefs stay.</summary>
+	static void Restart()
+	{
+		Engine.Reset();
+		foreach (Type t in new[] { typeof(UserState), typeof(WorldsManager), typeof(AchievmentsManager), typeof(StoreManager) })
+			Game.NewSingleton(t);
+	}
+
+	/// <summary>An account on the server stand-in, made as the sign-up screen makes it; gives its user id.</summary>
+	static string SignUp(string email)
+	{
+		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+		{
+			string body = "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"Ann\"}";
+			string reply = http.PostAsync(Game.ServerUrl + "/user/signUp", new System.Net.Http.StringContent(body)).Result.Content.ReadAsStringAsync().Result;
+			return LitJson.JsonMapper.ToObject(reply)["user_id"].ToString();
+		}
+	}
+
+	[Fact]
+	public void FirstRun_FillsFromDefaultData_GameConnectSyncsCatalogue_DownloadsWorldUi()
+	{
+		Game.Fresh();
+		Game.Start();
+		Game.StepUntil(() => MainGameManagers.SharedInstance.IsWorldUIAssetDownloaded(2));
+
+		Assert.True(Game.Logged("InitAllManagersFromJson"));
+		Assert.Equal(1, PlayerPrefs.GetInt("is_first_time"));
+		Assert.Equal(1000, UserState.SharedInstance.Data.Coins);
+		Assert.Equal(new[] { 1, 2 }, WorldsManager.SharedInstance.Worlds.ConvertAll(w => w.WorldId));
+		Assert.Equal(new[] { "1", "2", "3" }, WorldsManager.SharedInstance.Bikes.ConvertAll(b => b.Id));
+		Assert.Equal(2, WorldsManager.SharedInstance.characters.Count);
+		Assert.Equal(1, AchievmentsManager.SharedInstance.AchievmentsRevision);
+	}
+
+	[Fact]
+	public void LaterRun_LoadsLocally_AndGameConnectWithoutNewWorldsAsksNoWorlds()
+	{
+		Game.Fresh();
+		Game.Start();
+		Game.StepUntil(() => MainGameManagers.SharedInstance.IsWorldUIAssetDownloaded(2));
+		Restart();
+
+		Game.Start();
+
+		Assert.True(Game.Logged("InitAllManagerLocally"));
+		Assert.False(Game.Logged("World Count"));
+		Assert.Equal(2, WorldsManager.SharedInstance.Worlds.Count);
+		Assert.Equal(1000, UserState.SharedInstance.Data.Coins);
+	}
+
+	[Fact]
+	public void PendingBestScores_ArePostedAndMarkedPosted()
+	{
+		Game.Fresh();
+		Game.Start();
+		UserState.SharedInstance.Data.UserId = SignUp("pending@example.com");
+		UserState.SharedInstance.SaveUser();
+		PrefsManager.Save("W1L2", new LevelBestScore { score = 47.5, shouldPost = true });
+		Restart();
+
+		FirstScene.Create(FirstScene.DefaultJson);
+		Game.StepUntil(() => Game.Logged("pending score is updated on server"));
+
+		Assert.False(PrefsManager.Load<LevelBestScore>("W1L2").shouldPost);
+		Assert.Equal(47.5, PrefsManager.Load<LevelBestScore>("W1L2").score);
+	}
+
+	[Fact]
+	public void UnreachableServer_ShowsNoInternetPopup_AndGoesOnOffline()
+	{
+		Game.Fresh();
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+		GameObject splash = FirstScene.Create(FirstScene.DefaultJson);
+		MainGameManagers main = MainGameManagers.SharedInstance;
+
+		Game.StepUntil(() => main.infoPopup.activeSelf);
+		splash.GetComponent<tk2dUIItem>().SimulateClick();
+
+		Assert.StartsWith("NO INTERNET CONNECTION", main.infotext.text);
+		Assert.Single(WorldsManager.SharedInstance.Worlds);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SplashClick_LoadsMainMenu_RefusedInLevelEditorMode()
+	{
+		Game.Fresh();
+		GameObject splash = Game.Start();
+		GameManager.instance.LEVEL_EDITOR = true;
+		splash.GetComponent<tk2dUIItem>().SimulateClick();
+		Assert.Equal("", Application.loadedLevelName);
+
+		GameManager.instance.LEVEL_EDITOR = false;
+		splash.GetComponent<tk2dUIItem>().SimulateClick();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Theory]
+	[InlineData("low", 0.7f, 15f, 3f, BIKE_TYPE.Bike1)]
+	[InlineData("medium", 1.2f, 20f, 4f, BIKE_TYPE.Bike2)]
+	[InlineData("high", 1.6f, 25f, 5f, BIKE_TYPE.Bike3)]
+	public void SplashBikePick_SetsTierPhysics_HidesButtons_LoadsRace(string tier, float accel, float topVelocity, float steering, BIKE_TYPE bike)
+	{
+		Game.Fresh();
+		Game.Start();
+		GameObject pick = new GameObject("SplashScript");
+		pick.SetActive(false);
+		SplashScript script = pick.AddComponent<SplashScript>();
+		script.tkLowBike = new GameObject("low");
+		script.tkMediumBike = new GameObject("medium");
+		script.tkHighBike = new GameObject("high");
+		foreach (GameObject b in new[] { script.tkLowBike, script.tkMediumBike, script.tkHighBike }) b.AddComponent<tk2dButton>();
+		pick.SetActive(true);
+		Game.Steps(1);
+
+		GameObject.Find(tier).GetComponent<tk2dButton>().SimulateClick();
+
+		GameManager game = GameManager.instance;
+		Assert.Equal(new[] { accel, topVelocity, steering, 2f }, new[] { game.accel, game.topVelocity, game.steeringSpeed, game.boostTime });
+		Assert.Equal(bike, game.GetBikeSelection());
+		Assert.False(script.tkLowBike.activeSelf || script.tkMediumBike.activeSelf || script.tkHighBike.activeSelf);
+		Assert.Equal("W1L1N", Application.loadedLevelName);
+	}
+}
