@@ -72,7 +72,7 @@ public class RegistrationController : CallBackDelegate {
 	{
 		bool isMatch = Regex.IsMatch(username, @"^[a-z0-9_-]{3,15}",RegexOptions.IgnoreCase);
 		Debug.Log("IsUsernameValid " +isMatch);
-		return true;
+		return isMatch;
 	}
 	bool IsPasswordValid(string password)
 	{
@@ -111,7 +111,7 @@ public class RegistrationController : CallBackDelegate {
 		{
 			Hint_SignUp_Email.gameObject.SetActive(false);
 		}
-		if(!IsPasswordValid(signUpUsername.Text)&&signUpUsername.inputLabel!= null)
+		if(!IsUsernameValid(signUpUsername.Text)&&signUpUsername.inputLabel!= null)
 		{
 			Hint_SignUp_Username.gameObject.SetActive(true);
 		}
