@@ -4,8 +4,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Sign up, sign in, Facebook, the menus and settings, from the buttons the scenes would click.</summary>
-public class AccountTests
+public class AccountTests : IDisposable
 {
+	public void Dispose()
+	{
+		Assert.False(Game.Logged("Exception:") || Game.Logged("Error:"), "the game logged an error");
+	}
+
 	static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.com"; }
 
 	static GameObject Child(GameObject parent, string name, bool active = true)
@@ -124,7 +129,6 @@ public class AccountTests
 		Assert.True(Game.Logged("Game Connect call : {\"user_id\":\"" + UserState.SharedInstance.Data.UserId + "\""));
 		Assert.False(reg.transform.parent.gameObject.activeSelf);
 		Assert.Equal(email, UserState.SharedInstance.Data.email);
-		Assert.False(Game.Logged("Exception"));
 	}
 
 	[Fact]
@@ -198,7 +202,6 @@ public class AccountTests
 		Assert.Equal(7, WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels);
 		int login = AchievmentsManager.SharedInstance.metaAchievmentsList.Find(a => a.Description == "Login for Online Play").AchievmentId;
 		Assert.Equal(1, AchievmentsManager.SharedInstance.userAchievements.Find(a => a.id == login).currentProgress);
-		Assert.False(Game.Logged("Exception"));
 	}
 
 	[Fact]
@@ -232,5 +235,341 @@ public class AccountTests
 		Assert.True(!reg.SignUpForm.activeSelf && !reg.SignInButton.activeSelf && reg.SignInForm.activeSelf && reg.SignUpButton.activeSelf);
 		Click(reg, "BackButtonHandler");
 		Assert.Equal("SettingScene", Application.loadedLevelName);
+	}
+
+	static ButtonEventsScript Events()
+	{
+		GameManager.instance.RunScene("SettingScene");
+		Engine.Step();
+		GameObject events = new GameObject("ButtonEvents");
+		events.SetActive(false);
+		ButtonEventsScript script = events.AddComponent<ButtonEventsScript>();
+		events.SetActive(true);
+		Engine.Step();
+		return script;
+	}
+
+	static string FbId() { return "fb" + Guid.NewGuid().ToString("N").Substring(0, 10); }
+
+	[Fact]
+	public void FacebookLogin_KnownUser_SignsInWithFacebookId_LoadsMainMenu()
+	{
+		Started();
+		string fb = FbId();
+		string id = Seed("{\"fb_id\":\"" + fb + "\",\"user_name\":\"eve\",\"user_email\":\"" + Unique("eve") + "\"}");
+		FB.StandInUser = new FB.StandInAccount { Id = fb, Name = "Eve", Email = "eve@fb.com" };
+		ButtonEventsScript events = Events();
+
+		Click(events, "AttachFB");
+		Game.StepUntil(() => Application.loadedLevelName == "MainMenu");
+
+		Assert.Equal(id, UserState.SharedInstance.Data.UserId);
+		Assert.Equal(fb, UserState.SharedInstance.Data.UserfbId);
+		Assert.Equal("eve", UserState.SharedInstance.Data.UserName);
+		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
+	}
+
+	[Fact]
+	public void FacebookLogin_UnknownUser_SignsUpWithFacebookDetails_LoggedOut_SendsNothing()
+	{
+		Started();
+		ButtonEventsScript events = Events();
+		Click(events, "OnFBLogin");
+		Game.Steps(5);
+		Assert.False(Game.Logged("user/login"));
+		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
+
+		string fb = FbId();
+		FB.StandInUser = new FB.StandInAccount { Id = fb, Name = "Finn", Email = Unique("finn") };
+		Click(events, "OnFBLogin");
+		Game.StepUntil(() => UserState.SharedInstance.Data.UserId != "");
+		Game.StepUntil(() => UserState.SharedInstance.Data.UserName == "Finn");
+
+		Assert.Equal(fb, UserState.SharedInstance.Data.UserfbId);
+		Assert.Equal(FB.StandInUser.Email, UserState.SharedInstance.Data.email);
+		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
+	}
+
+	[Fact]
+	public void AttachFacebook_RefusedIsRolledBack_FreeIdIsKept_LoggedOutFails()
+	{
+		Started();
+		string taken = FbId(), mine = FbId();
+		Seed("{\"fb_id\":\"" + taken + "\",\"user_name\":\"hal\",\"user_email\":\"" + Unique("hal") + "\"}");
+		string email = Unique("gus");
+		string id = Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"gus\"}");
+		GameManager.instance.PopulateUserData(LitJson.JsonMapper.ToObject(Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
+		bool? attached = null;
+		string message = null;
+		GameManager.OnFacebookAttachedResponse done = (ok, m) => { attached = ok; message = m; };
+
+		GameManager.instance.AttachFacebookAccount(done);
+		Assert.False(attached);
+		Assert.Equal("FB Attachment Failed \n error message goes here!", message);
+
+		FB.StandInUser = new FB.StandInAccount { Id = taken, Name = "Hal" };
+		attached = null;
+		GameManager.instance.AttachFacebookAccount(done);
+		Game.StepUntil(() => attached != null);
+		Assert.False(attached);
+		Assert.StartsWith("This facebook account is already associated", message);
+		Assert.Equal("", UserState.SharedInstance.Data.UserfbId);
+		Assert.Equal("gus", UserState.SharedInstance.Data.UserName);
+
+		FB.StandInUser = new FB.StandInAccount { Id = mine, Name = "Gus" };
+		attached = null;
+		GameManager.instance.AttachFacebookAccount(done);
+		Game.StepUntil(() => attached != null);
+		Assert.True(attached);
+		Assert.Equal(mine, UserState.SharedInstance.Data.UserfbId);
+		Assert.Contains("\"user_id\":\"" + id + "\"", Post("/user/login", "{\"fb_id\":\"" + mine + "\"}"));
+		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
+	}
+
+	[Fact]
+	public void Share_SendsTheShareIntent_FacebookPanelShownWhenLoggedOut()
+	{
+		Started();
+		ButtonEventsScript events = Events();
+		Click(events, "ShareButton");
+		Assert.Contains("android.content.Intent.setAction(ACTION_SEND)", AndroidJavaObject.calls);
+		Assert.Contains(AndroidJavaObject.calls, c => c.StartsWith("android.content.Intent.putExtra(EXTRA_TEXT, PLAY THIS AWESOME GAME"));
+		Assert.Contains("currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls);
+
+		GameObject panel = new GameObject("FreePanel");
+		panel.SetActive(false);
+		panelFreeOnEnable free = panel.AddComponent<panelFreeOnEnable>();
+		free.FbBG = Child(panel, "FbBG", false);
+		panel.SetActive(true);
+		Assert.True(free.FbBG.activeSelf);
+	}
+
+	/// <summary>The main menu scene: its button events (settings popup, credits, exit dialog, sound), its layout and the layout manager.</summary>
+	static ButtonEventsScript MainMenu(out MainMenuLayout layout)
+	{
+		GameManager.instance.RunScene("MainMenu");
+		Engine.Step();
+		GameObject menu = new GameObject("MainMenu");
+		menu.SetActive(false);
+		menu.AddComponent<LayoutManager>();
+		ButtonEventsScript events = menu.AddComponent<ButtonEventsScript>();
+		events.signInButton = Child(menu, "RegistrationButton");
+		events.RegistrationPopUp = Child(menu, "RegistrationPopUp", false);
+		events.signInPopUp = Child(events.RegistrationPopUp, "SignInPopUp", false);
+		events.signUpPopUp = Child(events.RegistrationPopUp, "SignUpPopUp");
+		events.signUpPoppingButton = Child(events.RegistrationPopUp, "SignUpPoppingButton", false);
+		events.signIn_TextField = Input(events.signInPopUp, "Email");
+		events.signIn_PasswrdField = Input(events.signInPopUp, "Password");
+		events.signUp_EmailField = Input(events.signUpPopUp, "Email");
+		events.signUp_TextField = Input(events.signUpPopUp, "Username");
+		events.signIUp_PassWordField = Input(events.signUpPopUp, "Password");
+		events.soundButtonBtnGraphic = Child(menu, "SoundButton").AddComponent<tk2dSprite>();
+		events.CreditsBackBtn = Child(menu, "CreditsBackBtn", false);
+		Child(events.CreditsBackBtn, "Background").AddComponent<MeshRenderer>().enabled = false;
+		events.CreditsDialogBG = Child(menu, "CreditsDialogBG", false);
+		Child(events.CreditsDialogBG, "Credits").AddComponent<CreditsScrollMover>();
+		events.ExitDialogObj = new ButtonEventsScript.ExitDialog();
+		events.ExitDialogObj.exitDialogBox = Child(menu, "ExitDialog", false);
+		events.ExitDialogObj.BGMaterial = new Material { color = new Color(1, 1, 1, 0) };
+		layout = menu.AddComponent<MainMenuLayout>();
+		layout.buttonEventScript = events;
+		layout.signInButton = Child(menu, "SignInButton");
+		layout.SettingButtons = new[] { Child(menu, "Facebook", false), Child(menu, "Share", false) };
+		layout.SocialButtons = Child(menu, "SocialButtons");
+		layout.SettingIcon = Child(menu, "SettingIcon").AddComponent<tk2dSprite>();
+		layout.PopUpMultiplayer = Child(menu, "PopUpMultiplayer", false);
+		layout.PvpBadge = Child(menu, "PvpBadge", false);
+		layout.PvpBadgeCount = Child(layout.PvpBadge, "Count").AddComponent<tk2dTextMesh>();
+		menu.SetActive(true);
+		Engine.Step();
+		return events;
+	}
+
+	static void SignedIn(string name)
+	{
+		string email = Unique(name);
+		Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\"}");
+		GameManager.instance.PopulateUserData(LitJson.JsonMapper.ToObject(Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
+	}
+
+	[Fact]
+	public void MenuButtons_LoadTheirScenes_MainMenuResetsToWorldOne()
+	{
+		Started();
+		MainMenuLayout layout;
+		string[][] cases = {
+			new[] { "GarageButtonClick", "Garage" }, new[] { "LoadStoreMenu", "Store" },
+			new[] { "PlayButtonClick", "WorldSelection" }, new[] { "LoadMainMenu", "MainMenu" },
+		};
+		foreach (string[] c in cases)
+		{
+			WorldsManager.SharedInstance.CurrentWorldNo = 3;
+			Click(MainMenu(out layout), c[0]);
+			Assert.Equal(c[1], Application.loadedLevelName);
+		}
+		Assert.Equal(1, WorldsManager.SharedInstance.CurrentWorldNo);
+
+		Click(MainMenu(out layout), "LoadMapSelectionMenu");
+		Assert.True(MainGameManagers.SharedInstance.AchievementsLauout.activeSelf);
+		Assert.False(MainGameManagers.SharedInstance.onlineShoppingLayout.activeSelf);
+
+		GameObject scene = new GameObject("Settings");
+		scene.SetActive(false);
+		SettingController settings = scene.AddComponent<SettingController>();
+		settings.registrationButton = Child(scene, "RegistrationButton", false);
+		scene.SetActive(true);
+		Engine.Step();
+		Assert.True(settings.registrationButton.activeSelf);
+		Click(settings, "RegistrationButtonClick");
+		Assert.Equal("RegistrationScene", Application.loadedLevelName);
+		Click(settings, "BackButtonHandler");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SettingsPopup_OpensAndBackResetsForms_CreditsFadeInAndResetScroll()
+	{
+		Started();
+		MainMenuLayout layout;
+		ButtonEventsScript events = MainMenu(out layout);
+		Click(events, "SettingButtonClick");
+		Assert.True(events.RegistrationPopUp.activeSelf);
+		events.signUp_EmailField.Text = "half@typed";
+		Click(events, "RegistrationBackButtonCLick");
+		Assert.False(events.RegistrationPopUp.activeSelf);
+		Assert.True(events.signInPopUp.activeSelf && events.signUpPoppingButton.activeSelf && !events.signUpPopUp.activeSelf);
+		Assert.Equal("", events.signUp_EmailField.Text);
+
+		CreditsScrollMover.ScrollDefaultVal = 7f;
+		Click(events, "creditsBtnClick");
+		Assert.Equal(1f, CreditsScrollMover.ScrollDefaultVal);
+		Renderer background = events.CreditsBackBtn.transform.FindChild("Background").renderer;
+		Assert.True(events.CreditsDialogBG.activeSelf && events.CreditsBackBtn.activeSelf);
+		Assert.Same(events.ExitDialogObj.BGMaterial, background.material);
+		Game.Steps(100);
+		Assert.True(background.enabled);
+		Assert.True(background.material.color.a > 0.95f);
+		Click(events, "OnCancelCredits");
+		Assert.False(events.CreditsDialogBG.activeSelf || events.CreditsBackBtn.activeSelf);
+	}
+
+	[Fact]
+	public void Sound_ToggledTwice_SpriteAndListenersFollow()
+	{
+		Started();
+		MainMenuLayout layout;
+		ButtonEventsScript events = MainMenu(out layout);
+		Assert.Equal(4, events.soundButtonBtnGraphic.spriteId);
+
+		Click(events, "SoundButton");
+		Assert.Equal(5, events.soundButtonBtnGraphic.spriteId);
+		Assert.False(MainGameManagers.IsSoundenable);
+		Assert.True(AudioListener.pause);
+		Click(events, "SoundButton");
+		Assert.Equal(4, events.soundButtonBtnGraphic.spriteId);
+		Assert.True(MainGameManagers.IsSoundenable);
+		Assert.False(AudioListener.pause);
+	}
+
+	static void Escape()
+	{
+		UnityEngine.Input.SetKey("escape", true);
+		Engine.Step();
+		UnityEngine.Input.SetKey("escape", false);
+		Engine.Step();
+	}
+
+	[Fact]
+	public void Escape_OpensExitDialog_SecondEscapeOrNoCloses_YesQuits_IgnoredOverCredits()
+	{
+		Started();
+		MainMenuLayout layout;
+		ButtonEventsScript events = MainMenu(out layout);
+		GameObject dialog = events.ExitDialogObj.exitDialogBox;
+		Escape();
+		Assert.True(dialog.activeSelf);
+		Escape();
+		Assert.False(dialog.activeSelf);
+		Escape();
+		Click(events, "Exit_OnNo");
+		Assert.False(dialog.activeSelf);
+		Click(events, "creditsBtnClick");
+		Escape();
+		Assert.False(dialog.activeSelf);
+		Application.quitRequested = false;
+		Click(events, "Exit_OnYes");
+		Assert.True(Application.quitRequested);
+	}
+
+	[Fact]
+	public void LaterVisits_GuestKeepsRegistrationButton_NamedUserIsWelcomed()
+	{
+		Started();
+		MainMenuLayout layout;
+		MainMenu(out layout);
+		Assert.True(MainMenu(out layout).signInButton);
+
+		SignedIn("ivy");
+		GameObject button = MainMenu(out layout).signInButton;
+		Engine.Step();
+		Assert.False(button);
+		Assert.Equal("Welcome ivy", MainGameManagers.SharedInstance.username.text);
+	}
+
+	[Fact]
+	public void MainMenuLayout_SignInButtonAndName_MultiplayerNeedsSignIn_SettingsSlideOutAndBack()
+	{
+		Started();
+		MainMenuLayout layout;
+		MainMenu(out layout);
+		Game.Steps(3);
+		Assert.True(layout.signInButton.activeSelf);
+		layout.OnButtonMultiplayer();
+		Assert.Equal("PLEASE SIGNIN !", MainGameManagers.SharedInstance.infotext.text);
+		Assert.False(layout.PopUpMultiplayer.activeSelf);
+
+		SignedIn("jo");
+		MainMenu(out layout);
+		Game.Steps(3);
+		Assert.False(layout.signInButton.activeSelf);
+		Assert.Equal("Welcome jo", MainGameManagers.SharedInstance.username.text);
+		layout.OnButtonMultiplayer();
+		Assert.True(layout.PopUpMultiplayer.activeSelf);
+
+		GameObject facebook = layout.SettingButtons[0];
+		Vector3 home = facebook.transform.localPosition;
+		Click(layout, "OnButtonSetting");
+		Assert.True(facebook.activeSelf);
+		Assert.Equal(-15.5f, facebook.transform.position.x);
+		Game.Steps(40);
+		Assert.Equal(home, facebook.transform.localPosition);
+		Click(layout, "OnButtonSetting");
+		Game.Steps(15);
+		Assert.True(facebook.transform.position.x < -1f);
+		Game.Steps(30);
+		Assert.False(facebook.activeSelf);
+		Assert.Equal(home, facebook.transform.localPosition);
+	}
+
+	[Fact]
+	public void MenuButtons_PopInFromLastToFirst()
+	{
+		Started();
+		GameObject menu = new GameObject("Menu");
+		menu.SetActive(false);
+		UIAnimationHandler pop = menu.AddComponent<UIAnimationHandler>();
+		pop.MainMenuBtnSpeed = 0.1f;
+		pop.MainMenuOtherBtnSpeed = 0.3f;
+		pop.MainMenuBtn = new[] { Child(menu, "Play", false), Child(menu, "Garage", false) };
+		pop.MainMenuOtherBtn = new[] { Child(menu, "Store", false) };
+		menu.SetActive(true);
+		Game.Steps(8);
+		Assert.True(pop.MainMenuBtn[1].activeSelf);
+		Assert.False(pop.MainMenuBtn[0].activeSelf);
+		Assert.False(pop.MainMenuOtherBtn[0].activeSelf);
+		Game.Steps(6);
+		Assert.True(pop.MainMenuBtn[0].activeSelf);
+		Game.Steps(12);
+		Assert.True(pop.MainMenuOtherBtn[0].activeSelf);
 	}
 }

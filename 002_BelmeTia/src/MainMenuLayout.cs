@@ -50,6 +50,7 @@ public class MainMenuLayout:BaseLayout, BelmeTia.IGetChallenges
 	/// </summary>
 	void Start()
 	{
+		LayoutManager.instance.Push (this, ()=>{});
 		SocialButtons.SetActive (false);
 		SettingButtonInitialPos = new Vector3[SettingButtons.Length];
 		for(int i=0;i<SettingButtons.Length;i++)
