@@ -21,11 +21,6 @@ public class AccountTests : IDisposable
 		return child;
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	// A tk2d button of the scene, clicked.
 	static void Click(Component target, string method)
 	{
@@ -42,10 +37,9 @@ public class AccountTests : IDisposable
 		return input;
 	}
 
-	static tk2dTextMesh Hint(RegistrationController reg, string field)
-	{
-		return (tk2dTextMesh)reg.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reg);
-	}
+	static FieldInfo Hint(string field) { return typeof(RegistrationController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic); }
+
+	static bool Hinted(RegistrationController reg, string field) { return ((tk2dTextMesh)Hint(field).GetValue(reg)).gameObject.activeSelf; }
 
 	/// <summary>The registration scene: the popup, its forms, inputs, hints and buttons, and the scene's button events.</summary>
 	static RegistrationController Registration()
@@ -69,7 +63,7 @@ public class AccountTests : IDisposable
 		reg.signUpUsername = Input(reg.SignUpForm, "Username");
 		reg.signUpPassword = Input(reg.SignUpForm, "Password");
 		foreach (string hint in new[] { "Hint_SignIn_Email", "Hint_SignIn_Password", "Hint_SignUp_Username", "Hint_SignUp_Email", "Hint_SignUp_Password" })
-			Set(reg, hint, Child(forms, hint, false).AddComponent<tk2dTextMesh>());
+			Hint(hint).SetValue(reg, Child(forms, hint, false).AddComponent<tk2dTextMesh>());
 		GameObject events = new GameObject("ButtonEvents");
 		events.SetActive(false);
 		reg.BtnEventHandler = events.AddComponent<ButtonEventsScript>();
@@ -112,8 +106,6 @@ public class AccountTests : IDisposable
 		typeof(ButtonEventsScript).GetField("temp", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 		Game.Start();
 	}
-
-	static bool Hinted(RegistrationController reg, string field) { return Hint(reg, field).gameObject.activeSelf; }
 
 	[Fact]
 	public void SignUp_CreatesUser_SendsGameConnect_ClosesForm()
@@ -296,9 +288,7 @@ public class AccountTests : IDisposable
 		Started();
 		string taken = FbId(), mine = FbId();
 		Seed("{\"fb_id\":\"" + taken + "\",\"user_name\":\"hal\",\"user_email\":\"" + Unique("hal") + "\"}");
-		string email = Unique("gus");
-		string id = Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"gus\"}");
-		GameManager.instance.PopulateUserData(LitJson.JsonMapper.ToObject(Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
+		string id = SignedIn("gus");
 		bool? attached = null;
 		string message = null;
 		GameManager.OnFacebookAttachedResponse done = (ok, m) => { attached = ok; message = m; };
@@ -385,11 +375,12 @@ public class AccountTests : IDisposable
 		return events;
 	}
 
-	static void SignedIn(string name)
+	static string SignedIn(string name)
 	{
 		string email = Unique(name);
-		Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\"}");
+		string id = Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\"}");
 		GameManager.instance.PopulateUserData(LitJson.JsonMapper.ToObject(Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
+		return id;
 	}
 
 	[Fact]
