@@ -116,7 +116,7 @@ public class ServerTimer : MonoBehaviour
 		sec = restsec % 60;
 		min = (restsec / 60) % 60;
 		hour = restsec / 3600;
-		if (sec > -1) {
+		if (restsec > -1) {
 			 
 
 			texttime = String.Format ("{00:00}:{01:00}:{02:00}", hour, min, sec);
@@ -152,7 +152,7 @@ public class ServerTimer : MonoBehaviour
 		//Achievment set for Daily Bonus
 		AchievmentsManager.SharedInstance.UpdateUserAchievement ("Daily Bonus Collected");
 		//daily bonus
-		if (day_seq = true) {
+		if (day_seq == true) {
 						int day_no = PlayerPrefs.GetInt ("day_chk") + 1;
 						PlayerPrefs.SetInt ("day_chk", day_no);
 				} else {

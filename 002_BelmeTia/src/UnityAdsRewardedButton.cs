@@ -48,6 +48,7 @@ public class UnityAdsRewardedButton : MonoBehaviour {
 		// When no ad is ready nothing is shown and the callback never runs, so
 		// _AdSuccessfullyShown keeps its previous value.
 		if (Advertisement.isReady (zone)) {
+				StartCoroutine (WaitForAd ());
 				Advertisement.Show (zone,options);
 		}
 	}

@@ -1,5 +1,6 @@
 // Stands in for the Unity Ads asset (namespace UnityEngine.Advertisements). Plain: no ad is ready
-// unless a test or the host sets Advertisement.StandInReadyResult, the result a shown ad gives.
+// unless a test or the host sets Advertisement.StandInReadyResult, the result a shown ad gives when
+// the test or the host ends it (Advertisement.StandInEndAd).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -23,10 +24,13 @@ namespace UnityEngine.Advertisements
 		// Stand-in only: the game id given to Initialize.
 		public static string StandInGameId { get; private set; }
 
-		// Show reports at once, so no ad stays on screen.
+		static ShowOptions shown;
+		static ShowResult shownResult;
+
+		// True from Show until the ad is ended (StandInEndAd).
 		public static bool isShowing
 		{
-			get { return false; }
+			get { return shown != null; }
 		}
 
 		public static void Initialize(string appId, bool testMode)
@@ -39,12 +43,22 @@ namespace UnityEngine.Advertisements
 			return StandInReadyResult.HasValue;
 		}
 
-		// Shows the ready ad and reports its result; with no ad ready it reports Failed.
+		// Shows the ready ad, which stays on screen until StandInEndAd; with no ad ready it reports Failed at once.
 		public static void Show(string zoneId, ShowOptions options)
 		{
-			ShowResult result = StandInReadyResult ?? ShowResult.Failed;
+			shown = options ?? new ShowOptions();
+			shownResult = StandInReadyResult ?? ShowResult.Failed;
+			if (!StandInReadyResult.HasValue)
+				StandInEndAd();
+		}
+
+		// Stand-in only: the ad on screen closes and reports its result.
+		public static void StandInEndAd()
+		{
+			ShowOptions options = shown;
+			shown = null;
 			if (options != null && options.resultCallback != null)
-				options.resultCallback(result);
+				options.resultCallback(shownResult);
 		}
 	}
 }
