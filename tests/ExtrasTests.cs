@@ -12,13 +12,13 @@ using Xunit;
 public class ExtrasTests
 {
 	// The main menu's daily bonus as the scene has it: countdown text, collect button (a tk2d item
-	// sending timestore), popup; day_seq ticked in the inspector. The last bonus taken at `taken`.
-	static ServerTimer Bonus(DateTime taken, int dayStreak)
+	// sending timestore), popup; day_seq ticked in the inspector. The last bonus taken `ago`.
+	static ServerTimer Bonus(TimeSpan ago, int dayStreak)
 	{
 		Game.Fresh();
 		Game.Start();
 		ServerTimer.counthour = ServerTimer.countmin = ServerTimer.countsec = 0;
-		PlayerPrefs.SetString("datecheck", taken.ToBinary().ToString());
+		PlayerPrefs.SetString("datecheck", (DateTime.Now - ago).ToBinary().ToString());
 		PlayerPrefs.SetInt("day_chk", dayStreak);
 		GameObject go = new GameObject("DailyBonus");
 		go.SetActive(false);
@@ -50,7 +50,7 @@ public class ExtrasTests
 	[Fact]
 	public void DailyBonus_DayLater_CollectGivesFuelAndStreak_SavesSendsStoresDate_RestartsCountdown()
 	{
-		ServerTimer t = Bonus(DateTime.Now.AddDays(-1).AddMinutes(-1), 0);
+		ServerTimer t = Bonus(new TimeSpan(1, 0, 1, 0), 0);
 		string email = "bonus" + Guid.NewGuid().ToString("N") + "@example.com";
 		UserState.SharedInstance.Data.UserId = Post("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")["user_id"].ToString();
 		int fuel = UserState.SharedInstance.Data.Fuel;
@@ -81,7 +81,7 @@ public class ExtrasTests
 	[Fact]
 	public void DailyBonus_GapOfTwoDays_ResetsTheStreak_OnlyTheBaseFuel()
 	{
-		ServerTimer t = Bonus(DateTime.Now.AddDays(-2).AddMinutes(-1), 4);
+		ServerTimer t = Bonus(new TimeSpan(2, 0, 1, 0), 4);
 		int fuel = UserState.SharedInstance.Data.Fuel;
 		Assert.True(t.butn.activeSelf);
 
@@ -95,7 +95,7 @@ public class ExtrasTests
 	[Fact]
 	public void DailyBonus_AnHourAfter_CountsDownToTheNextDay_NoButton()
 	{
-		ServerTimer t = Bonus(DateTime.Now.AddHours(-1).AddMinutes(-1), 0);
+		ServerTimer t = Bonus(new TimeSpan(1, 1, 0), 0);
 
 		Assert.StartsWith("22:5", t.timertext.text);
 		Assert.True(t.timeText.activeSelf);
@@ -105,7 +105,7 @@ public class ExtrasTests
 	[Fact]
 	public void DailyBonus_CountdownStopsAtZero()
 	{
-		ServerTimer t = Bonus(DateTime.Now.AddDays(-1).AddSeconds(5), 0);
+		ServerTimer t = Bonus(new TimeSpan(0, 23, 59, 55), 0);
 		Assert.StartsWith("00:00:0", t.timertext.text);
 
 		for (int s = 0; s < 130; s++)
@@ -119,7 +119,7 @@ public class ExtrasTests
 	[Fact]
 	public void DailyBonus_StreakFuel_FiveToTenForDaysOneToSix_ThenBaseOnly()
 	{
-		ServerTimer t = Bonus(DateTime.Now.AddDays(-1).AddMinutes(-1), 0);
+		ServerTimer t = Bonus(new TimeSpan(1, 0, 1, 0), 0);
 		for (int day = 1; day <= 7; day++)
 		{
 			int fuel = UserState.SharedInstance.Data.Fuel;
