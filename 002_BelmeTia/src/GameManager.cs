@@ -96,7 +96,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 
 	void Awake ()
 	{
-		if(instance.LEVEL_EDITOR){
+		if(LEVEL_EDITOR){
 			gameManager =this;
 		}
 		else
