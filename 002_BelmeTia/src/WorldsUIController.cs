@@ -250,7 +250,7 @@ public class WorldsUIController : CallBackDelegate
 
     /// <summary>
     /// calledOnce blocks the Escape shortcut to the main menu while a download is running. It is
-    /// cleared only in DownloadCompleted; DownloadSuccess and DownloadFailure leave it set.
+    /// cleared only in DownloadCompleted, which DownloadSuccess calls; DownloadFailure leaves it set.
     /// </summary>
     private void StartDownloadingWorld()
     {
@@ -973,12 +973,8 @@ public class WorldsUIController : CallBackDelegate
     public override void DownloadSuccess(AssetBundle asset, int id, int tag)
     {
         asset.Unload(false);
-        downloadingCoolider.SetActive(false);
-        progressBar.gameObject.SetActive(false);
-        MainGameManagers.SharedInstance.SetWorldDownloaded(WorldsManager
-            .SharedInstance.CurrentWorld.WorldId);
         PlayerPrefs.SetInt("IsWorldDownloadedd" + WorldsManager.SharedInstance.CurrentWorldNo, 1);
-        UpdateButtonStates();
+        DownloadCompleted();
         UpdateWorldCupBadgesStats();
         WorldsPanel.SetActive(false);
         playBtn.SetActive(true);
