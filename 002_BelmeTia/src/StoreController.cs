@@ -1645,6 +1645,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 		{
 			MainGameManagers.SharedInstance.SetCharacterAssetDownloaded(currentCharacter.ItemId);
 			Buttons [7].SetActive (false);
+			downloadingCoolider.SetActive (false);
 			
 			if(MainGameManagers.IsLogEnabled)
 			{
@@ -1665,8 +1666,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 	{
 		asset.Unload(false);
 		if(tag == 1){
-			Buttons [4].SetActive (false);
-			MainGameManagers.SharedInstance.SetBikeDownloaded (currentBike.Id);
+			DownloadCompleted ();
 			if(MainGameManagers.IsLogEnabled)
 			{
 				Debug.Log ("Bike is downloaded");
