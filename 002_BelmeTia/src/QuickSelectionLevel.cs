@@ -85,12 +85,12 @@ public class QuickSelectionLevel : QuickSelection
 		WorldsManager.SharedInstance.CurrentLevelNo = ((LevelModel)selectedObject).LevelId;
 		if (MainGameManagers.IsLogEnabled)
 			Debug.Log ("Current Level No: " + WorldsManager.SharedInstance.CurrentLevelNo);
-		// Worlds with no url are built in and always use world 1, level 1; downloadable worlds use
-		// the current world's ids.
+		// Worlds with no url are built in and always use world 1 with the selected level;
+		// downloadable worlds use the current world's ids.
 		if (WorldsManager.SharedInstance.CurrentWorld.WorldURL == string.Empty) {
 			GameManager.instance.levelDownloadable=false;
 			GameManager.instance.worldId = 1;
-			GameManager.instance.levelId = 1;
+			GameManager.instance.levelId = WorldsManager.SharedInstance.CurrentLevelNo;
 		} else {
 			GameManager.instance.levelDownloadable=true;
 			GameManager.instance.worldId = WorldsManager.SharedInstance.CurrentWorld.WorldId;
