@@ -204,6 +204,7 @@ public class SelectionTests
 		st.progressBar = Add<tk2dUIProgressBar>(go, "Progress");
 		st.percentageText = Add<tk2dTextMesh>(go, "Percentage");
 		st.dummyBikeGameObject = Child(go, "DummyBike");
+		st.currentBikeGameObject = st.dummyBikeGameObject;
 		st.worldPanel = Child(go, "Panel");
 		st.worldBPrefb = ButtonPrefab<CustomBikeButton>("StoreButton");
 		Add<SpriteRenderer>(st.worldBPrefb, "Image");
@@ -438,6 +439,12 @@ public class SelectionTests
 		StoreController st = StoreScene();
 		Assert.Equal(new[] { "THE BEAST", "1000", "BIKE SPACE :1/3" }, new[] { st.bikeName.text, st.totalCoins.text, st.bikeSpaceTxt.text });
 
+		Click(st.Buttons[1]);
+		Click(st.Buttons[1]);
+		Assert.Equal("THE RED PANTHER", st.bikeName.text);
+		Assert.False(st.Buttons[1].activeSelf);
+		Click(st.Buttons[0]);
+		Assert.Equal("THE PHANTOM", st.bikeName.text);
 		Click(StoreButton("BikePanel", 1));
 		Assert.Equal("BUY PRICE : 500", st.bikePrice.text);
 		Click(st.Buttons[2]);
