@@ -1667,6 +1667,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 		asset.Unload(false);
 		if(tag == 1){
 			DownloadCompleted ();
+			MainGameManagers.SharedInstance.SetBikeDownloaded (currentBike.Id);
 			if(MainGameManagers.IsLogEnabled)
 			{
 				Debug.Log ("Bike is downloaded");

@@ -973,6 +973,10 @@ public class WorldsUIController : CallBackDelegate
     public override void DownloadSuccess(AssetBundle asset, int id, int tag)
     {
         asset.Unload(false);
+        downloadingCoolider.SetActive(false);
+        progressBar.gameObject.SetActive(false);
+        MainGameManagers.SharedInstance.SetWorldDownloaded(WorldsManager
+            .SharedInstance.CurrentWorld.WorldId);
         PlayerPrefs.SetInt("IsWorldDownloadedd" + WorldsManager.SharedInstance.CurrentWorldNo, 1);
         DownloadCompleted();
         UpdateWorldCupBadgesStats();
