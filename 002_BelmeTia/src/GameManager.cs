@@ -101,7 +101,8 @@ public class GameManager : BelmeTia.CallBackDelegate {
 		}
 		else
 		{
-			if(gameManager == null){
+			// The instance lookup above has already found this one when it is the first.
+			if(gameManager == null || gameManager == this){
 				gameManager = this;
 				instance.facebook.CallFBInit(()=>
 				                             {

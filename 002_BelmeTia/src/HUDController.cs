@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// The race HUD: starts the race after the intro camera and plays the jump sounds and shows the
-/// achievement values SwipeControl reports.
+/// The race HUD: starts the race and its clock after the intro camera, equips a shield from its
+/// shield button, plays the jump sounds and shows the achievement values SwipeControl reports.
 /// </summary>
 public class HUDController : MonoBehaviour {
 
@@ -17,12 +17,32 @@ public class HUDController : MonoBehaviour {
 	public tk2dTextMesh airTimeText;
 	public tk2dTextMesh highJumpText;
 	public tk2dTextMesh distanceJumpText;
+	// How long an equipped shield lasts, in seconds.
+	public float shieldTime;
+	// Shows won or lost at the end of a challenge race.
+	public ChallengeRaceEndUI challengeRaceEndUI;
+
+	// The race clock counts while the race is played.
+	void Update()
+	{
+		GameManager.instance.CalculatingSeconds();
+	}
 
 	public void PlayLevel()
 	{
+		GameManager.instance.sec = 0;
 		GameManager.instance.start = true;
 		GameManager.instance.play = true;
 		RaceStart_Event();
+	}
+
+	// The shield button: equips one of the shields taken into the race.
+	public void EquipShield()
+	{
+		if (GameManager.instance.shieldCounter < 1)
+			return;
+		GameManager.instance.shieldCounter--;
+		EquipShield_Event();
 	}
 
 	// Called every physics step while the bike is high, so a playing sound is not restarted.

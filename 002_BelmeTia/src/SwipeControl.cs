@@ -333,11 +333,20 @@ public class SwipeControl : MonoBehaviour {
 		
 		
 		// Touch input mirrors the keys: Began plays the lane sound once, Stationary keeps
-		// steering, and Ended releases the lane latch.
+		// steering, and Ended releases the lane latch. A touch that ends more than dragDistance
+		// from where it began is a swipe, handled by Controls_swipe.
 		if (!AI2 && GameManager.instance.start && !finish && isInputLock)
 			if (Input.touchCount > 0)
 				foreach (Touch touch in Input.touches)
 				{
+					if (touch.phase == TouchPhase.Began)
+						fp = touch.position;
+					if (touch.phase == TouchPhase.Ended)
+					{
+						lp = touch.position;
+						if (Vector3.Distance(fp, lp) > dragDistance)
+							Controls_swipe();
+					}
 					
 					if (leftButton.HitTest(touch.position))
 					{

@@ -245,6 +245,9 @@ public class WorldsManager {
 			UnlockWorldLevel.UnlockLevels ++;
 			PrefsManager.Save<UnlockWorldsLevelsModel> (unlock_worlds,UnlockWorldLevel);
 		}
+		// The user keeps the count too: the next start and the server read it from there.
+		UserState.SharedInstance.Data.totalLevels = UnlockWorldLevel.UnlockLevels;
+		UserState.SharedInstance.SaveUser ();
 	}
 
 	public bool IsCurrentWorldIsUnlock{

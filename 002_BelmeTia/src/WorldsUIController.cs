@@ -77,6 +77,8 @@ public class WorldsUIController : CallBackDelegate
     // Use this for initialization
     void Start()
     {
+        // WorldsManager.UnlockNextLevel reads the world cup flag this screen sets from SharedInstance.
+        sharedInstance = this;
         ResetTropyCounters();
 
         level4isClear = false;

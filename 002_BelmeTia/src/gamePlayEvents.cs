@@ -204,12 +204,29 @@ public class gamePlayEvents : MonoBehaviour {
 	{
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log("<color=cyan>RACE FINISH EVENT TRIGGER</color>");
+		// The race's time is posted and kept as the level's best, the next level unlocked, and a
+		// challenge race shows whether it was won.
+		BaseRace race = GameManager.instance.raceManager.CurrentRace;
+		GameManager.instance.raceManager.PostResults(race.GetBestScore());
+		WorldsManager.SharedInstance.UpdateCurrentLevelScore(race.Score);
+		WorldsManager.SharedInstance.UnlockNextLevel();
+		if(race is ChallengeRace && ((ChallengeRace)race).result == 1)
+			Hud.challengeRaceEndUI.ShowChallengeWinnerEndUI();
+		else if(race is ChallengeRace)
+			Hud.challengeRaceEndUI.ShowChallengeDefeatEndUI();
 	}
 
 	void HandleBikeShield_Event()
 	{
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log("BIKE SHIELD EVENT TRIGGER");
+		// The shield on the player's bike blinks the bike and its rider and lets the bike through
+		// for the HUD's shield time (0.2 s a blink).
+		GameObject bike = _userBike.transform.root.gameObject;
+		Shield = bike.GetComponentInChildren<SheildController>();
+		Shield.equipShield = true;
+		StartCoroutine(Shield.VisualEffect((int)(Hud.shieldTime / 0.2f), bike.GetComponentInChildren<PlayerController>().staticBikerMesh));
+		StartCoroutine(Shield.PhysicsEffect(bike, Hud.shieldTime));
 	}
 	
 	void HandleBikePatch_Event (string str)
@@ -303,6 +320,8 @@ public class gamePlayEvents : MonoBehaviour {
 
 	void HandleAchievement_Event (string _AchievName, float _AchievValue)
 	{
+		// Each race achievement value is also sent to the server as it is.
+		MainGameManagers.SharedInstance.UpdateAchievement(_AchievName, _AchievValue);
 		if(_AchievName == "Achievement3")
 		{
 			AchievmentsManager.SharedInstance.UpdateUserAchievement("Long Jump");
@@ -321,9 +340,7 @@ public class gamePlayEvents : MonoBehaviour {
 			if(MainGameManagers.IsLogEnabled)
 				Debug.Log("<color=cyan>AIR_TIME ACHIEVMENT</color>"+_AchievValue);
 			// Air time is stored as a leftover and converted to whole units of 60. For example, 50
-			// stored plus 100 new gives 150/60 = 2.5, which awards two achievements and saves 0.5.
-			// Note that the saved leftover is a fraction, not seconds, when the total is at least
-			// 1.
+			// stored plus 100 new gives 150/60 = 2.5, which awards two achievements and saves 30.
 			float achievmentDistance = PlayerPrefs.GetFloat("AchievmentValue",0f);
 			achievmentDistance += _AchievValue;
 			achievmentDistance /= 60;
@@ -337,13 +354,8 @@ public class gamePlayEvents : MonoBehaviour {
 					currentAchievVal -= 1; 
 				}
 			}
-			if(achievmentDistance < 1)
-			{
-					
-				// Below one unit, the fraction is turned back into seconds, for example 0.5
-				// becomes 30.
-				currentAchievVal *=60;
-			}
+			// The leftover fraction is turned back into seconds, for example 0.5 becomes 30.
+			currentAchievVal *=60;
 			PlayerPrefs.SetFloat("AchievmentValue",currentAchievVal);
 		}
 	}
