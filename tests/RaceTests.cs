@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using LitJson;
@@ -208,6 +209,7 @@ public class RaceTests
 		Game.Steps(1);
 		Assert.True(s.animatedCam.animation.isPlaying);
 		Assert.Same(s.lights.red, s.lights.renderer.material.mainTexture);
+		GameManager.instance.sec = 70;  // the clock where an earlier race left it
 
 		s.animatedCam.SendMessage("OnAnimationComplete");
 		Assert.True(GameManager.instance.start && GameManager.instance.play);
@@ -221,6 +223,11 @@ public class RaceTests
 		Game.StepUntil(() => !s.swipe.left, 2);
 		Assert.Equal(2, s.swipe.bikeLane);
 		Assert.Equal(1.55f, LaneZ(s), 1);
+
+		s.userBike.rigidbody.velocity = new Vector3(-30, 0, 0);
+		Trigger(s, "MudPatch", "Patch");
+		Assert.Equal(-24, s.userBike.rigidbody.velocity.x, 3);
+		Assert.True(s.swipe.mudPatchSound.isPlaying);
 
 		GameManager.instance.shieldCounter = 1;
 		s.hud.EquipShield();
@@ -299,5 +306,243 @@ public class RaceTests
 			for (int j = 0; j < ids.Length; j++)
 				if ((int)state[i]["id"] == ids[j]) found[j] = (int)state[i]["currentProgress"];
 		return "[" + string.Join(",", found) + "]";
+	}
+
+	static int Count(string text)
+	{
+		lock (Debug.logs) return Debug.logs.FindAll(l => l.Contains(text)).Count;
+	}
+
+	/// <summary>A race of this kind finished in the given time: its result posted as at the finish line; waits for the reply.</summary>
+	static void Finish(BaseRace race, double time, bool posts = true)
+	{
+		int replies = Count("User Achievement Saved Successfully");
+		GameManager.instance.raceManager.InitilializeRace(race, Constants.MultiplayerMode.Single);
+		GameManager.instance.sec = time + 4;
+		GameManager.instance.raceManager.PostResults(race.GetBestScore());
+		if (posts)
+			Game.StepUntil(() => Count("User Achievement Saved Successfully") > replies);
+	}
+
+	static JsonData Thrown(string userId)
+	{
+		JsonData all = Call("/my_challanges?user_id=" + userId)["challanges"];
+		return all;
+	}
+
+	[Fact]
+	public void Rival_LeavesABlockedLaneForTheOpenOne_AndHoldsIt()
+	{
+		Scene s = Race();
+		GameObject rivals = Obj("BikesAI");
+		rivals.transform.position = new Vector3(0, 0, 2.5f);
+		GameObject rival = Obj("AIBike1", rivals);
+		rival.transform.localPosition = new Vector3(20, 0, 0.05f);
+		rival.AddComponent<Rigidbody>();
+		SwipeControl ai = rival.AddComponent<SwipeControl>();
+		ai.AI2 = true;
+		ai.bike = rival;
+		ai.vehicle = rival.AddComponent<SuperBike>();
+		ai.bikeAI = rival.AddComponent<BikeAI>();
+		ai.bikeLane = 1;
+		ai.steeringSpeed = 3.9f;
+		AiRayCasting ray = With<AiRayCasting>(rival, "Ray");
+		ray._bikeAI = ai.bikeAI;
+		Go(s);
+		Game.Steps(2);
+
+		ray.SendMessage("OnTriggerEnter", Obj("Round").AddComponent<BoxCollider>());
+		Game.Steps(1);
+		Assert.True(ai.left);
+		Game.StepUntil(() => !ai.left, 2);
+		Assert.Equal(2, ai.bikeLane);
+		Assert.InRange(rival.transform.position.z, 1.4f, 1.7f);
+		Assert.False(ai.bikeAI.laneFrontBlocked || ai.bikeAI.laneRightBlocked);
+
+		ai.bikeAI.laneLeftBlocked = true;
+		GameObject bike = Obj("AIBike2");
+		bike.tag = "Bike";
+		ray.SendMessage("OnTriggerEnter", bike.AddComponent<BoxCollider>());
+		Game.Steps(1);
+		Game.StepUntil(() => !ai.right, 2);
+		Assert.Equal(1, ai.bikeLane);
+		Assert.InRange(rival.transform.position.z, 2.4f, 2.6f);
+	}
+
+	[Fact]
+	public void Lanes_KeyAndSwipeStopOnTheNextBand_HeldKeyRunsToTheLastLane()
+	{
+		Scene s = Race();
+		Go(s);
+		Key("up", 2);
+		Game.StepUntil(() => !s.swipe.left, 2);
+		Assert.Equal(2, s.swipe.bikeLane);
+
+		Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(100, 100) } };
+		Game.Steps(1);
+		Input.touches = new[] { new Touch { phase = TouchPhase.Ended, position = new Vector2(110, 300) } };
+		Game.Steps(1);
+		Input.touches = new Touch[0];
+		Game.StepUntil(() => !s.swipe.left, 2);
+		Assert.Equal(3, s.swipe.bikeLane);
+		Assert.InRange(LaneZ(s), 0.35f, 0.6f);
+
+		Key("up", 60);
+		Assert.Equal(4, s.swipe.bikeLane);
+		Assert.True(s.swipe.isLastLane);
+		Assert.InRange(LaneZ(s), -0.55f, -0.4f);
+		Key("down", 2);
+		Game.StepUntil(() => !s.swipe.right, 2);
+		Assert.Equal(3, s.swipe.bikeLane);
+	}
+
+	[Fact]
+	public void Crash_BlinksAndSteersToTheEdgeLaneWhichBrakes_ThenResets()
+	{
+		Scene s = Race();
+		Go(s);
+		Key("up", 2);
+		Game.StepUntil(() => !s.swipe.left, 2);
+		s.vehicle.enabled = false;
+		s.vehicle.oneGrounded = true;
+		PlayerBikeHit hit = With<PlayerBikeHit>(s.root, "HitCollider");
+		hit.playerController = s.player;
+		hit.SendMessage("OnTriggerEnter", Obj("BackCollider").AddComponent<BoxCollider>());
+		Game.Steps(1);
+		Assert.True(s.swipe.isCrashed && s.userBike.rigidbody.isKinematic);
+		Assert.False(s.swipe.isInputLock);
+		Assert.True(s.camera.GetComponent<MyCamera>().crashBlood.activeSelf);
+
+		// From lane 2 the crashed bike steers right to the edge lane 0 (z 3.23), which brakes.
+		Game.StepUntil(() => s.swipe.bikeLane == 0, 2);
+		Game.Steps(1);
+		Assert.True(s.swipe.computerBrake && s.vehicle.brakebuttonTouch);
+		Assert.Equal(10, s.vehicle.breaking);
+		Game.StepUntil(() => !s.blinking[0].renderer.enabled, 1);
+
+		Game.StepUntil(() => s.swipe.isInputLock, 4);
+		Assert.False(s.camera.GetComponent<MyCamera>().crashBlood.activeSelf);
+		Assert.Equal(270, s.userBike.transform.eulerAngles.y, 1);
+		Game.StepUntil(() => !s.player.isBikeCrashed, 4);
+		Assert.True(s.blinking[0].renderer.enabled);
+		Assert.False(s.userBike.rigidbody.isKinematic);
+	}
+
+	[Fact]
+	public void Nitro_OnlyWithNitroInStock_DrainsBoostCounterThenStops()
+	{
+		Scene s = Race();
+		Go(s);
+		UserState.SharedInstance.Data.Nos = 0;
+		Input.SetKey("c", true);
+		Game.Steps(3);
+		Assert.False(s.vehicle.boostTouch);
+		Assert.Equal(8, s.swipe.boostCounter);
+
+		UserState.SharedInstance.Data.Nos = 1;
+		Game.Steps(3);
+		Assert.True(s.vehicle.boostTouch);
+		Assert.Equal(-10, s.vehicle.boostVelocityTouch);
+		Assert.True(s.swipe.boostCounter < 8);
+		Seconds(GameManager.instance.sec + 8.5, 1f / 30);
+		Assert.False(s.vehicle.boostTouch);
+		Input.SetKey("c", false);
+	}
+
+	[Fact]
+	public void RaceKinds_SinglePostsOnlyABest_ThrowAndFriendAlways_BestKeptOnlyWhenLower()
+	{
+		Game.Fresh();
+		Game.Start();
+		string a = SignUp("kinds-" + Guid.NewGuid() + "@x.y");
+		UserBikeModel bike = UserState.SharedInstance.SelectedBike = UserState.SharedInstance.Data.Bikes[0];
+		WorldsManager.SharedInstance.CurrentLevelNo = 2;
+		Finish(Single(), 50);
+		Finish(Single(), 60, false);
+		Assert.Equal(1, Thrown(a).Count);
+		Assert.Equal(50, PrefsManager.Load<LevelBestScore>("W1L2").score);
+		Finish(Single(), 40);
+		Finish(new ThrowRace(bike, "type1", Constants.BetType.BetMyCash, 10), 70);
+		int pvp = Count("/pvp_challange");
+		Finish(New("P2PRace", bike, "type1", Constants.BetType.Nothing, 0, "fb-friend"), 80);
+
+		Assert.Equal(pvp + 1, Count("/pvp_challange"));
+		Assert.Equal(40, PrefsManager.Load<LevelBestScore>("W1L2").score);
+		JsonData thrown = Thrown(a);
+		Assert.Equal("50,40,70,80", string.Join(",", new[] { 0, 1, 2, 3 }.Select(i => (double)thrown[i]["score"])));
+		Assert.Equal(1, (int)thrown[2]["bet_type"]);
+		Assert.Equal(10, (int)thrown[2]["bet_ammount"]);
+		Assert.Equal("fb-friend", (string)thrown[3]["opponent_fbid"]);
+	}
+
+	[Fact]
+	public void ChallengeRace_BetWonAndLost_ShowsTheResult_AndSettlesBothSides()
+	{
+		Scene s = Race();
+		string thrower = "thrower-" + Guid.NewGuid() + "@x.y";
+		string a = SignUp(thrower);
+		UserBikeModel bike = UserState.SharedInstance.SelectedBike;
+		Finish(new ThrowRace(bike, "type1", Constants.BetType.BetMyCash, 10), 70);
+		Finish(new ThrowRace(bike, "type1", Constants.BetType.BetMyCash, 20), 20);
+		JsonData thrown = Thrown(a);
+		SignUp("taker-" + Guid.NewGuid() + "@x.y");
+		int coins = UserState.SharedInstance.Data.Coins;
+
+		Finish(new ChallengeRace(thrown[1]), 30);
+		Assert.Equal(coins - 20, UserState.SharedInstance.Data.Coins);
+		ChallengeRace won = new ChallengeRace(thrown[0]);
+		GameManager.instance.raceManager.InitilializeRace(won, Constants.MultiplayerMode.Compete);
+		Go(s);
+		Seconds(34);
+		Trigger(s, "Finish", "FinishLine");
+		Assert.Equal(1, won.result);
+		Assert.Equal(coins - 10, UserState.SharedInstance.Data.Coins);
+		Assert.Equal("You WON", s.hud.challengeRaceEndUI.Status.text);
+		Assert.Equal("10 x Cash", s.hud.challengeRaceEndUI.PlayerAward.text);
+		Game.StepUntil(() => (int)Login(thrower)["user_coins"] == 1010);
+		Assert.Equal(0, Thrown(a).Count);
+	}
+
+	[Fact]
+	public void LevelUnlock_OnlyFromTheHighestLevel_Level4OnlyWithTheWorldCup()
+	{
+		Game.Fresh();
+		Game.Start();
+		WorldsManager worlds = WorldsManager.SharedInstance;
+		worlds.UnlockWorldLevel.UnlockLevels = 2;
+		worlds.CurrentLevelNo = 1;
+		worlds.UnlockNextLevel();
+		Assert.Equal(2, worlds.UnlockWorldLevel.UnlockLevels);
+		worlds.CurrentLevelNo = 2;
+		worlds.UnlockNextLevel();
+		Assert.Equal(3, worlds.UnlockWorldLevel.UnlockLevels);
+		Assert.Equal(3, UserState.SharedInstance.Data.totalLevels);
+
+		// The world screen sets the flag from the medals won (UpdateWorldCupBadgesStats).
+		WorldsUIController screen = Obj("WorldSelection").AddComponent<WorldsUIController>();
+		Game.Steps(1);
+		screen.canPlayWorldCupFlag = false;
+		worlds.UnlockWorldLevel.UnlockLevels = 4;
+		worlds.CurrentLevelNo = 4;
+		worlds.UnlockNextLevel();
+		Assert.Equal(4, worlds.UnlockWorldLevel.UnlockLevels);
+		screen.canPlayWorldCupFlag = true;
+		worlds.UnlockNextLevel();
+		Assert.Equal(5, worlds.UnlockWorldLevel.UnlockLevels);
+	}
+
+	[Fact]
+	public void AirTime_CountsWholeUnitsOf60s_KeepsTheLeftoverInSeconds()
+	{
+		Scene s = Race();
+		PlayerPrefs.SetFloat("AchievmentValue", 50);
+		s.swipe.air_time = 100;
+		s.swipe.achivmentstore();
+		Assert.Equal(30, PlayerPrefs.GetFloat("AchievmentValue"), 3);
+		s.swipe.air_time = 40;
+		s.swipe.achivmentstore();
+		Assert.Equal(10, PlayerPrefs.GetFloat("AchievmentValue"), 3);
+		JsonData state = JsonMapper.ToObject(AchievmentsManager.SharedInstance.GetUserAchievementsAsJsonString())["achivement_state"];
+		Assert.Equal("[2,3]", Progress(state, 3, 4));
 	}
 }
