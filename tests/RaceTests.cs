@@ -14,6 +14,7 @@ using Xunit;
 /// </summary>
 public class RaceTests
 {
+
 	class Scene
 	{
 		public HUDController hud;
@@ -80,6 +81,9 @@ public class RaceTests
 		WorldsManager.SharedInstance.CurrentLevelNo = level;
 		Application.LoadLevel("W1L1N");
 		Game.Steps(1);
+		// Where a race quit midway leaves the GameManager (it outlives the scene).
+		GameManager.instance.start = GameManager.instance.play = true;
+		GameManager.instance.sec = 70;
 		GameManager.instance.raceManager.InitilializeRace(Single(), Constants.MultiplayerMode.Single);
 
 		Scene s = new Scene();
@@ -209,7 +213,7 @@ public class RaceTests
 		Game.Steps(1);
 		Assert.True(s.animatedCam.animation.isPlaying);
 		Assert.Same(s.lights.red, s.lights.renderer.material.mainTexture);
-		GameManager.instance.sec = 70;  // the clock where an earlier race left it
+		Assert.False(GameManager.instance.start);
 
 		s.animatedCam.SendMessage("OnAnimationComplete");
 		Assert.True(GameManager.instance.start && GameManager.instance.play);
@@ -403,6 +407,7 @@ public class RaceTests
 		Go(s);
 		Key("up", 2);
 		Game.StepUntil(() => !s.swipe.left, 2);
+		Seconds(4.5, 1f / 60);
 		s.vehicle.enabled = false;
 		s.vehicle.oneGrounded = true;
 		PlayerBikeHit hit = With<PlayerBikeHit>(s.root, "HitCollider");
@@ -478,27 +483,30 @@ public class RaceTests
 	[Fact]
 	public void ChallengeRace_BetWonAndLost_ShowsTheResult_AndSettlesBothSides()
 	{
-		Scene s = Race();
+		Game.Fresh();
+		Game.Start();
 		string thrower = "thrower-" + Guid.NewGuid() + "@x.y";
 		string a = SignUp(thrower);
-		UserBikeModel bike = UserState.SharedInstance.SelectedBike;
+		UserBikeModel bike = UserState.SharedInstance.Data.Bikes[0];
 		Finish(new ThrowRace(bike, "type1", Constants.BetType.BetMyCash, 10), 70);
 		Finish(new ThrowRace(bike, "type1", Constants.BetType.BetMyCash, 20), 20);
 		JsonData thrown = Thrown(a);
+
+		Scene s = Race();
 		SignUp("taker-" + Guid.NewGuid() + "@x.y");
 		int coins = UserState.SharedInstance.Data.Coins;
-
-		Finish(new ChallengeRace(thrown[1]), 30);
-		Assert.Equal(coins - 20, UserState.SharedInstance.Data.Coins);
 		ChallengeRace won = new ChallengeRace(thrown[0]);
 		GameManager.instance.raceManager.InitilializeRace(won, Constants.MultiplayerMode.Compete);
 		Go(s);
 		Seconds(34);
 		Trigger(s, "Finish", "FinishLine");
 		Assert.Equal(1, won.result);
-		Assert.Equal(coins - 10, UserState.SharedInstance.Data.Coins);
+		Assert.Equal(coins + 10, UserState.SharedInstance.Data.Coins);
 		Assert.Equal("You WON", s.hud.challengeRaceEndUI.Status.text);
 		Assert.Equal("10 x Cash", s.hud.challengeRaceEndUI.PlayerAward.text);
+
+		Finish(new ChallengeRace(thrown[1]), 30);
+		Assert.Equal(coins - 10, UserState.SharedInstance.Data.Coins);
 		Game.StepUntil(() => (int)Login(thrower)["user_coins"] == 1010);
 		Assert.Equal(0, Thrown(a).Count);
 	}
@@ -518,7 +526,8 @@ public class RaceTests
 		Assert.Equal(3, worlds.UnlockWorldLevel.UnlockLevels);
 		Assert.Equal(3, UserState.SharedInstance.Data.totalLevels);
 
-		// The world screen sets the flag from the medals won (UpdateWorldCupBadgesStats).
+		// The world screen sets the flag from the medals won (UpdateWorldCupBadgesStats). Its Start
+		// makes it SharedInstance first; the rest needs the screen's objects, not made here.
 		WorldsUIController screen = Obj("WorldSelection").AddComponent<WorldsUIController>();
 		Game.Steps(1);
 		screen.canPlayWorldCupFlag = false;

@@ -30,7 +30,6 @@ public class HUDController : MonoBehaviour {
 
 	public void PlayLevel()
 	{
-		GameManager.instance.sec = 0;
 		GameManager.instance.start = true;
 		GameManager.instance.play = true;
 		RaceStart_Event();

@@ -25,6 +25,10 @@ public class gamePlayEvents : MonoBehaviour {
 		// These statics outlive scene reloads, so they are reset here for each race.
 		_NosPresed = false;
 		_isCoolantActive = false;
+		// So does the GameManager: a new race waits for PlayLevel, with its clock at 0.
+		GameManager.instance.start = false;
+		GameManager.instance.play = false;
+		GameManager.instance.sec = 0;
 		// Every subscription here must have a matching removal in OnDisable, or handlers on
 		// destroyed objects keep firing after a reload.
 		SwipeControl.BikeBoost_OnEvent += HandleBikeBoost_OnEvent;
