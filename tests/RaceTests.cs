@@ -398,6 +398,11 @@ public class RaceTests
 		Key("down", 2);
 		Game.StepUntil(() => !s.swipe.right, 2);
 		Assert.Equal(3, s.swipe.bikeLane);
+
+		// A race from the splash has no race model: it finishes with nothing to post.
+		GameManager.instance.raceManager.InitilializeRace(null, Constants.MultiplayerMode.Single);
+		Trigger(s, "Finish", "FinishLine");
+		Assert.False(GameManager.instance.play);
 	}
 
 	[Fact]
@@ -462,11 +467,12 @@ public class RaceTests
 		string a = SignUp("kinds-" + Guid.NewGuid() + "@x.y");
 		UserBikeModel bike = UserState.SharedInstance.SelectedBike = UserState.SharedInstance.Data.Bikes[0];
 		WorldsManager.SharedInstance.CurrentLevelNo = 2;
-		Finish(Single(), 50);
-		Finish(Single(), 60, false);
+		BaseRace single = Single();
+		Finish(single, 50);
+		Finish(single, 60, false);
 		Assert.Equal(1, Thrown(a).Count);
 		Assert.Equal(50, PrefsManager.Load<LevelBestScore>("W1L2").score);
-		Finish(Single(), 40);
+		Finish(single, 40);
 		Finish(new ThrowRace(bike, "type1", Constants.BetType.BetMyCash, 10), 70);
 		int pvp = Count("/pvp_challange");
 		Finish(New("P2PRace", bike, "type1", Constants.BetType.Nothing, 0, "fb-friend"), 80);
@@ -504,6 +510,7 @@ public class RaceTests
 		Assert.Equal(coins + 10, UserState.SharedInstance.Data.Coins);
 		Assert.Equal("You WON", s.hud.challengeRaceEndUI.Status.text);
 		Assert.Equal("10 x Cash", s.hud.challengeRaceEndUI.PlayerAward.text);
+		Assert.Equal("[10]", Progress(JsonMapper.ToObject(AchievmentsManager.SharedInstance.GetUserAchievementsAsJsonString())["achivement_state"], 8));
 
 		Finish(new ChallengeRace(thrown[1]), 30);
 		Assert.Equal(coins - 10, UserState.SharedInstance.Data.Coins);

@@ -24,10 +24,8 @@ public abstract class BaseRace{
         Score = myScore;
 		bstScore = levelBestScore.score;
 
-		if (Score < levelBestScore.score)
-        {
-            IsPlayerBestScore = true;
-        }
+		// Set for every race, as a race model started again keeps its earlier value.
+		IsPlayerBestScore = Score < levelBestScore.score;
 
         if(IsPlayerBestScore)
         {

@@ -210,7 +210,10 @@ public class gamePlayEvents : MonoBehaviour {
 			Debug.Log("<color=cyan>RACE FINISH EVENT TRIGGER</color>");
 		// The race's time is posted and kept as the level's best, the next level unlocked, and a
 		// challenge race shows whether it was won.
+		// Only the race screens set a race model; the splash's race has none.
 		BaseRace race = GameManager.instance.raceManager.CurrentRace;
+		if(race == null)
+			return;
 		GameManager.instance.raceManager.PostResults(race.GetBestScore());
 		WorldsManager.SharedInstance.UpdateCurrentLevelScore(race.Score);
 		WorldsManager.SharedInstance.UnlockNextLevel();
