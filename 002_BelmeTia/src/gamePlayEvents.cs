@@ -209,8 +209,8 @@ public class gamePlayEvents : MonoBehaviour {
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log("<color=cyan>RACE FINISH EVENT TRIGGER</color>");
 		// The race's time is posted and kept as the level's best, the next level unlocked, and a
-		// challenge race shows whether it was won.
-		// Only the race screens set a race model; the splash's race has none.
+		// challenge race shows whether it was won. A race started without a race model (from the
+		// splash) has nothing to post.
 		BaseRace race = GameManager.instance.raceManager.CurrentRace;
 		if(race == null)
 			return;
