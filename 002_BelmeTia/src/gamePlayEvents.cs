@@ -25,6 +25,10 @@ public class gamePlayEvents : MonoBehaviour {
 		// These statics outlive scene reloads, so they are reset here for each race.
 		_NosPresed = false;
 		_isCoolantActive = false;
+		// So does the GameManager: a new race waits for PlayLevel, with its clock at 0.
+		GameManager.instance.start = false;
+		GameManager.instance.play = false;
+		GameManager.instance.sec = 0;
 		// Every subscription here must have a matching removal in OnDisable, or handlers on
 		// destroyed objects keep firing after a reload.
 		SwipeControl.BikeBoost_OnEvent += HandleBikeBoost_OnEvent;
@@ -204,12 +208,32 @@ public class gamePlayEvents : MonoBehaviour {
 	{
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log("<color=cyan>RACE FINISH EVENT TRIGGER</color>");
+		// The race's time is posted and kept as the level's best, the next level unlocked, and a
+		// challenge race shows whether it was won. A race started without a race model (from the
+		// splash) has nothing to post.
+		BaseRace race = GameManager.instance.raceManager.CurrentRace;
+		if(race == null)
+			return;
+		GameManager.instance.raceManager.PostResults(race.GetBestScore());
+		WorldsManager.SharedInstance.UpdateCurrentLevelScore(race.Score);
+		WorldsManager.SharedInstance.UnlockNextLevel();
+		if(race is ChallengeRace && ((ChallengeRace)race).result == 1)
+			Hud.challengeRaceEndUI.ShowChallengeWinnerEndUI();
+		else if(race is ChallengeRace)
+			Hud.challengeRaceEndUI.ShowChallengeDefeatEndUI();
 	}
 
 	void HandleBikeShield_Event()
 	{
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log("BIKE SHIELD EVENT TRIGGER");
+		// The shield on the player's bike blinks the bike and its rider and lets the bike through
+		// for the HUD's shield time (0.2 s a blink).
+		GameObject bike = _userBike.transform.root.gameObject;
+		Shield = bike.GetComponentInChildren<SheildController>();
+		Shield.equipShield = true;
+		StartCoroutine(Shield.VisualEffect((int)(Hud.shieldTime / 0.2f), bike.GetComponentInChildren<PlayerController>().staticBikerMesh));
+		StartCoroutine(Shield.PhysicsEffect(bike, Hud.shieldTime));
 	}
 	
 	void HandleBikePatch_Event (string str)
@@ -303,6 +327,8 @@ public class gamePlayEvents : MonoBehaviour {
 
 	void HandleAchievement_Event (string _AchievName, float _AchievValue)
 	{
+		// Each race achievement value is also sent to the server as it is.
+		MainGameManagers.SharedInstance.UpdateAchievement(_AchievName, _AchievValue);
 		if(_AchievName == "Achievement3")
 		{
 			AchievmentsManager.SharedInstance.UpdateUserAchievement("Long Jump");
@@ -321,9 +347,7 @@ public class gamePlayEvents : MonoBehaviour {
 			if(MainGameManagers.IsLogEnabled)
 				Debug.Log("<color=cyan>AIR_TIME ACHIEVMENT</color>"+_AchievValue);
 			// Air time is stored as a leftover and converted to whole units of 60. For example, 50
-			// stored plus 100 new gives 150/60 = 2.5, which awards two achievements and saves 0.5.
-			// Note that the saved leftover is a fraction, not seconds, when the total is at least
-			// 1.
+			// stored plus 100 new gives 150/60 = 2.5, which awards two achievements and saves 30.
 			float achievmentDistance = PlayerPrefs.GetFloat("AchievmentValue",0f);
 			achievmentDistance += _AchievValue;
 			achievmentDistance /= 60;
@@ -337,13 +361,8 @@ public class gamePlayEvents : MonoBehaviour {
 					currentAchievVal -= 1; 
 				}
 			}
-			if(achievmentDistance < 1)
-			{
-					
-				// Below one unit, the fraction is turned back into seconds, for example 0.5
-				// becomes 30.
-				currentAchievVal *=60;
-			}
+			// The leftover fraction is turned back into seconds, for example 0.5 becomes 30.
+			currentAchievVal *=60;
 			PlayerPrefs.SetFloat("AchievmentValue",currentAchievVal);
 		}
 	}
