@@ -101,8 +101,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 		}
 		else
 		{
-			// The instance lookup above has already found this one when it is the first.
-			if(gameManager == null || gameManager == this){
+			if(gameManager == null){
 				gameManager = this;
 				instance.facebook.CallFBInit(()=>
 				                             {
