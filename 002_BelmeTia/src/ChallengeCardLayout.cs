@@ -34,8 +34,6 @@ public class ChallengeCardLayout:BaseLayout
             time.text = (temp[0]+"\'"+temp[1]+"\"");
         else
             time.text = (temp[0] + "\'");
-        // This text is overwritten by PopulateWorld when a matching world is found, so the level
-        // suffix only survives if none matches.
         worldName.text = this.race.GetWorldName().Trim().ToUpper()+" - "+this.race.LevelId;
         bikeName.text = this.race.Bike.Name.Trim().ToUpper();
         string name = this.race.UserName.Trim();
@@ -103,7 +101,6 @@ public class ChallengeCardLayout:BaseLayout
             WorldModel w = WorldsManager.SharedInstance.Worlds[i];
             if (WorldsManager.SharedInstance.Worlds[i].WorldId == id)
             {
-                worldName.text = w.WorldName.Trim().ToUpper();
                 // A world with a URL whose UI asset is not yet downloaded gets no image here, and
                 // the sprite keeps its previous value.
                 if (w.WorldURL != string.Empty && MainGameManagers.SharedInstance.IsWorldUIAssetDownloaded(w.WorldId))

@@ -83,8 +83,7 @@ public class ChallengeCell : Cell {
 			name.text = challenge.UserName.Trim();
 		}
 		
-        string dayOrNightName =challenge.isDay?"Day" : "Night";
-		arenaLevel.text = challenge.GetWorldName().Trim()+" "+dayOrNightName;
+		arenaLevel.text = challenge.GetWorldName().Trim()+" "+(challenge.isDay?"Day" : "Night");
 		dayOrNight.text = "Level "+challenge.LevelId;
 		time.text = System.Math.Round(challenge.opponentScore,2).ToString();
 	}

@@ -21,13 +21,14 @@ public class CompetingChallengeLayout:BaseLayout
         if (UserState.SharedInstance.Data.Fuel >= 1)
         {
             WorldsManager.SharedInstance.CurrentLevelNo = race.LevelId;
-            // Worlds without a URL are built in and load as world 1 level 1; downloadable ones use
-            // the current world and level.
+            WorldsManager.SharedInstance.CurrentWorldNo = race.WorldId;
+            // Worlds without a URL are built in and load as world 1 with the race's level;
+            // downloadable ones use the race's world and level.
             if (WorldsManager.SharedInstance.CurrentWorld.WorldURL == string.Empty)
             {
                 GameManager.instance.levelDownloadable = false;
                 GameManager.instance.worldId = 1;
-                GameManager.instance.levelId = 1;
+                GameManager.instance.levelId = WorldsManager.SharedInstance.CurrentLevelNo;
             }
             else
             {
@@ -36,9 +37,6 @@ public class CompetingChallengeLayout:BaseLayout
                 GameManager.instance.levelId = WorldsManager.SharedInstance.CurrentLevel.LevelId;
             }
 
-            // Set after the level choice above, so CurrentWorld there is still the world chosen
-            // before this race.
-            WorldsManager.SharedInstance.CurrentWorldNo = race.WorldId;
             GameManager.instance.BankManager(1);
             Application.LoadLevel("W1L1N");
         }
