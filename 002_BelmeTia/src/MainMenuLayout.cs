@@ -167,10 +167,8 @@ public class MainMenuLayout:BaseLayout, BelmeTia.IGetChallenges
     public List<ChallengeRace> challenges;
     public void PopulateChallanges(LitJson.JsonData challengesData)
     {
-        // The list is not cleared, so each OnAppear adds the same challenges again and the badge
-        // count grows.
-        if (challenges == null)
-            challenges = new List<ChallengeRace>();
+        // Each fetch replaces the list, so the badge counts the challenges once.
+        challenges = new List<ChallengeRace>();
 
         int length = challengesData.Count;
         for (int i = 0; i < length; ++i)
