@@ -92,19 +92,7 @@ public static class FB
 
 	static string Quote(string value)
 	{
-		if (value == null)
-			return "null";
-		StringBuilder quoted = new StringBuilder("\"");
-		foreach (char c in value)
-		{
-			if (c == '"' || c == '\\')
-				quoted.Append('\\').Append(c);
-			else if (c < ' ')
-				quoted.Append("\\u").Append(((int)c).ToString("x4"));
-			else
-				quoted.Append(c);
-		}
-		return quoted.Append('"').ToString();
+		return System.Text.Json.JsonSerializer.Serialize(value);
 	}
 }
 
