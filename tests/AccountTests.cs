@@ -13,27 +13,10 @@ public class AccountTests : IDisposable
 
 	static string Unique(string name) { return name + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.com"; }
 
-	static GameObject Child(GameObject parent, string name, bool active = true)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		child.SetActive(active);
-		return child;
-	}
-
-	// A tk2d button of the scene, clicked.
-	static void Click(Component target, string method)
-	{
-		tk2dUIItem item = new GameObject(method + "Button").AddComponent<tk2dUIItem>();
-		item.sendMessageTarget = target.gameObject;
-		item.SendMessageOnClickMethodName = method;
-		item.SimulateClick();
-	}
-
 	static tk2dUITextInput Input(GameObject parent, string name)
 	{
-		tk2dUITextInput input = Child(parent, name).AddComponent<tk2dUITextInput>();
-		input.inputLabel = Child(input.gameObject, "Label").AddComponent<tk2dTextMesh>();
+		tk2dUITextInput input = Game.Child(parent, name).AddComponent<tk2dUITextInput>();
+		input.inputLabel = Game.Child(input.gameObject, "Label").AddComponent<tk2dTextMesh>();
 		return input;
 	}
 
@@ -47,15 +30,15 @@ public class AccountTests : IDisposable
 		GameManager.instance.RunScene("RegistrationScene");
 		Engine.Step();
 		GameObject popup = new GameObject("RegistrationPopUp");
-		GameObject forms = Child(popup, "Forms", false);
+		GameObject forms = Game.Child(popup, "Forms", false);
 		RegistrationController reg = forms.AddComponent<RegistrationController>();
-		reg.SignInForm = Child(forms, "SignInForm");
-		reg.SignUpForm = Child(forms, "SignUpForm", false);
-		reg.SignInButton = Child(forms, "SignInFormButton", false);
-		reg.SignUpButton = Child(forms, "SignUpFormButton");
-		reg.signIn = Child(reg.SignInForm, "SignIn");
+		reg.SignInForm = Game.Child(forms, "SignInForm");
+		reg.SignUpForm = Game.Child(forms, "SignUpForm", false);
+		reg.SignInButton = Game.Child(forms, "SignInFormButton", false);
+		reg.SignUpButton = Game.Child(forms, "SignUpFormButton");
+		reg.signIn = Game.Child(reg.SignInForm, "SignIn");
 		reg.signIn.AddComponent<BoxCollider>();
-		reg.signUp = Child(reg.SignUpForm, "SignUp");
+		reg.signUp = Game.Child(reg.SignUpForm, "SignUp");
 		reg.signUp.AddComponent<BoxCollider>();
 		reg.signInEmail = Input(reg.SignInForm, "Email");
 		reg.signInPassword = Input(reg.SignInForm, "Password");
@@ -63,7 +46,7 @@ public class AccountTests : IDisposable
 		reg.signUpUsername = Input(reg.SignUpForm, "Username");
 		reg.signUpPassword = Input(reg.SignUpForm, "Password");
 		foreach (string hint in new[] { "Hint_SignIn_Email", "Hint_SignIn_Password", "Hint_SignUp_Username", "Hint_SignUp_Email", "Hint_SignUp_Password" })
-			Hint(hint).SetValue(reg, Child(forms, hint, false).AddComponent<tk2dTextMesh>());
+			Hint(hint).SetValue(reg, Game.Child(forms, hint, false).AddComponent<tk2dTextMesh>());
 		GameObject events = new GameObject("ButtonEvents");
 		events.SetActive(false);
 		reg.BtnEventHandler = events.AddComponent<ButtonEventsScript>();
@@ -80,24 +63,17 @@ public class AccountTests : IDisposable
 
 	static void SignUp(RegistrationController reg, string email, string name, string password)
 	{
-		Click(reg, "SignUpButtonClick");
+		Game.Click(reg, "SignUpButtonClick");
 		reg.signUpEmail.Text = email;
 		reg.signUpUsername.Text = name;
 		reg.signUpPassword.Text = password;
 		reg.SendMessage("SignUpFormValidation");
-		Click(reg, "SignUpCall");
-	}
-
-	// The server stand-in, as another player's device would have filled it.
-	static string Post(string path, string json)
-	{
-		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-			return http.PostAsync(Game.ServerUrl + path, new System.Net.Http.StringContent(json)).Result.Content.ReadAsStringAsync().Result;
+		Game.Click(reg, "SignUpCall");
 	}
 
 	static string Seed(string json)
 	{
-		return (string)LitJson.JsonMapper.ToObject(Post("/user/signUp", json))["user_id"];
+		return (string)Game.Post("/user/signUp", json)["user_id"];
 	}
 
 	static void Started()
@@ -128,7 +104,7 @@ public class AccountTests : IDisposable
 	{
 		Started();
 		RegistrationController reg = Registration();
-		Click(reg, "SignUpButtonClick");
+		Game.Click(reg, "SignUpButtonClick");
 		BoxCollider signUp = reg.signUp.GetComponent<BoxCollider>();
 		string[] hints = { "Hint_SignUp_Email", "Hint_SignUp_Username", "Hint_SignUp_Password" };
 		string[][] cases = {
@@ -147,7 +123,7 @@ public class AccountTests : IDisposable
 			Assert.Equal(c[3] == "000", signUp.enabled);
 		}
 		reg.signUpEmail.Text = "bad";
-		Click(reg, "SignUpCall");
+		Game.Click(reg, "SignUpCall");
 		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
 	}
 
@@ -178,14 +154,14 @@ public class AccountTests : IDisposable
 		Started();
 		string email = Unique("cat");
 		string id = Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"cat\"}");
-		Post("/user/update_user", "{\"user_id\":\"" + id + "\",\"user_unlocked_worlds\":3,\"user_unlocked_levels\":7}");
+		Game.Post("/user/update_user", "{\"user_id\":\"" + id + "\",\"user_unlocked_worlds\":3,\"user_unlocked_levels\":7}");
 		RegistrationController reg = Registration();
 
 		reg.signInEmail.Text = email;
 		reg.signInPassword.Text = "secret1";
 		reg.SendMessage("SignInFormValidation");
 		Assert.True(reg.signIn.GetComponent<BoxCollider>().enabled);
-		Click(reg, "SignInCall");
+		Game.Click(reg, "SignInCall");
 		Game.StepUntil(() => Application.loadedLevelName == "MainMenu");
 
 		Assert.Equal(id, UserState.SharedInstance.Data.UserId);
@@ -206,7 +182,7 @@ public class AccountTests : IDisposable
 
 		reg.signInEmail.Text = email;
 		reg.signInPassword.Text = "secret9";
-		Click(reg, "SignInCall");
+		Game.Click(reg, "SignInCall");
 		Game.StepUntil(() => !MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
 
 		Assert.Equal("EMAIL OR PASSWORD IS INVALID", MainGameManagers.SharedInstance.infotext.text);
@@ -221,11 +197,11 @@ public class AccountTests : IDisposable
 		reg.NetworkCallSuccess(1, LitJson.JsonMapper.ToObject("{\"status_code\":500,\"message\":\"x\"}"));
 		Assert.Equal("BAD REQUEST", MainGameManagers.SharedInstance.infotext.text);
 
-		Click(reg, "SignUpButtonClick");
+		Game.Click(reg, "SignUpButtonClick");
 		Assert.True(reg.SignUpForm.activeSelf && reg.SignInButton.activeSelf && !reg.SignInForm.activeSelf && !reg.SignUpButton.activeSelf);
-		Click(reg, "SignInButtonClick");
+		Game.Click(reg, "SignInButtonClick");
 		Assert.True(!reg.SignUpForm.activeSelf && !reg.SignInButton.activeSelf && reg.SignInForm.activeSelf && reg.SignUpButton.activeSelf);
-		Click(reg, "BackButtonHandler");
+		Game.Click(reg, "BackButtonHandler");
 		Assert.Equal("SettingScene", Application.loadedLevelName);
 	}
 
@@ -252,7 +228,7 @@ public class AccountTests : IDisposable
 		FB.StandInUser = new FB.StandInAccount { Id = fb, Name = "Eve", Email = "eve@fb.com" };
 		ButtonEventsScript events = Events();
 
-		Click(events, "AttachFB");
+		Game.Click(events, "AttachFB");
 		Game.StepUntil(() => Application.loadedLevelName == "MainMenu");
 
 		Assert.Equal(id, UserState.SharedInstance.Data.UserId);
@@ -266,14 +242,14 @@ public class AccountTests : IDisposable
 	{
 		Started();
 		ButtonEventsScript events = Events();
-		Click(events, "OnFBLogin");
+		Game.Click(events, "OnFBLogin");
 		Game.Steps(5);
 		Assert.False(Game.Logged("user/login"));
 		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
 
 		string fb = FbId();
 		FB.StandInUser = new FB.StandInAccount { Id = fb, Name = "Finn", Email = Unique("finn") };
-		Click(events, "OnFBLogin");
+		Game.Click(events, "OnFBLogin");
 		Game.StepUntil(() => UserState.SharedInstance.Data.UserId != "");
 		Game.StepUntil(() => UserState.SharedInstance.Data.UserName == "Finn");
 
@@ -312,7 +288,7 @@ public class AccountTests : IDisposable
 		Game.StepUntil(() => attached != null);
 		Assert.True(attached);
 		Assert.Equal(mine, UserState.SharedInstance.Data.UserfbId);
-		Assert.Contains("\"user_id\":\"" + id + "\"", Post("/user/login", "{\"fb_id\":\"" + mine + "\"}"));
+		Assert.Equal(id, (string)Game.Post("/user/login", "{\"fb_id\":\"" + mine + "\"}")["user_id"]);
 		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
 	}
 
@@ -321,7 +297,7 @@ public class AccountTests : IDisposable
 	{
 		Started();
 		ButtonEventsScript events = Events();
-		Click(events, "ShareButton");
+		Game.Click(events, "ShareButton");
 		Assert.Contains("android.content.Intent.setAction(ACTION_SEND)", AndroidJavaObject.calls);
 		Assert.Contains(AndroidJavaObject.calls, c => c.StartsWith("android.content.Intent.putExtra(EXTRA_TEXT, PLAY THIS AWESOME GAME"));
 		Assert.Contains("currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls);
@@ -329,7 +305,7 @@ public class AccountTests : IDisposable
 		GameObject panel = new GameObject("FreePanel");
 		panel.SetActive(false);
 		panelFreeOnEnable free = panel.AddComponent<panelFreeOnEnable>();
-		free.FbBG = Child(panel, "FbBG", false);
+		free.FbBG = Game.Child(panel, "FbBG", false);
 		panel.SetActive(true);
 		Assert.True(free.FbBG.activeSelf);
 	}
@@ -343,33 +319,33 @@ public class AccountTests : IDisposable
 		menu.SetActive(false);
 		menu.AddComponent<LayoutManager>();
 		ButtonEventsScript events = menu.AddComponent<ButtonEventsScript>();
-		events.signInButton = Child(menu, "RegistrationButton");
-		events.RegistrationPopUp = Child(menu, "RegistrationPopUp", false);
-		events.signInPopUp = Child(events.RegistrationPopUp, "SignInPopUp", false);
-		events.signUpPopUp = Child(events.RegistrationPopUp, "SignUpPopUp");
-		events.signUpPoppingButton = Child(events.RegistrationPopUp, "SignUpPoppingButton", false);
+		events.signInButton = Game.Child(menu, "RegistrationButton");
+		events.RegistrationPopUp = Game.Child(menu, "RegistrationPopUp", false);
+		events.signInPopUp = Game.Child(events.RegistrationPopUp, "SignInPopUp", false);
+		events.signUpPopUp = Game.Child(events.RegistrationPopUp, "SignUpPopUp");
+		events.signUpPoppingButton = Game.Child(events.RegistrationPopUp, "SignUpPoppingButton", false);
 		events.signIn_TextField = Input(events.signInPopUp, "Email");
 		events.signIn_PasswrdField = Input(events.signInPopUp, "Password");
 		events.signUp_EmailField = Input(events.signUpPopUp, "Email");
 		events.signUp_TextField = Input(events.signUpPopUp, "Username");
 		events.signIUp_PassWordField = Input(events.signUpPopUp, "Password");
-		events.soundButtonBtnGraphic = Child(menu, "SoundButton").AddComponent<tk2dSprite>();
-		events.CreditsBackBtn = Child(menu, "CreditsBackBtn", false);
-		Child(events.CreditsBackBtn, "Background").AddComponent<MeshRenderer>().enabled = false;
-		events.CreditsDialogBG = Child(menu, "CreditsDialogBG", false);
-		Child(events.CreditsDialogBG, "Credits").AddComponent<CreditsScrollMover>();
+		events.soundButtonBtnGraphic = Game.Child(menu, "SoundButton").AddComponent<tk2dSprite>();
+		events.CreditsBackBtn = Game.Child(menu, "CreditsBackBtn", false);
+		Game.Child(events.CreditsBackBtn, "Background").AddComponent<MeshRenderer>().enabled = false;
+		events.CreditsDialogBG = Game.Child(menu, "CreditsDialogBG", false);
+		Game.Child(events.CreditsDialogBG, "Credits").AddComponent<CreditsScrollMover>();
 		events.ExitDialogObj = new ButtonEventsScript.ExitDialog();
-		events.ExitDialogObj.exitDialogBox = Child(menu, "ExitDialog", false);
+		events.ExitDialogObj.exitDialogBox = Game.Child(menu, "ExitDialog", false);
 		events.ExitDialogObj.BGMaterial = new Material { color = new Color(1, 1, 1, 0) };
 		layout = menu.AddComponent<MainMenuLayout>();
 		layout.buttonEventScript = events;
-		layout.signInButton = Child(menu, "SignInButton");
-		layout.SettingButtons = new[] { Child(menu, "Facebook", false), Child(menu, "Share", false) };
-		layout.SocialButtons = Child(menu, "SocialButtons");
-		layout.SettingIcon = Child(menu, "SettingIcon").AddComponent<tk2dSprite>();
-		layout.PopUpMultiplayer = Child(menu, "PopUpMultiplayer", false);
-		layout.PvpBadge = Child(menu, "PvpBadge", false);
-		layout.PvpBadgeCount = Child(layout.PvpBadge, "Count").AddComponent<tk2dTextMesh>();
+		layout.signInButton = Game.Child(menu, "SignInButton");
+		layout.SettingButtons = new[] { Game.Child(menu, "Facebook", false), Game.Child(menu, "Share", false) };
+		layout.SocialButtons = Game.Child(menu, "SocialButtons");
+		layout.SettingIcon = Game.Child(menu, "SettingIcon").AddComponent<tk2dSprite>();
+		layout.PopUpMultiplayer = Game.Child(menu, "PopUpMultiplayer", false);
+		layout.PvpBadge = Game.Child(menu, "PvpBadge", false);
+		layout.PvpBadgeCount = Game.Child(layout.PvpBadge, "Count").AddComponent<tk2dTextMesh>();
 		menu.SetActive(true);
 		Engine.Step();
 		return events;
@@ -379,7 +355,7 @@ public class AccountTests : IDisposable
 	{
 		string email = Unique(name);
 		string id = Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\"}");
-		GameManager.instance.PopulateUserData(LitJson.JsonMapper.ToObject(Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
+		GameManager.instance.PopulateUserData((Game.Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
 		return id;
 	}
 
@@ -395,25 +371,25 @@ public class AccountTests : IDisposable
 		foreach (string[] c in cases)
 		{
 			WorldsManager.SharedInstance.CurrentWorldNo = 3;
-			Click(MainMenu(out layout), c[0]);
+			Game.Click(MainMenu(out layout), c[0]);
 			Assert.Equal(c[1], Application.loadedLevelName);
 		}
 		Assert.Equal(1, WorldsManager.SharedInstance.CurrentWorldNo);
 
-		Click(MainMenu(out layout), "LoadMapSelectionMenu");
+		Game.Click(MainMenu(out layout), "LoadMapSelectionMenu");
 		Assert.True(MainGameManagers.SharedInstance.AchievementsLauout.activeSelf);
 		Assert.False(MainGameManagers.SharedInstance.onlineShoppingLayout.activeSelf);
 
 		GameObject scene = new GameObject("Settings");
 		scene.SetActive(false);
 		SettingController settings = scene.AddComponent<SettingController>();
-		settings.registrationButton = Child(scene, "RegistrationButton", false);
+		settings.registrationButton = Game.Child(scene, "RegistrationButton", false);
 		scene.SetActive(true);
 		Engine.Step();
 		Assert.True(settings.registrationButton.activeSelf);
-		Click(settings, "RegistrationButtonClick");
+		Game.Click(settings, "RegistrationButtonClick");
 		Assert.Equal("RegistrationScene", Application.loadedLevelName);
-		Click(settings, "BackButtonHandler");
+		Game.Click(settings, "BackButtonHandler");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
@@ -423,16 +399,16 @@ public class AccountTests : IDisposable
 		Started();
 		MainMenuLayout layout;
 		ButtonEventsScript events = MainMenu(out layout);
-		Click(events, "SettingButtonClick");
+		Game.Click(events, "SettingButtonClick");
 		Assert.True(events.RegistrationPopUp.activeSelf);
 		events.signUp_EmailField.Text = "half@typed";
-		Click(events, "RegistrationBackButtonCLick");
+		Game.Click(events, "RegistrationBackButtonCLick");
 		Assert.False(events.RegistrationPopUp.activeSelf);
 		Assert.True(events.signInPopUp.activeSelf && events.signUpPoppingButton.activeSelf && !events.signUpPopUp.activeSelf);
 		Assert.Equal("", events.signUp_EmailField.Text);
 
 		CreditsScrollMover.ScrollDefaultVal = 7f;
-		Click(events, "creditsBtnClick");
+		Game.Click(events, "creditsBtnClick");
 		Assert.Equal(1f, CreditsScrollMover.ScrollDefaultVal);
 		Renderer background = events.CreditsBackBtn.transform.FindChild("Background").renderer;
 		Assert.True(events.CreditsDialogBG.activeSelf && events.CreditsBackBtn.activeSelf);
@@ -440,7 +416,7 @@ public class AccountTests : IDisposable
 		Game.Steps(100);
 		Assert.True(background.enabled);
 		Assert.True(background.material.color.a > 0.95f);
-		Click(events, "OnCancelCredits");
+		Game.Click(events, "OnCancelCredits");
 		Assert.False(events.CreditsDialogBG.activeSelf || events.CreditsBackBtn.activeSelf);
 	}
 
@@ -452,11 +428,11 @@ public class AccountTests : IDisposable
 		ButtonEventsScript events = MainMenu(out layout);
 		Assert.Equal(4, events.soundButtonBtnGraphic.spriteId);
 
-		Click(events, "SoundButton");
+		Game.Click(events, "SoundButton");
 		Assert.Equal(5, events.soundButtonBtnGraphic.spriteId);
 		Assert.False(MainGameManagers.IsSoundenable);
 		Assert.True(AudioListener.pause);
-		Click(events, "SoundButton");
+		Game.Click(events, "SoundButton");
 		Assert.Equal(4, events.soundButtonBtnGraphic.spriteId);
 		Assert.True(MainGameManagers.IsSoundenable);
 		Assert.False(AudioListener.pause);
@@ -482,13 +458,13 @@ public class AccountTests : IDisposable
 		Escape();
 		Assert.False(dialog.activeSelf);
 		Escape();
-		Click(events, "Exit_OnNo");
+		Game.Click(events, "Exit_OnNo");
 		Assert.False(dialog.activeSelf);
-		Click(events, "creditsBtnClick");
+		Game.Click(events, "creditsBtnClick");
 		Escape();
 		Assert.False(dialog.activeSelf);
 		Application.quitRequested = false;
-		Click(events, "Exit_OnYes");
+		Game.Click(events, "Exit_OnYes");
 		Assert.True(Application.quitRequested);
 	}
 
@@ -529,12 +505,12 @@ public class AccountTests : IDisposable
 
 		GameObject facebook = layout.SettingButtons[0];
 		Vector3 home = facebook.transform.localPosition;
-		Click(layout, "OnButtonSetting");
+		Game.Click(layout, "OnButtonSetting");
 		Assert.True(facebook.activeSelf);
 		Assert.Equal(-15.5f, facebook.transform.position.x);
 		Game.Steps(40);
 		Assert.Equal(home, facebook.transform.localPosition);
-		Click(layout, "OnButtonSetting");
+		Game.Click(layout, "OnButtonSetting");
 		Game.Steps(15);
 		Assert.True(facebook.transform.position.x < -1f);
 		Game.Steps(30);
@@ -551,8 +527,8 @@ public class AccountTests : IDisposable
 		UIAnimationHandler pop = menu.AddComponent<UIAnimationHandler>();
 		pop.MainMenuBtnSpeed = 0.1f;
 		pop.MainMenuOtherBtnSpeed = 0.3f;
-		pop.MainMenuBtn = new[] { Child(menu, "Play", false), Child(menu, "Garage", false) };
-		pop.MainMenuOtherBtn = new[] { Child(menu, "Store", false) };
+		pop.MainMenuBtn = new[] { Game.Child(menu, "Play", false), Game.Child(menu, "Garage", false) };
+		pop.MainMenuOtherBtn = new[] { Game.Child(menu, "Store", false) };
 		menu.SetActive(true);
 		Game.Steps(8);
 		Assert.True(pop.MainMenuBtn[1].activeSelf);

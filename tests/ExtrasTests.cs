@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Cloud.Analytics;
@@ -41,18 +39,12 @@ public class ExtrasTests
 		return t;
 	}
 
-	static JsonObject Post(string path, string body)
-	{
-		using HttpClient http = new HttpClient();
-		return JsonNode.Parse(http.PostAsync(Game.ServerUrl + path, new StringContent(body)).Result.Content.ReadAsStringAsync().Result).AsObject();
-	}
-
 	[Fact]
 	public void DailyBonus_DayLater_CollectGivesFuelAndStreak_SavesSendsStoresDate_RestartsCountdown()
 	{
 		ServerTimer t = Bonus(new TimeSpan(1, 0, 1, 0), 0);
 		string email = "bonus" + Guid.NewGuid().ToString("N") + "@example.com";
-		UserState.SharedInstance.Data.UserId = Post("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")["user_id"].ToString();
+		UserState.SharedInstance.Data.UserId = Game.Post("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")["user_id"].ToString();
 		int fuel = UserState.SharedInstance.Data.Fuel;
 		Assert.True(t.butn.activeSelf);
 		Assert.False(t.timeText.activeSelf);
@@ -67,7 +59,7 @@ public class ExtrasTests
 		Assert.Equal(1, PlayerPrefs.GetInt("day_chk"));
 		Assert.Equal((fuel + 10).ToString(), t.fuelTanks.text);
 		Assert.Equal(fuel + 10, PrefsManager.Load<UserModel>("user_prv_state").Fuel);
-		Assert.Equal(fuel + 10, (int)Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")["user_fuel"]);
+		Assert.Equal(fuel + 10, (int)Game.Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")["user_fuel"]);
 		AchievementCheckpoint daily = Assert.Single(PrefsManager.Load<List<AchievementCheckpoint>>("user_achievments_list"));
 		Assert.Equal(6, daily.id);
 		Assert.Equal(1, daily.currentProgress);

@@ -72,6 +72,31 @@ public static class Game
 		return splash;
 	}
 
+	/// <summary>The server stand-in called directly, as another player's device would: its JSON reply.</summary>
+	public static LitJson.JsonData Post(string path, string json)
+	{
+		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+			return LitJson.JsonMapper.ToObject(http.PostAsync(ServerUrl + path, new System.Net.Http.StringContent(json)).Result.Content.ReadAsStringAsync().Result);
+	}
+
+	/// <summary>A scene object under parent (none: a root).</summary>
+	public static GameObject Child(GameObject parent, string name, bool active = true)
+	{
+		GameObject child = new GameObject(name);
+		if (parent != null) child.transform.parent = parent.transform;
+		child.SetActive(active);
+		return child;
+	}
+
+	/// <summary>A tk2d button of the scene whose click sends method to target, clicked.</summary>
+	public static void Click(Component target, string method)
+	{
+		tk2dUIItem item = new GameObject(method + "Button").AddComponent<tk2dUIItem>();
+		item.sendMessageTarget = target.gameObject;
+		item.SendMessageOnClickMethodName = method;
+		item.SimulateClick();
+	}
+
 	public static bool Logged(string text)
 	{
 		lock (UnityEngine.Debug.logs) return UnityEngine.Debug.logs.Exists(l => l.Contains(text));

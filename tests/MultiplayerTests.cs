@@ -12,48 +12,34 @@ public class MultiplayerTests : IDisposable
 		Assert.False(Game.Logged("Exception:") || Game.Logged("Error:"), "the game logged an error");
 	}
 
-	static string Post(string path, string json)
-	{
-		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-			return http.PostAsync(Game.ServerUrl + path, new System.Net.Http.StringContent(json)).Result.Content.ReadAsStringAsync().Result;
-	}
-
 	static string Tag() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
 	/// <summary>A user on the server stand-in, signed in on this device as the sign-in screen does.</summary>
 	static void SignedIn(string name, string fb = "")
 	{
 		string email = name + Tag() + "@mail.com";
-		Post("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\",\"fb_id\":\"" + fb + "\"}");
-		GameManager.instance.PopulateUserData(JsonMapper.ToObject(Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
+		Game.Post("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\",\"fb_id\":\"" + fb + "\"}");
+		GameManager.instance.PopulateUserData((Game.Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\"}")));
 	}
 
 	/// <summary>Another player's device posts a race that opens a challenge.</summary>
 	static void Thrown(string id, string name, int world, int level, double score, int betType, int amount, string bike = "1")
 	{
-		Post("/post_score", "{\"user_id\":\"" + id + "\",\"user_name\":\"" + name + "\",\"user_score_json\":{\"" + world + "\":{\"" + level + "\":{\"bike_id\":\"" + bike
+		Game.Post("/post_score", "{\"user_id\":\"" + id + "\",\"user_name\":\"" + name + "\",\"user_score_json\":{\"" + world + "\":{\"" + level + "\":{\"bike_id\":\"" + bike
 			+ "\",\"bike_name\":\"The Beast\",\"bike_speed\":6,\"bike_boost_time\":3,\"bike_acceleration\":5,\"bike_switch_speed\":4,\"bike_slots\":1,\"bike_type\":\"type1\",\"bet_type\":" + betType + ",\"bet_ammount\":" + amount + ",\"score\":" + score + "}}}}");
 	}
 
-	static GameObject Child(GameObject parent, string name, bool active = true)
-	{
-		GameObject child = new GameObject(name);
-		if (parent != null) child.transform.parent = parent.transform;
-		child.SetActive(active);
-		return child;
-	}
-
-	static tk2dTextMesh Text(GameObject parent, string name) { return Child(parent, name).AddComponent<tk2dTextMesh>(); }
+	static tk2dTextMesh Text(GameObject parent, string name) { return Game.Child(parent, name).AddComponent<tk2dTextMesh>(); }
 
 	static T Group<T>(string name) where T : Component
 	{
-		GameObject go = Child(null, name, false);
+		GameObject go = Game.Child(null, name, false);
 		return go.AddComponent<T>();
 	}
 
 	static ContentListView List(GameObject layout, GameObject cell)
 	{
-		ContentListView view = Child(layout, "List").AddComponent<ContentListView>();
+		ContentListView view = Game.Child(layout, "List").AddComponent<ContentListView>();
 		view.scrollableArea = view.gameObject.AddComponent<tk2dUIScrollableArea>();
 		view.cellPrefab = cell;
 		view.verticalSpacing = 3f;
@@ -63,25 +49,25 @@ public class MultiplayerTests : IDisposable
 	// The scene's cell prefabs, as they would be loaded: active, outside the lists.
 	static GameObject ChallengeCellPrefab()
 	{
-		GameObject go = Child(null, "ChallengeCell", false);
+		GameObject go = Game.Child(null, "ChallengeCell", false);
 		ChallengeCell cell = go.AddComponent<ChallengeCell>();
 		cell.srNo = Text(go, "SrNo"); cell.name = Text(go, "Name"); cell.arenaLevel = Text(go, "Arena");
 		cell.dayOrNight = Text(go, "Level"); cell.time = Text(go, "Time");
-		cell.playable = Child(go, "Playable");
+		cell.playable = Game.Child(go, "Playable");
 		cell.playable.AddComponent<tk2dSlicedSprite>();
-		Child(cell.playable, "A").AddComponent<tk2dSlicedSprite>();
-		Child(cell.playable, "B").AddComponent<tk2dSlicedSprite>();
+		Game.Child(cell.playable, "A").AddComponent<tk2dSlicedSprite>();
+		Game.Child(cell.playable, "B").AddComponent<tk2dSlicedSprite>();
 		go.SetActive(true);
 		return go;
 	}
 
 	static GameObject FriendCellPrefab()
 	{
-		GameObject go = Child(null, "FriendCell", false);
+		GameObject go = Game.Child(null, "FriendCell", false);
 		FacebookFriendCell cell = go.AddComponent<FacebookFriendCell>();
 		cell.facebookName = Text(go, "Name");
 		cell.srNo = Text(go, "SrNo");
-		cell.profilePicGO = Child(go, "Picture");
+		cell.profilePicGO = Game.Child(go, "Picture");
 		cell.profilePicGO.AddComponent<MeshRenderer>();
 		cell.defaultMaterial = new Material();
 		go.SetActive(true);
@@ -108,36 +94,36 @@ public class MultiplayerTests : IDisposable
 		GameManager.instance.RunScene("MainMenu");
 		Engine.Step();
 		Menu m = new Menu();
-		Child(null, "LayoutManager").AddComponent<LayoutManager>();
+		Game.Child(null, "LayoutManager").AddComponent<LayoutManager>();
 
 		m.competing = Group<CompetingChallengeLayout>("groupCompetingChallenge");
 		m.card = Group<ChallengeCardLayout>("groupChallengeCard");
 		GameObject card = m.card.gameObject;
-		m.card.rider = Child(card, "Rider").AddComponent<SpriteRenderer>();
-		m.card.bike = Child(card, "Bike").AddComponent<SpriteRenderer>();
-		m.card.world = Child(card, "World").AddComponent<SpriteRenderer>();
+		m.card.rider = Game.Child(card, "Rider").AddComponent<SpriteRenderer>();
+		m.card.bike = Game.Child(card, "Bike").AddComponent<SpriteRenderer>();
+		m.card.world = Game.Child(card, "World").AddComponent<SpriteRenderer>();
 		m.card.dayOrNight = Text(card, "DayOrNight"); m.card.time = Text(card, "Time"); m.card.worldName = Text(card, "WorldName");
 		m.card.bikeName = Text(card, "BikeName"); m.card.betDetail = Text(card, "Bet"); m.card.username = Text(card, "UserName");
-		m.card.nextButton = Child(card, "Next");
+		m.card.nextButton = Game.Child(card, "Next");
 		m.card.groupCompetingChallengeLayout = m.competing;
 
 		m.challenges = Group<ChallengesLayout>("groupChallenges");
 		GameObject ch = m.challenges.gameObject;
 		m.challenges.challengeContentView = List(ch, ChallengeCellPrefab());
-		m.challenges.loadingPleaseWait = Child(ch, "Loading", false);
+		m.challenges.loadingPleaseWait = Game.Child(ch, "Loading", false);
 		m.challenges.challengeCard = m.card;
-		m.challenges.selectionWithCash = Child(ch, "Cash"); m.challenges.selectionWithoutBet = Child(ch, "NoBet");
-		m.challenges.selectionWithFuel = Child(ch, "Fuel"); m.challenges.selectionWithBike = Child(ch, "Bike");
-		m.challenges.selectionWithShield = Child(ch, "Shield"); m.challenges.selectionWithAll = Child(ch, "All");
+		m.challenges.selectionWithCash = Game.Child(ch, "Cash"); m.challenges.selectionWithoutBet = Game.Child(ch, "NoBet");
+		m.challenges.selectionWithFuel = Game.Child(ch, "Fuel"); m.challenges.selectionWithBike = Game.Child(ch, "Bike");
+		m.challenges.selectionWithShield = Game.Child(ch, "Shield"); m.challenges.selectionWithAll = Game.Child(ch, "All");
 
 		m.bet = Group<BetSelectionLayout>("groupBetSelection");
 		GameObject bet = m.bet.gameObject;
 		m.bet.title = Text(bet, "Title"); m.bet.betInfo = Text(bet, "BetInfo");
-		m.bet.selection01 = Child(bet, "Nothing").transform; m.bet.selection02 = Child(bet, "Cash").transform;
-		m.bet.selection03 = Child(bet, "Fuel").transform; m.bet.selection04 = Child(bet, "Shield").transform;
-		m.bet.selection05 = Child(bet, "Bike").transform;
-		m.bet.selectionPointer = Child(m.bet.selection01.gameObject, "Pointer").transform;
-		m.bet.plus = Child(bet, "Plus"); m.bet.minus = Child(bet, "Minus"); m.bet.ValueContainer = Child(bet, "Value");
+		m.bet.selection01 = Game.Child(bet, "Nothing").transform; m.bet.selection02 = Game.Child(bet, "Cash").transform;
+		m.bet.selection03 = Game.Child(bet, "Fuel").transform; m.bet.selection04 = Game.Child(bet, "Shield").transform;
+		m.bet.selection05 = Game.Child(bet, "Bike").transform;
+		m.bet.selectionPointer = Game.Child(m.bet.selection01.gameObject, "Pointer").transform;
+		m.bet.plus = Game.Child(bet, "Plus"); m.bet.minus = Game.Child(bet, "Minus"); m.bet.ValueContainer = Game.Child(bet, "Value");
 
 		m.throwing = Group<ThrowChallengeLayout>("groupThrowChallenge");
 		m.throwing.groupBetSelectionLayout = m.bet;
@@ -152,7 +138,7 @@ public class MultiplayerTests : IDisposable
 
 		m.pvpChallenges = Group<PvpChallengesLayout>("groupPvpChallenges");
 		m.pvpChallenges.challengeContentView = List(m.pvpChallenges.gameObject, ChallengeCellPrefab());
-		m.pvpChallenges.loadingPleaseWait = Child(m.pvpChallenges.gameObject, "Loading", false);
+		m.pvpChallenges.loadingPleaseWait = Game.Child(m.pvpChallenges.gameObject, "Loading", false);
 		m.pvpChallenges.challengeCard = m.card;
 
 		m.panel = Group<MultiplayerPanelLayout>("PopUpMultiplayer");
@@ -160,27 +146,19 @@ public class MultiplayerTests : IDisposable
 		m.panel.groupChallengesLayout = m.challenges;
 		m.panel.groupFriendsLayout = m.friends;
 
-		GameObject menu = Child(null, "groupMainMenu", false);
+		GameObject menu = Game.Child(null, "groupMainMenu", false);
 		m.main = menu.AddComponent<MainMenuLayout>();
-		m.main.signInButton = Child(menu, "SignInButton");
+		m.main.signInButton = Game.Child(menu, "SignInButton");
 		m.main.SettingButtons = new GameObject[0];
-		m.main.SocialButtons = Child(menu, "SocialButtons");
+		m.main.SocialButtons = Game.Child(menu, "SocialButtons");
 		m.main.PopUpMultiplayer = m.panel.gameObject;
 		m.main.groupPvpChallenges = m.pvpChallenges;
-		m.main.PvpBadge = Child(menu, "PvpBadge", false);
+		m.main.PvpBadge = Game.Child(menu, "PvpBadge", false);
 		m.main.PvpBadgeCount = Text(m.main.PvpBadge, "Count");
 		menu.SetActive(true);
 		Engine.Step();
-		Click(m.main, "OnButtonMultiplayer");
+		Game.Click(m.main, "OnButtonMultiplayer");
 		return m;
-	}
-
-	static void Click(Component target, string method)
-	{
-		tk2dUIItem item = new GameObject(method + "Button").AddComponent<tk2dUIItem>();
-		item.sendMessageTarget = target.gameObject;
-		item.SendMessageOnClickMethodName = method;
-		item.SimulateClick();
 	}
 
 	static List<T> Cells<T>(ContentListView view) where T : Component
@@ -208,7 +186,7 @@ public class MultiplayerTests : IDisposable
 
 	static ChallengeRaceEndUI EndScreen()
 	{
-		GameObject end = Child(null, "ChallengeEnd", false);
+		GameObject end = Game.Child(null, "ChallengeEnd", false);
 		ChallengeRaceEndUI ui = end.AddComponent<ChallengeRaceEndUI>();
 		ui.PlayerName = Text(end, "Name"); ui.Status = Text(end, "Status"); ui.Time = Text(end, "Time"); ui.PlayerAward = Text(end, "Award");
 		end.SetActive(true);
@@ -217,7 +195,7 @@ public class MultiplayerTests : IDisposable
 
 	static string OtherPlayer(string name)
 	{
-		return JsonMapper.ToObject(Post("/user/signUp", "{\"user_email\":\"" + name + "@mail.com\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\"}"))["user_id"].ToString();
+		return (Game.Post("/user/signUp", "{\"user_email\":\"" + name + "@mail.com\",\"user_password\":\"secret1\",\"user_name\":\"" + name + "\"}"))["user_id"].ToString();
 	}
 
 	static List<ChallengeCell> Listed(Menu m, string name)
@@ -240,29 +218,29 @@ public class MultiplayerTests : IDisposable
 		Thrown(OtherPlayer(zed), zed, 1, 2, 83.45, 1, 200);
 		Menu m = Started("Ann");
 
-		Click(m.panel, "OnButtonChallenges");
+		Game.Click(m.panel, "OnButtonChallenges");
 		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
 		ChallengeCell cell = Listed(m, zed)[0];
 		Assert.Equal(zed.Substring(0, 10) + "..", cell.name.text);
 		Assert.Equal("Desert Day", cell.arenaLevel.text);
-		Click(cell, "OnCellClick");
+		Game.Click(cell, "OnCellClick");
 		Assert.True(m.card.gameObject.activeSelf);
 		Assert.Equal("83'45\"", m.card.time.text);
 		Assert.Equal("BET: CASH X 200", m.card.betDetail.text);
 		Assert.Equal(zed.Substring(0, 10) + "..", m.card.username.text);
 		Assert.Equal("DESERT - 2", m.card.worldName.text);
 
-		Click(m.card, "OnButtonNext");
+		Game.Click(m.card, "OnButtonNext");
 		Assert.True(m.competing.gameObject.activeSelf && !m.card.gameObject.activeSelf && !m.challenges.gameObject.activeSelf);
 		int fuel = UserState.SharedInstance.Data.Fuel, coins = UserState.SharedInstance.Data.Coins;
-		Click(m.competing, "OnButtonNext");
+		Game.Click(m.competing, "OnButtonNext");
 		Assert.Equal("W1L1N", Application.loadedLevelName);
 		Assert.Equal(fuel - 1, UserState.SharedInstance.Data.Fuel);
 		Assert.False(GameManager.instance.levelDownloadable);
 		Assert.Equal(2, GameManager.instance.levelId);
 
 		RaceEnded(4 + 80.0);
-		Game.StepUntil(() => !Post("/get_challanges", "{}").Contains(zed));
+		Game.StepUntil(() => !Game.Post("/get_challanges", "{}").ToJson().Contains(zed));
 		Assert.Equal(coins + 200, UserState.SharedInstance.Data.Coins);
 		ChallengeRaceEndUI ui = EndScreen();
 		ui.ShowChallengeWinnerEndUI();
@@ -278,27 +256,27 @@ public class MultiplayerTests : IDisposable
 		string cy = "Cy" + Tag();
 		Menu m = Started(cy);
 		string me = UserState.SharedInstance.Data.UserId;
-		Click(m.panel, "OnButtonThrowChallenge");
+		Game.Click(m.panel, "OnButtonThrowChallenge");
 		Assert.True(m.throwing.gameObject.activeSelf && !m.main.gameObject.activeSelf);
 		Assert.Equal(-15f, m.throwing.transform.localPosition.y);
 		Game.Steps(20);
 		Assert.Equal(0f, m.throwing.transform.localPosition.y);
 
 		BikePicked("1");
-		Click(m.throwing, "OnButtonNext");
+		Game.Click(m.throwing, "OnButtonNext");
 		Assert.True(m.bet.gameObject.activeSelf && m.throwing.gameObject.activeSelf);
 		Assert.Equal("Bet : Nothing", m.bet.title.text);
-		Click(m.bet, "OnSelection02");
-		Click(m.bet, "OnButtonDecrement");
+		Game.Click(m.bet, "OnSelection02");
+		Game.Click(m.bet, "OnButtonDecrement");
 		Assert.Equal("900", m.bet.betInfo.text);
-		Click(m.bet, "OnButtonNext");
+		Game.Click(m.bet, "OnButtonNext");
 		Assert.Equal("W1L1N", Application.loadedLevelName);
 		Assert.Equal(9, UserState.SharedInstance.Data.Fuel);
 		Assert.IsType<ThrowRace>(GameManager.instance.raceManager.currentRace);
 
 		RaceEnded(4 + 70.5);
 		Game.StepUntil(() => Game.Logged("Score Posting Successed"));
-		JsonData listed = JsonMapper.ToObject(Post("/get_challanges", "{}"))["challanges"];
+		JsonData listed = (Game.Post("/get_challanges", "{}"))["challanges"];
 		JsonData mine = null;
 		for (int i = 0; i < listed.Count; i++)
 			if ((string)listed[i]["user_id"] == me) mine = listed[i];
@@ -320,37 +298,37 @@ public class MultiplayerTests : IDisposable
 			new FB.StandInFriend { Id = bob, Name = "Bob Ray", PictureUrl = "http://graph.example/bob.jpg" },
 			new FB.StandInFriend { Id = "fb" + Tag(), Name = "Christopher Robin", PictureUrl = "http://graph.example/c.jpg" } };
 
-		Click(m.panel, "OnButtonPvP");
+		Game.Click(m.panel, "OnButtonPvP");
 		Assert.Equal("Ann Lee", UserState.SharedInstance.Data.UserName);
 		Assert.True(m.friends.gameObject.activeSelf && !m.panel.gameObject.activeSelf);
 		List<FacebookFriendCell> cells = Cells<FacebookFriendCell>(m.friends.friendsContentView);
 		Assert.Equal(new[] { "Bob Ray", "Christopher.." }, cells.ConvertAll(c => c.facebookName.text));
 		Game.Steps(5);
 		Assert.NotNull(cells[0].profilePicGO.GetComponent<Renderer>().material.mainTexture);
-		Click(cells[0], "OnCellClick");
+		Game.Click(cells[0], "OnCellClick");
 		Assert.Equal("Ann Vs Bob", m.pvp.pvpTitle.text);
 		BikePicked("1");
-		Click(m.pvp, "OnButtonNext");
-		Click(m.bet, "OnSelection03");
-		Click(m.bet, "OnButtonDecrement");
-		Click(m.bet, "OnButtonNext");
+		Game.Click(m.pvp, "OnButtonNext");
+		Game.Click(m.bet, "OnSelection03");
+		Game.Click(m.bet, "OnButtonDecrement");
+		Game.Click(m.bet, "OnButtonNext");
 		Assert.Equal(Constants.MultiplayerMode.P2P, GameManager.instance.raceManager.mode);
 		RaceEnded(4 + 70.5);
 		Game.StepUntil(() => Game.Logged("Single Race"));
 
-		Post("/user/signUp", "{\"fb_id\":\"" + bob + "\",\"user_name\":\"Bob Ray\"}");
-		GameManager.instance.PopulateUserData(JsonMapper.ToObject(Post("/user/login", "{\"fb_id\":\"" + bob + "\"}")));
+		Game.Post("/user/signUp", "{\"fb_id\":\"" + bob + "\",\"user_name\":\"Bob Ray\"}");
+		GameManager.instance.PopulateUserData((Game.Post("/user/login", "{\"fb_id\":\"" + bob + "\"}")));
 		m = MainMenu();
 		Game.StepUntil(() => m.main.PvpBadge.activeSelf);
 		Assert.Equal("1", m.main.PvpBadgeCount.text);
-		Click(m.panel, "OnButtonThrowChallenge");
-		Click(m.throwing, "OnButtonBack");
+		Game.Click(m.panel, "OnButtonThrowChallenge");
+		Game.Click(m.throwing, "OnButtonBack");
 		Game.StepUntil(() => Game.Logged("update_user") && m.main.PvpBadge.activeSelf);
 		Assert.Equal("1", m.main.PvpBadgeCount.text);
-		Click(m.main, "OnButtonPvpNotification");
+		Game.Click(m.main, "OnButtonPvpNotification");
 		ChallengeCell cell = Cells<ChallengeCell>(m.pvpChallenges.challengeContentView)[0];
 		Assert.Equal("Ann Lee", cell.name.text);
-		Click(cell, "OnCellClick");
+		Game.Click(cell, "OnCellClick");
 		Assert.Equal("BET: FUEL X 9", m.card.betDetail.text);
 	}
 
@@ -364,7 +342,7 @@ public class MultiplayerTests : IDisposable
 		Thrown(xid, x, 9, 1, 50, 1, 1);
 		Menu m = Started(ann);
 		Thrown(UserState.SharedInstance.Data.UserId, ann, 1, 1, 50, 1, 1);
-		Click(m.panel, "OnButtonChallenges");
+		Game.Click(m.panel, "OnButtonChallenges");
 		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
 
 		string[][] tabs = {
@@ -372,7 +350,7 @@ public class MultiplayerTests : IDisposable
 			new[] { "SwitchToBetWithBike", "66" }, new[] { "SwitchToBetWithAllBets", "61 62 63 66" }, new[] { "SwitchToWithoutBet", "60" } };
 		foreach (string[] tab in tabs)
 		{
-			Click(m.challenges, tab[0]);
+			Game.Click(m.challenges, tab[0]);
 			Assert.Equal(tab[1], string.Join(" ", Listed(m, x).ConvertAll(c => c.time.text)));
 			Assert.Empty(Listed(m, ann));
 		}
@@ -389,21 +367,21 @@ public class MultiplayerTests : IDisposable
 		for (int i = 0; i < cases.Length; i++)
 			Thrown(yid, y, 1, 1, 70 + i, cases[i][0], cases[i][1]);
 		Menu m = Started("Bo" + Tag());
-		Click(m.panel, "OnButtonChallenges");
+		Game.Click(m.panel, "OnButtonChallenges");
 		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
 		int seen = 0;
 		foreach (string tab in new[] { "SwitchToBetWithAllBets", "SwitchToWithoutBet" })
 		{
-			Click(m.challenges, tab);
+			Game.Click(m.challenges, tab);
 			foreach (ChallengeCell cell in Listed(m, y))
 			{
 				seen++;
 				int[] c = cases[int.Parse(cell.time.text) - 70];
-				Click(cell, "OnCellClick");
+				Game.Click(cell, "OnCellClick");
 				Assert.Equal(c[2] == 1, m.card.gameObject.activeSelf);
 				Assert.Equal(c[2] == 1 ? 1f : 0.5f, cell.playable.GetComponent<tk2dSlicedSprite>().color.a);
 				if (c[2] == 1)
-					Click(m.card, "OnButtonBack");
+					Game.Click(m.card, "OnButtonBack");
 				else
 					Assert.Equal("YOU DON'T HAVE ENOUGH RESOURCES.\nREQUIRED RESOURCES (" + new[] { "", "CASH", "FUEL", "SHIELD" }[c[0]] + ":" + c[1] + ")", MainGameManagers.SharedInstance.infotext.text);
 			}
@@ -417,24 +395,24 @@ public class MultiplayerTests : IDisposable
 		string w = "W_" + Tag();
 		Thrown(OtherPlayer(w), w, 2, 3, 55.5, 2, 3, "2");
 		Menu m = Started("Cal" + Tag());
-		Click(m.panel, "OnButtonChallenges");
+		Game.Click(m.panel, "OnButtonChallenges");
 		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
-		Click(m.challenges, "SwitchToBetWithFuel");
+		Game.Click(m.challenges, "SwitchToBetWithFuel");
 		ChallengeCell cell = Listed(m, w)[0];
 		Assert.Equal("City Night", cell.arenaLevel.text);
 		Assert.Equal("Level 3", cell.dayOrNight.text);
-		Click(cell, "OnCellClick");
+		Game.Click(cell, "OnCellClick");
 		Assert.Equal("CITY - 3", m.card.worldName.text);
 		Assert.Equal("NIGHT", m.card.dayOrNight.text);
 		Assert.Equal("THE BEAST", m.card.bikeName.text);
-		Click(m.card, "OnButtonNext");
+		Game.Click(m.card, "OnButtonNext");
 
 		UserState.SharedInstance.Data.Fuel = 0;
-		Click(m.competing, "OnButtonNext");
+		Game.Click(m.competing, "OnButtonNext");
 		Assert.Equal("SORRY\n YOU DON'T  HAVE ENOUGH FUEL", MainGameManagers.SharedInstance.infotext.text);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		UserState.SharedInstance.Data.Fuel = 10;
-		Click(m.competing, "OnButtonNext");
+		Game.Click(m.competing, "OnButtonNext");
 		Assert.Equal("W1L1N", Application.loadedLevelName);
 		Assert.True(GameManager.instance.levelDownloadable);
 		Assert.Equal(2, GameManager.instance.worldId);
@@ -447,7 +425,7 @@ public class MultiplayerTests : IDisposable
 		ui.ShowChallengeDefeatEndUI();
 		Assert.Equal("You LOST", ui.Status.text);
 		Assert.Equal("-3 x Feul", ui.PlayerAward.text);
-		Game.StepUntil(() => !Post("/get_challanges", "{}").Contains(w));
+		Game.StepUntil(() => !Game.Post("/get_challanges", "{}").ToJson().Contains(w));
 	}
 
 	[Fact]
@@ -456,9 +434,9 @@ public class MultiplayerTests : IDisposable
 		Menu m = Started("Di" + Tag());
 		UserState.SharedInstance.Data.Coins = 1050;
 		UserState.SharedInstance.Data.Shields = 2;
-		Click(m.panel, "OnButtonThrowChallenge");
+		Game.Click(m.panel, "OnButtonThrowChallenge");
 		BikePicked("1");
-		Click(m.throwing, "OnButtonNext");
+		Game.Click(m.throwing, "OnButtonNext");
 		Assert.False(m.bet.selection05.gameObject.activeSelf);
 		Assert.False(m.bet.plus.activeSelf || m.bet.minus.activeSelf || m.bet.ValueContainer.activeSelf);
 		string[][] steps = {
@@ -470,20 +448,20 @@ public class MultiplayerTests : IDisposable
 			new[] { "OnSelection01", "Bet : Nothing", "0" } };
 		foreach (string[] step in steps)
 		{
-			Click(m.bet, step[0]);
+			Game.Click(m.bet, step[0]);
 			Assert.Equal(step[1] + " " + step[2], m.bet.title.text + " " + m.bet.betInfo.text);
 		}
-		Click(m.bet, "OnButtonBack");
+		Game.Click(m.bet, "OnButtonBack");
 		UserState.SharedInstance.Data.Bikes.Add(new UserBikeModel { Id = "2", Name = "The Phantom" });
 		BikePicked("2");
-		Click(m.throwing, "OnButtonNext");
+		Game.Click(m.throwing, "OnButtonNext");
 		Assert.True(m.bet.selection05.gameObject.activeSelf);
-		Click(m.bet, "OnSelection05");
+		Game.Click(m.bet, "OnSelection05");
 		Assert.Equal("Bet : Bike The Phantom", m.bet.title.text + " " + m.bet.betInfo.text);
 		Assert.Same(m.bet.selection05, m.bet.selectionPointer.parent);
 
 		UserState.SharedInstance.Data.Fuel = 0;
-		Click(m.bet, "OnButtonNext");
+		Game.Click(m.bet, "OnButtonNext");
 		Assert.Equal("SORRY\n YOU DON'T  HAVE ENOUGH FUEL", MainGameManagers.SharedInstance.infotext.text);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal(0, UserState.SharedInstance.Data.Fuel);
@@ -495,7 +473,7 @@ public class MultiplayerTests : IDisposable
 		Menu m = Started("Eve" + Tag());
 		string fb = "fb" + Tag();
 		FB.StandInUser = new FB.StandInAccount { Id = fb, Name = "Eve Fox" };
-		Click(m.panel, "OnButtonPvP");
+		Game.Click(m.panel, "OnButtonPvP");
 		Assert.True(MainGameManagers.SharedInstance.facebookPopup.activeSelf);
 		MainGameManagers.SharedInstance.FacebookPopupOnAttach();
 		Game.StepUntil(() => m.friends.gameObject.activeSelf);
@@ -503,7 +481,7 @@ public class MultiplayerTests : IDisposable
 
 		m = Started("Fay" + Tag(), "fb" + Tag());
 		FB.StandInUser = new FB.StandInAccount { Id = fb, Name = "Eve Fox" };
-		Click(m.panel, "OnButtonPvP");
+		Game.Click(m.panel, "OnButtonPvP");
 		Assert.StartsWith("THIS FACEBOOK ACCOUNT IS ALREADY ASSOCIATED", MainGameManagers.SharedInstance.infotext.text);
 		Assert.False(m.friends.gameObject.activeSelf);
 		Assert.True(m.panel.gameObject.activeSelf);

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -50,26 +48,16 @@ public class RaceTests
 
 	static BaseRace Single() { return New("SinglePlayRace", UserState.SharedInstance.SelectedBike, "type1"); }
 
-	static JsonData Call(string path, string json = null)
-	{
-		using (HttpClient http = new HttpClient())
-		{
-			HttpResponseMessage reply = json == null ? http.GetAsync(Game.ServerUrl + path).Result
-				: http.PostAsync(Game.ServerUrl + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
-			return JsonMapper.ToObject(reply.Content.ReadAsStringAsync().Result);
-		}
-	}
-
 	/// <summary>A user made on the server; the game takes it as signed in.</summary>
 	static string SignUp(string email)
 	{
-		string id = (string)Call("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"pw\",\"user_name\":\"" + email + "\"}")["user_id"];
+		string id = (string)Game.Post("/user/signUp", "{\"user_email\":\"" + email + "\",\"user_password\":\"pw\",\"user_name\":\"" + email + "\"}")["user_id"];
 		UserState.SharedInstance.Data.UserId = id;
 		UserState.SharedInstance.Data.UserName = email;
 		return id;
 	}
 
-	static JsonData Login(string email) { return Call("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"pw\"}"); }
+	static JsonData Login(string email) { return Game.Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"pw\"}"); }
 
 	/// <summary>The first scene started (game connect answered), then W1L1N loaded with its objects.</summary>
 	static Scene Race(int level = 1)
@@ -266,7 +254,7 @@ public class RaceTests
 		Assert.Equal(time, PrefsManager.Load<LevelBestScore>("W1L1").score);
 		Assert.True(PrefsManager.Load<LevelBestScore>("W1L1").shouldPost);
 		Assert.Equal(2, WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels);
-		Assert.Equal(time, (double)Call("/getlevelScore?world_id=1&user_id=" + id)["user_score"][0], 3);
+		Assert.Equal(time, (double)Game.Post("/getlevelScore?world_id=1&user_id=" + id, "")["user_score"][0], 3);
 		Assert.Equal(2, (int)Login(email)["user_unlocked_levels"]);
 	}
 
@@ -330,7 +318,7 @@ public class RaceTests
 
 	static JsonData Thrown(string userId)
 	{
-		JsonData all = Call("/my_challanges?user_id=" + userId)["challanges"];
+		JsonData all = Game.Post("/my_challanges?user_id=" + userId, "")["challanges"];
 		return all;
 	}
 

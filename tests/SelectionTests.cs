@@ -1,5 +1,4 @@
 using System;
-using System.Net.Http;
 using UnityEngine;
 using UnityEngine.Cloud.Analytics;
 using Xunit;
@@ -10,23 +9,15 @@ using Xunit;
 /// </summary>
 public class SelectionTests
 {
-	static GameObject Child(GameObject parent, string name, bool active = true)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		child.SetActive(active);
-		return child;
-	}
-
 	static T Add<T>(GameObject parent, string name) where T : Component
 	{
-		return Child(parent, name).AddComponent<T>();
+		return Game.Child(parent, name).AddComponent<T>();
 	}
 
 	// A tk2d button: its click sends method to target.
 	static GameObject Button(GameObject parent, string name, GameObject target, string method)
 	{
-		GameObject b = Child(parent, name);
+		GameObject b = Game.Child(parent, name);
 		tk2dUIItem item = b.AddComponent<tk2dUIItem>();
 		item.sendMessageTarget = target;
 		item.SendMessageOnClickMethodName = method;
@@ -48,19 +39,13 @@ public class SelectionTests
 		get { return MainGameManagers.SharedInstance.infotext.text; }
 	}
 
-	static string Post(string path, string json)
-	{
-		using (HttpClient http = new HttpClient())
-			return http.PostAsync(Game.ServerUrl + path, new StringContent(json)).Result.Content.ReadAsStringAsync().Result;
-	}
-
 	// The first scene started, a user signed up on the server and signed in through the game.
 	static string StartSignedIn()
 	{
 		Game.Fresh();
 		Game.Start();
 		string fb = "fb" + Guid.NewGuid().ToString("N");
-		Post("/user/signUp", "{\"fb_id\":\"" + fb + "\",\"user_name\":\"Ann\"}");
+		Game.Post("/user/signUp", "{\"fb_id\":\"" + fb + "\",\"user_name\":\"Ann\"}");
 		bool done = false;
 		GameManager.instance.LoginWithFb(fb, ok => done = ok);
 		Game.StepUntil(() => done);
@@ -99,24 +84,24 @@ public class SelectionTests
 		GameObject go = new GameObject("WorldsUI");
 		go.SetActive(false);
 		WorldsUIController w = go.AddComponent<WorldsUIController>();
-		w.downloadingCoolider = Child(go, "Collider", false);
+		w.downloadingCoolider = Game.Child(go, "Collider", false);
 		w.progressBar = Add<tk2dUIProgressBar>(go, "Progress");
 		w.percentageText = Add<tk2dTextMesh>(go, "Percentage");
 		w.WorldButtonsConatiner = new GameObject("WorldButtons");
-		w.WorldsPanel = Child(go, "WorldsPanel");
-		w.worldPanel = Child(go, "WorldPanel");
+		w.WorldsPanel = Game.Child(go, "WorldsPanel");
+		w.worldPanel = Game.Child(go, "WorldPanel");
 		w.worldStaticSprite = Add<SpriteRenderer>(go, "WorldImage");
 		w.paneScroller = Add<tk2dUIScrollableArea>(go, "Scroller");
 		w.worldBPrefb = ButtonPrefab<CustomeWUIButton>("WorldButton");
 		CustomeWUIButton wb = w.worldBPrefb.GetComponent<CustomeWUIButton>();
 		wb.worldNameText = Add<tk2dTextMesh>(w.worldBPrefb, "Name");
-		wb.playBtn = Child(w.worldBPrefb, "Play");
-		wb.downloadBtn = Child(w.worldBPrefb, "Download");
-		w.CustomSwipeScript = Child(go, "Swipe").AddComponent<swipeObjects>();
+		wb.playBtn = Game.Child(w.worldBPrefb, "Play");
+		wb.downloadBtn = Game.Child(w.worldBPrefb, "Download");
+		w.CustomSwipeScript = Game.Child(go, "Swipe").AddComponent<swipeObjects>();
 		w.CustomSwipeScript.enabled = false;
 		w.CustomSwipeScript.initialValue = 5f;
-		w.MainLevelPanel = Child(go, "LevelPanel", false);
-		w.LevelsParentObject = Child(w.MainLevelPanel, "Levels");
+		w.MainLevelPanel = Game.Child(go, "LevelPanel", false);
+		w.LevelsParentObject = Game.Child(w.MainLevelPanel, "Levels");
 		w.badges = new[] { Blank(), Blank(), Blank() };
 		w.Buttons = new GameObject[11];
 		for (int i = 0; i < 5; i++)
@@ -124,7 +109,7 @@ public class SelectionTests
 			GameObject level = Button(w.LevelsParentObject, "Level" + (i + 1), go, "Level" + (i + 1) + "Click");
 			level.AddComponent<BoxCollider>();
 			level.AddComponent<SpriteRenderer>();
-			Child(level, "Locked");
+			Game.Child(level, "Locked");
 			Add<SpriteRenderer>(level, "Badge");
 			w.Buttons[i] = level;
 		}
@@ -132,7 +117,7 @@ public class SelectionTests
 		w.Buttons[5] = Button(go, "Prev", go, "PrevButtonClick");
 		w.Buttons[6] = Button(go, "Next", go, "NextButtonClick");
 		for (int i = 7; i < 11; i++)
-			w.Buttons[i] = Child(go, "Button" + i);
+			w.Buttons[i] = Game.Child(go, "Button" + i);
 		w.GoldText = Add<tk2dTextMesh>(go, "Gold");
 		w.SilverText = Add<tk2dTextMesh>(go, "Silver");
 		w.BronzeText = Add<tk2dTextMesh>(go, "Bronze");
@@ -174,10 +159,10 @@ public class SelectionTests
 		g.fuelcounter = Add<tk2dTextMesh>(go, "Fuel");
 		g.fuel2counter = Add<tk2dTextMesh>(go, "Fuel2");
 		g.bikeName = Add<tk2dTextMesh>(go, "BikeName");
-		g.dummyBikeGameObject = Child(go, "DummyBike");
-		g.QuickInfo = Child(go, "QuickInfo", false);
+		g.dummyBikeGameObject = Game.Child(go, "DummyBike");
+		g.QuickInfo = Game.Child(go, "QuickInfo", false);
 		g.QuickInfoText = Add<tk2dTextMesh>(g.QuickInfo, "Text");
-		g.downloadingCoolider = Child(go, "Collider", false);
+		g.downloadingCoolider = Game.Child(go, "Collider", false);
 		go.SetActive(true);
 		return g;
 	}
@@ -188,24 +173,24 @@ public class SelectionTests
 		GameObject go = new GameObject("Store");
 		go.SetActive(false);
 		StoreController st = go.AddComponent<StoreController>();
-		st.customSwipeScript = Child(go, "Swipe").AddComponent<swipeObjects>();
+		st.customSwipeScript = Game.Child(go, "Swipe").AddComponent<swipeObjects>();
 		st.customSwipeScript.enabled = false;
-		st.MainInventryDialogBox = Child(go, "Dialog");
+		st.MainInventryDialogBox = Game.Child(go, "Dialog");
 		tk2dUITiledProgressBar[] s = Sliders(go);
 		st.SliderSpeed = s[0]; st.SliderBoost = s[1]; st.SliderHandling = s[2]; st.SliderAcceleration = s[3];
-		st.BikesTab = Child(go, "BikesTab");
-		st.InventryTab = Child(go, "InventoryTab");
-		st.CharactersTab = Child(go, "CharactersTab");
-		st.downloadingCoolider = Child(go, "Collider", false);
+		st.BikesTab = Game.Child(go, "BikesTab");
+		st.InventryTab = Game.Child(go, "InventoryTab");
+		st.CharactersTab = Game.Child(go, "CharactersTab");
+		st.downloadingCoolider = Game.Child(go, "Collider", false);
 		string[] methods = { "PrevBike", "NextBike", "PurchaseBike", "", "StartDownloadingBike", "SellBike", "BuyInventory", "StartDownloadingChar", "BuyFuel", "PopulateCharacterButtonsPanel", "", "", "" };
 		st.Buttons = new GameObject[methods.Length];
 		for (int i = 0; i < methods.Length; i++)
 			st.Buttons[i] = Button(go, "Button" + i, go, methods[i]);
 		st.progressBar = Add<tk2dUIProgressBar>(go, "Progress");
 		st.percentageText = Add<tk2dTextMesh>(go, "Percentage");
-		st.dummyBikeGameObject = Child(go, "DummyBike");
+		st.dummyBikeGameObject = Game.Child(go, "DummyBike");
 		st.currentBikeGameObject = st.dummyBikeGameObject;
-		st.worldPanel = Child(go, "Panel");
+		st.worldPanel = Game.Child(go, "Panel");
 		st.worldBPrefb = ButtonPrefab<CustomBikeButton>("StoreButton");
 		Add<SpriteRenderer>(st.worldBPrefb, "Image");
 		st.worldBPrefb.GetComponent<CustomBikeButton>().LoadingSprite = Blank();
@@ -223,7 +208,7 @@ public class SelectionTests
 		st.bikePanel = new GameObject("BikePanel");
 		st.characterPanel = new GameObject("CharacterPanel");
 		st.inventoryPanel = new GameObject("InventoryPanel");
-		st.bikeDescription = Child(go, "Description");
+		st.bikeDescription = Game.Child(go, "Description");
 		go.SetActive(true);
 		Game.Steps(1);
 		return st;
@@ -236,7 +221,7 @@ public class SelectionTests
 
 	static T Selection<T>(GameObject parent, string name) where T : QuickSelection
 	{
-		GameObject go = Child(parent, name);
+		GameObject go = Game.Child(parent, name);
 		T q = go.AddComponent<T>();
 		q.buttonUp = Button(go, "Up", go, "OnUpPressed");
 		q.buttonDown = Button(go, "Down", go, "OnDownPressed");
@@ -248,8 +233,8 @@ public class SelectionTests
 	{
 		GameObject root = new GameObject("Layouts");
 		root.AddComponent<LayoutManager>();
-		BaseLayout menu = Child(root, "Menu").AddComponent<BaseLayout>();
-		GameObject go = Child(root, "QuickRace", false);
+		BaseLayout menu = Game.Child(root, "Menu").AddComponent<BaseLayout>();
+		GameObject go = Game.Child(root, "QuickRace", false);
 		BaseLayout layout = go.AddComponent<BaseLayout>();
 		bike = Selection<QuickSelectionBike>(go, "Bike");
 		tk2dUITiledProgressBar[] s = Sliders(bike.gameObject);
@@ -257,7 +242,7 @@ public class SelectionTests
 		bike.bikeImage = Add<SpriteRenderer>(bike.gameObject, "Image");
 		bike.bikeName = Add<tk2dTextMesh>(bike.gameObject, "Name");
 		bike.NextButtonCollider = Button(bike.gameObject, "Download", bike.gameObject, "OnQuickDownload").AddComponent<BoxCollider>();
-		bike.quickInfo = Child(bike.gameObject, "Info");
+		bike.quickInfo = Game.Child(bike.gameObject, "Info");
 		bike.quickInfoText = Add<tk2dTextMesh>(bike.quickInfo, "Text");
 		rider = Selection<QuickSelectionRider>(go, "Rider");
 		rider.riderName = Add<tk2dTextMesh>(rider.gameObject, "Name");
@@ -270,7 +255,7 @@ public class SelectionTests
 		world.worldImage = Add<SpriteRenderer>(world.gameObject, "Image");
 		world.quickSelectionLevel = level;
 		world.NextButtonCollider = Button(world.gameObject, "Download", world.gameObject, "OnQuickDownload").AddComponent<BoxCollider>();
-		world.quickInfo = Child(world.gameObject, "Info");
+		world.quickInfo = Game.Child(world.gameObject, "Info");
 		world.quickInfoText = Add<tk2dTextMesh>(world.quickInfo, "Text");
 		LayoutManager.instance.Push(menu, () => { });
 		LayoutManager.instance.Push(layout, () => { });
@@ -282,7 +267,7 @@ public class SelectionTests
 	public void Worlds_ScoresFromServer_Medals_Cup_Slide_DownloadWorld_StartLevel()
 	{
 		string user = StartSignedIn();
-		Post("/post_score", "{\"user_id\":\"" + user + "\",\"user_score_json\":{\"1\":{\"1\":{\"score\":38.5},\"2\":{\"score\":48.0},\"3\":{\"score\":59.0},\"4\":{\"score\":56.0}}}}");
+		Game.Post("/post_score", "{\"user_id\":\"" + user + "\",\"user_score_json\":{\"1\":{\"1\":{\"score\":38.5},\"2\":{\"score\":48.0},\"3\":{\"score\":59.0},\"4\":{\"score\":56.0}}}}");
 		WorldsUIController w = WorldsScene();
 		Game.StepUntil(() => PrefsManager.Load<LevelBestScore>("W1L4") != null);
 		Assert.Equal(59.0, PrefsManager.Load<LevelBestScore>("W1L3").score);
@@ -411,8 +396,8 @@ public class SelectionTests
 		Assert.False(game.isBikeoffline);
 		Assert.Equal("type3", game.raceManager.currentRace.BikeType);
 		Assert.Equal(9, UserState.SharedInstance.Data.Fuel);
-		Game.StepUntil(() => Post("/gameConnect", "{\"user_id\":\"" + user + "\"}").Contains("\"user_fuel\":9"));
-		Assert.Contains("\"bike_id\":\"3\"", Post("/gameConnect", "{\"user_id\":\"" + user + "\"}"));
+		Game.StepUntil(() => Game.Post("/gameConnect", "{\"user_id\":\"" + user + "\"}").ToJson().Contains("\"user_fuel\":9"));
+		Assert.Contains("\"bike_id\":\"3\"", Game.Post("/gameConnect", "{\"user_id\":\"" + user + "\"}").ToJson());
 	}
 
 	[Fact]

@@ -13,17 +13,6 @@ public class StartTests
 			Game.NewSingleton(t);
 	}
 
-	/// <summary>An account on the server stand-in, made as the sign-up screen makes it; gives its user id.</summary>
-	static string SignUp(string email)
-	{
-		using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-		{
-			string body = "{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"Ann\"}";
-			string reply = http.PostAsync(Game.ServerUrl + "/user/signUp", new System.Net.Http.StringContent(body)).Result.Content.ReadAsStringAsync().Result;
-			return LitJson.JsonMapper.ToObject(reply)["user_id"].ToString();
-		}
-	}
-
 	[Fact]
 	public void FirstRun_FillsFromDefaultData_GameConnectSyncsCatalogue_DownloadsWorldUi()
 	{
@@ -61,7 +50,7 @@ public class StartTests
 	{
 		Game.Fresh();
 		Game.Start();
-		UserState.SharedInstance.Data.UserId = SignUp("pending@example.com");
+		UserState.SharedInstance.Data.UserId = (string)Game.Post("/user/signUp", "{\"user_email\":\"pending@example.com\",\"user_password\":\"secret1\"}")["user_id"];
 		UserState.SharedInstance.SaveUser();
 		PrefsManager.Save("W1L2", new LevelBestScore { score = 47.5, shouldPost = true });
 		Restart();
