@@ -88,6 +88,64 @@ public static class Game
 		return child;
 	}
 
+	/// <summary>
+	/// The bike prefab that Resources holds under path, registered with the parts the scripts look up:
+	/// PlayerController on the root; its UserBike child with rigidbody, SuperBike, SwipeControl,
+	/// UserBikeParticles and sounds; its own rider, Character; parts that blink. Its root stands in lane 1.
+	/// </summary>
+	public static GameObject BikePrefab(string path)
+	{
+		GameObject root = Child(null, path, false);
+		root.transform.position = new Vector3(0, 0, 2.32f);
+		GameObject bike = Child(root, "UserBike");
+		bike.transform.localPosition = new Vector3(0, 0, 0.23f);
+		bike.AddComponent<Rigidbody>().isKinematic = true;
+		Child(bike, "Back Shocks");
+		Child(bike, "Front Shoks");
+		SwipeControl swipe = bike.AddComponent<SwipeControl>();
+		swipe.bike = bike;
+		swipe.vehicle = bike.AddComponent<SuperBike>();
+		swipe.laneSwitchingSound = Child(bike, "LaneSound").AddComponent<AudioSource>();
+		swipe.raceEndSound = Child(bike, "EndSound").AddComponent<AudioSource>();
+		swipe.mudPatchSound = Child(bike, "MudSound").AddComponent<AudioSource>();
+		swipe.Boostparticals = new GameObject[0];
+		swipe.bikeLane = 1;
+		swipe.dragDistance = 50;
+		UserBikeParticles particles = bike.AddComponent<UserBikeParticles>();
+		particles.boostFlame = Child(bike, "BoostFlame").AddComponent<ParticleSystem>();
+		particles.boostWhiteFlash = Child(bike, "BoostFlash").AddComponent<ParticleSystem>();
+		particles.dust = Child(bike, "Dust").AddComponent<ParticleSystem>();
+		particles.userControls = swipe;
+		PlayerController player = root.AddComponent<PlayerController>();
+		player.bike = bike;
+		player.swipe = swipe;
+		player.staticCharacter = RiderParts(Child(bike, "Character"));
+		player.staticBikerMesh = new GameObject[2];
+		player.blinkingObjects = new GameObject[7];
+		for (int i = 0; i < 7; i++)
+			(player.blinkingObjects[i] = Child(root, "Part" + i)).AddComponent<MeshRenderer>();
+		player.crashSound = Child(root, "CrashSound").AddComponent<AudioSource>();
+		root.AddComponent<SheildController>().blinkingObjects = player.blinkingObjects;
+		Engine.RegisterPrefab(path, root);
+		return root;
+	}
+
+	/// <summary>The rider prefab Female, registered: an animator and the meshes that the bike's crash swaps.</summary>
+	public static GameObject FemalePrefab()
+	{
+		GameObject rider = RiderParts(Child(null, "Female", false));
+		rider.AddComponent<Animator>();
+		Engine.RegisterPrefab("Female", rider);
+		return rider;
+	}
+
+	static GameObject RiderParts(GameObject rider)
+	{
+		Child(rider, "face").AddComponent<SkinnedMeshRenderer>();
+		Child(rider, "Male_Biker").AddComponent<SkinnedMeshRenderer>();
+		return rider;
+	}
+
 	/// <summary>A tk2d button of the scene whose click sends method to target, clicked.</summary>
 	public static void Click(Component target, string method)
 	{

@@ -6,9 +6,9 @@ using Xunit;
 
 /// <summary>
 /// The race (job 11), its result (job 12) and achievements (job 13), on the race scene's objects
-/// made as W1L1N would hold them. The bike prefab's content (its parts' names, the lane offset of
-/// its parent) is made up here; the track is not, so a ray down hits nothing and the bike never
-/// lands unless a test takes the physics' part (SuperBike off, oneGrounded set).
+/// made as W1L1N would hold them; the bike spawns from its prefab, whose content (Game.BikePrefab)
+/// is made up; the track is not, so a ray down hits nothing and the bike never lands unless a test
+/// takes the physics' part (SuperBike off, oneGrounded set).
 /// </summary>
 public class RaceTests
 {
@@ -22,7 +22,7 @@ public class RaceTests
 		public SuperBike vehicle;
 		public PlayerController player;
 		public StartLights lights;
-		public GameObject[] blinking = new GameObject[7];
+		public GameObject[] blinking;
 	}
 
 	static GameObject Obj(string name, GameObject parent = null)
@@ -60,13 +60,13 @@ public class RaceTests
 	static JsonData Login(string email) { return Game.Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"pw\"}"); }
 
 	/// <summary>The first scene started (game connect answered), then W1L1N loaded with its objects.</summary>
-	static Scene Race(int level = 1)
+	static Scene Race(BIKE_TYPE pick = BIKE_TYPE.Bike2)
 	{
 		Game.Fresh();
 		Game.Start();
 		UserState.SharedInstance.SelectedBike = UserState.SharedInstance.Data.Bikes[0];
 		WorldsManager.SharedInstance.CurrentWorldNo = 1;
-		WorldsManager.SharedInstance.CurrentLevelNo = level;
+		WorldsManager.SharedInstance.CurrentLevelNo = 1;
 		Application.LoadLevel("W1L1N");
 		Game.Steps(1);
 		// Where a race quit midway leaves the GameManager (it outlives the scene).
@@ -118,49 +118,54 @@ public class RaceTests
 		events.GoundHit = Obj("GroundHit");
 		events.MudParticle = Obj("Mud");
 		events.BikeSpawn = Obj("BikeSpawn");
-		s.vehicles = Obj("VehicleManager").AddComponent<VehicleManager>();
+		// The level generator places the level, then VehicleManager spawns the picked bike.
+		GameObject manager = Obj("VehicleManager");
+		manager.SetActive(false);
+		s.vehicles = manager.AddComponent<VehicleManager>();
 		s.vehicles.animatedCam = s.animatedCam.animation;
 		s.vehicles.StartLevelGui = Obj("StartLevelGui");
+		s.vehicles.hudSpawn = Obj("HudSpawn");
+		s.vehicles.BikePoolManager = Obj("BikePoolManager");
+		s.vehicles.loading = Obj("Loading");
+		s.vehicles.UpBtn = GameObject.Find("Up").GetComponent<GUITexture>();
+		s.vehicles.DownBtn = GameObject.Find("Down").GetComponent<GUITexture>();
+		s.vehicles.bikesAI = new[] { 1, 2, 3 }.Select(i => Game.Child(null, "AIBike" + i, false).AddComponent<SwipeControl>()).ToArray();
+		LevelGenerator generator = Obj("LevelGenerator").AddComponent<LevelGenerator>();
+		generator.vehicleManager = manager;
+		generator.loading = s.vehicles.loading;
 
-		// The player's bike as VehicleManager spawns it: lane 1 is at z 2.55, local z 0.23.
-		s.root = Obj("PlayerBike1");
-		s.root.transform.position = new Vector3(0, 0, 2.32f);
-		s.userBike = Obj("UserBike", s.root);
-		s.userBike.transform.localPosition = new Vector3(0, 0, 0.23f);
-		s.userBike.AddComponent<Rigidbody>().isKinematic = true;
-		s.vehicle = s.userBike.AddComponent<SuperBike>();
-		Obj("Back Shocks", s.userBike);
-		Obj("Front Shoks", s.userBike);
-		s.swipe = s.userBike.AddComponent<SwipeControl>();
-		s.swipe.bike = s.userBike;
-		s.swipe.vehicle = s.vehicle;
-		s.swipe.laneSwitchingSound = With<AudioSource>(s.userBike, "LaneSound");
-		s.swipe.raceEndSound = With<AudioSource>(s.userBike, "EndSound");
-		s.swipe.mudPatchSound = With<AudioSource>(s.userBike, "MudSound");
-		s.swipe.Boostparticals = new GameObject[0];
-		s.swipe.bikeLane = 1;
-		s.swipe.dragDistance = 50;
-		// As VehicleManager.SetBikePhysics copies them (the editor's values).
-		s.swipe.accel = 1.48f;
-		s.swipe.topVelocity = 24.5f;
-		s.swipe.steeringSpeed = 3.9f;
-		s.swipe.boostTime = 3;
-		for (int i = 0; i < 7; i++)
-			s.blinking[i] = Shown("Part" + i, s.root);
-		GameObject rider = Obj("Rider", s.userBike);
-		Shown("face", rider);
-		Shown("Male_Biker", rider);
-		s.player = s.root.AddComponent<PlayerController>();
-		s.player.bike = s.userBike;
-		s.player.swipe = s.swipe;
-		s.player.staticCharacter = rider;
-		s.player.staticBikerMesh = new GameObject[2];
-		s.player.blinkingObjects = s.blinking;
-		s.player.crashSound = With<AudioSource>(s.root, "CrashSound");
-		SheildController shield = s.root.AddComponent<SheildController>();
-		shield.blinkingObjects = s.blinking;
-		Game.Steps(1);
+		// The garage's pick (StartRace) of the built-in bike, or the splash's; the rider's pick and dress; the editor's physics.
+		Game.BikePrefab("Player" + pick);
+		Game.FemalePrefab();
+		GameManager game = GameManager.instance;
+		game.SetBikeSelection(pick);
+		game.isBikeoffline = true;
+		game.currentBike = WorldsManager.SharedInstance.Bikes[0];
+		game.currentcharacter = WorldsManager.SharedInstance.characters[0];
+		game.characterBodyMat = new Texture2D(1, 1);
+		game.levelId = 1;
+		game.accel = 1.48f;
+		game.topVelocity = 24.5f;
+		game.steeringSpeed = 3.9f;
+		game.boostTime = 3;
+		Game.Steps(2);
+		s.root = GameObject.Find("Player" + pick + "(Clone)");
+		s.player = s.root.GetComponent<PlayerController>();
+		s.userBike = s.player.bike;
+		s.swipe = s.player.swipe;
+		s.vehicle = (SuperBike)s.swipe.vehicle;
+		s.blinking = s.player.blinkingObjects;
 		return s;
+	}
+
+	[Fact]
+	public void Race_SplashPickBike1_SpawnsPlayerBike1_DressesItsOwnRider()
+	{
+		Scene s = Race(BIKE_TYPE.Bike1);
+		Assert.Equal("Character", s.player.staticCharacter.name);
+		Assert.Same(GameManager.instance.characterBodyMat, s.player.staticCharacter.transform.FindChild("Male_Biker").renderer.materials[0].mainTexture);
+		Assert.True(s.vehicles.hudSpawn.activeSelf && s.vehicles.BikePoolManager.activeSelf);
+		Assert.Equal(1.48f, s.swipe.accel);
 	}
 
 	/// <summary>The start screen's Play button, then the intro animation's end event.</summary>
@@ -194,9 +199,12 @@ public class RaceTests
 	static float LaneZ(Scene s) { return s.userBike.transform.position.z; }
 
 	[Fact]
-	public void Race_IntroThenPlayLevel_StartsClockAndLights_KeyChangesLane_ShieldLetsThrough_FinishStopsPlay()
+	public void Race_SpawnsPickedBikeAndRider_IntroThenPlayLevel_StartsClockAndLights_KeyChangesLane_ShieldLetsThrough_FinishStopsPlay()
 	{
 		Scene s = Race();
+		Assert.Same(s.userBike, s.player.staticCharacter.transform.parent.gameObject);
+		Assert.Equal("Female(Clone)", s.player.staticCharacter.name);
+		Assert.Equal(3.9f, s.swipe.steeringSpeed);
 		s.vehicles.PlayGame();
 		Game.Steps(1);
 		Assert.True(s.animatedCam.animation.isPlaying);

@@ -163,6 +163,9 @@ public class SelectionTests
 		g.QuickInfo = Game.Child(go, "QuickInfo", false);
 		g.QuickInfoText = Add<tk2dTextMesh>(g.QuickInfo, "Text");
 		g.downloadingCoolider = Game.Child(go, "Collider", false);
+		CharacterController riders = Add<CharacterController>(go, "Riders");
+		riders.buttons = new[] { Game.Child(go, "RiderPrev"), Game.Child(go, "RiderNext") };
+		riders.characterName = Add<tk2dTextMesh>(go, "RiderName");
 		go.SetActive(true);
 		return g;
 	}
@@ -360,11 +363,12 @@ public class SelectionTests
 	}
 
 	[Fact]
-	public void Garage_FreeBikes_Next_Download_Purchase_StartRaceCostsFuel()
+	public void Garage_BuiltInBikeTurns_RiderShown_FreeBikes_Next_Download_Purchase_StartRaceCostsFuel()
 	{
 		string user = StartSignedIn();
 		QuickDownloads();
-		UserState.SharedInstance.Data.Bikes[0].onBet = 1;
+		Game.BikePrefab("PlayerBike2");
+		Game.FemalePrefab();
 		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[1]);
 		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[2]);
 		UserState.SharedInstance.Data.Shields = 2;
@@ -372,7 +376,14 @@ public class SelectionTests
 		Game.Steps(30);
 		Assert.Equal(new[] { "2", "0", "10" }, new[] { g.ShieldCount.text, g.BoastCounter.text, g.fuelcounter.text });
 		Assert.Equal(7, g.SliderSpeed.Value);
+		Assert.Equal("PlayerBike2(Clone)", g.currentBikeGameObject.name);
+		Assert.False(g.currentBikeGameObject.GetComponent<PlayerController>().enabled);
+		Assert.Equal(17.5f, g.currentBikeGameObject.transform.eulerAngles.y, 1);
+		Assert.True(GameObject.Find("Female(Clone)"));
+		Assert.Equal("FEMALE", g.GetComponentInChildren<CharacterController>().characterName.text);
+		Assert.Equal("Female", GameManager.instance.currentcharacter.ItemName);
 
+		Click(g.Buttons[1]);
 		Click(g.Buttons[1]);
 		Assert.Equal("THE RED PANTHER", g.bikeName.text);
 		Assert.False(g.Buttons[1].activeSelf || g.Buttons[3].activeSelf);
@@ -405,8 +416,7 @@ public class SelectionTests
 	{
 		Game.Fresh();
 		Game.Start();
-		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[1]);
-		UserState.SharedInstance.Data.Bikes[0].onBet = 1;
+		Game.BikePrefab("PlayerBike2");
 		UserState.SharedInstance.Data.Fuel = 0;
 		GarageController g = GarageScene();
 		Game.Steps(1);
@@ -417,7 +427,7 @@ public class SelectionTests
 	}
 
 	[Fact]
-	public void Store_BuyDownloadSellBike_DownloadCharacter_BuyFuel()
+	public void Store_BuyDownloadSellBike_ShowDownloadCharacter_BuyFuel_ShowInventory()
 	{
 		string user = StartSignedIn();
 		UnityAnalytics.StandInEvents.Clear();
@@ -449,7 +459,9 @@ public class SelectionTests
 		Assert.Equal(750, UserState.SharedInstance.Data.Coins);
 		Assert.Single(UserState.SharedInstance.Data.Bikes);
 
+		Game.FemalePrefab();
 		Click(st.Buttons[9]);
+		Assert.Equal("Female(Clone)", st.currentBikeGameObject.name);
 		Click(StoreButton("CharacterPanel", 1));
 		Assert.Equal("RACER", st.bikeName.text);
 		Click(st.Buttons[7]);
@@ -460,6 +472,14 @@ public class SelectionTests
 		Click(st.Buttons[8]);
 		Game.StepUntil(() => UserState.SharedInstance.Data.Coins == 700);
 		Assert.Equal(11, UserState.SharedInstance.Data.Fuel);
+
+		Game.Click(st, "PopulateInventoryButtonsPanel");
+		Assert.Equal("GAS TANK", st.currentBikeGameObject.name);
+		Click(StoreButton("InventoryPanel", 1));
+		Assert.Equal("Shield", st.currentBikeGameObject.name);
+		Click(StoreButton("InventoryPanel", 2));
+		Assert.Equal(new[] { "NOS", "Nos" }, new[] { st.bikeName.text, st.currentBikeGameObject.name });
+		Assert.Equal("TOTAL :0", st.TotalRemaining.text);
 	}
 
 	[Fact]

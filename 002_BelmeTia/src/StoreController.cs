@@ -298,6 +298,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 		Buttons [6].SetActive (false);
 		Buttons [12].SetActive (false);
 		TotalRemaining.gameObject.SetActive (false);
+		InstantiateCharacterinStore (currentCharacter.ItemId, currentCharacter.assetURL, currentCharacter.ItemName);
 	}
 
 	// not in used

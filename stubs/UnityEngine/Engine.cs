@@ -33,11 +33,27 @@ namespace UnityEngine
 		static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<Coroutine> invocations = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		internal static int frame;
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 		internal static void Unregister(GameObject go) { objects.Remove(go); }
 		internal static List<GameObject> Objects() { return new List<GameObject>(objects); }
+
+		/// <summary>Keeps prefab (built inactive by the host, with the parts the scripts look up) outside the scene, as what Resources.Load gives for path; Instantiate clones it active into the scene.</summary>
+		public static void RegisterPrefab(string path, GameObject prefab)
+		{
+			foreach (Transform t in prefab.GetComponentsInChildren<Transform>(true)) objects.Remove(t.gameObject);
+			prefab.active = true;
+			prefabs[path] = prefab;
+		}
+		/// <summary>The prefab registered under path, else a blank placeholder named after it (missing art).</summary>
+		internal static GameObject Prefab(string path)
+		{
+			GameObject prefab;
+			if (!prefabs.TryGetValue(path, out prefab)) RegisterPrefab(path, prefab = new GameObject(path));
+			return prefab;
+		}
 
 		/// <summary>Runs one frame of deltaTime seconds (scaled by Time.timeScale): Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, then the frame's destructions.</summary>
 		public static void Step(float deltaTime = 1f / 60f)
@@ -70,13 +86,14 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		/// <summary>Clears the whole scene, the clock, the input and the log, for a fresh start (tests).</summary>
+		/// <summary>Clears the whole scene, the prefabs, the clock, the input and the log, for a fresh start (tests).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in Objects()) if (!go.destroyed && go.transform.parent == null) go.DestroyNow();
 			routines.Clear();
 			invocations.Clear();
 			doomed.Clear();
+			prefabs.Clear();
 			frame = 0;
 			Time.Reset();
 			Input.Reset();

@@ -74,7 +74,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keepOnLoad;
-		bool active = true;
+		internal bool active = true;
 		public string tag = "Untagged";
 		public int layer;
 
