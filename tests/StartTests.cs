@@ -46,13 +46,15 @@ public class StartTests
 	}
 
 	[Fact]
-	public void PendingBestScores_ArePostedAndMarkedPosted()
+	public void PendingBestScoresOfEachUnlockedWorld_ArePostedAndMarkedPosted()
 	{
 		Game.Fresh();
 		Game.Start();
 		UserState.SharedInstance.Data.UserId = (string)Game.Post("/user/signUp", "{\"user_email\":\"pending@example.com\",\"user_password\":\"secret1\"}")["user_id"];
+		UserState.SharedInstance.Data.totalWords = 2;
 		UserState.SharedInstance.SaveUser();
 		PrefsManager.Save("W1L2", new LevelBestScore { score = 47.5, shouldPost = true });
+		PrefsManager.Save("W2L1", new LevelBestScore { score = 52.25, shouldPost = true });
 		Restart();
 
 		FirstScene.Create(FirstScene.DefaultJson);
@@ -60,6 +62,8 @@ public class StartTests
 
 		Assert.False(PrefsManager.Load<LevelBestScore>("W1L2").shouldPost);
 		Assert.Equal(47.5, PrefsManager.Load<LevelBestScore>("W1L2").score);
+		Assert.False(PrefsManager.Load<LevelBestScore>("W2L1").shouldPost);
+		Assert.Equal(52.25, (double)Game.Post("/getlevelScore?world_id=2&user_id=" + UserState.SharedInstance.Data.UserId, "")["user_score"][0], 3);
 	}
 
 	[Fact]

@@ -442,43 +442,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
         writer.WriteObjectStart();
             for (int i = 1; i <= unloackWorlds; i++)
             {
-                worldId = 1;
-                if (i == 2)
-                {
-                    worldId = 4;
-                }
-                else if (i == 3)
-                {
-                    worldId = 5;
-                }
-                else if (i == 4)
-                {
-                    worldId = 6;
-                }
-                else if (i == 5)
-                {
-                    worldId = 7;
-                }
-                else if (i == 6)
-                {
-                    worldId = 8;
-                }
-                else if (i == 7)
-                {
-                    worldId = 9;
-                }
-                else if (i == 8)
-                {
-                    worldId = 10;
-                }
-                else if (i == 9)
-                {
-                    worldId = 11;
-                }
-                else if (i == 10)
-                {
-                    worldId = 12;
-                }
+                worldId = WorldsManager.SharedInstance.Worlds[i - 1].WorldId;
 
                 key = "W" + worldId;
 
