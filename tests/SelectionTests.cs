@@ -360,6 +360,30 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void Worlds_CupOfTheHighestWorldWon_OpensTheNextWorld_Congratulates_ItsLevel1Starts()
+	{
+		Game.Fresh();
+		Game.Start();
+		MainGameManagers.SharedInstance.SetWorldDownloaded(2);
+		WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels = 5;
+		WorldsManager.SharedInstance.CurrentLevelNo = 5;
+		PrefsManager.Save("W1L5", new LevelBestScore { score = 80 });
+		// As the race end calls it, the cup's time saved within world 2's cup limit.
+		WorldsManager.SharedInstance.UnlockNextLevel();
+		Game.StepUntil(() => MainGameManagers.SharedInstance.infoPopup.activeSelf);
+		Assert.Equal("WorldSelection", Application.loadedLevelName);
+		Assert.StartsWith("Congratulation", Popup);
+		Assert.Equal(2, UserState.SharedInstance.Data.totalWords);
+
+		WorldsUIController w = WorldsScene();
+		Click(WorldButton(w, 1));
+		Assert.False(Locked(w, 0));
+		Click(w.Buttons[0]);
+		Assert.Equal("Garage", Application.loadedLevelName);
+		Assert.Equal(2, GameManager.instance.worldId);
+	}
+
+	[Fact]
 	public void Garage_FreeBikes_Next_Download_Purchase_StartRaceCostsFuel()
 	{
 		string user = StartSignedIn();

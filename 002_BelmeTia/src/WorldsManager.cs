@@ -29,6 +29,8 @@ public class WorldsManager {
 		if (MainGameManagers.IsLogEnabled) {
 			Debug.Log ("Dana Method Called ");
 		}
+		UnlockWorldLevel.UnlockWorlds = worlds;
+		UnlockWorldLevel.UnlockLevels = levels;
 		PrefsManager.Save<UnlockWorldsLevelsModel> (unlock_worlds,UnlockWorldLevel);
 	}
 
@@ -245,7 +247,14 @@ public class WorldsManager {
 			UnlockWorldLevel.UnlockLevels ++;
 			PrefsManager.Save<UnlockWorldsLevelsModel> (unlock_worlds,UnlockWorldLevel);
 		}
-		// The user keeps the count too: the next start and the server read it from there.
+		// The cup (level 5) of the highest unlocked world won within the next world's cup limit
+		// opens the next world at its level 1, as the world screen shows it (LevelBadge).
+		if (CurrentLevelNo == 5 && currentWorld == UnlockWorldLevel.UnlockWorlds && currentWorld < TotalWorlds && GettingPlayerBestScore ().score <= (int)worldsList [currentWorld].Levels [4].LevelTimeUpperLimit) {
+			SetUnlockWorlds (currentWorld + 1, 1);
+			GameManager.instance.RunScene ("WorldSelection", Application.loadedLevelName);
+		}
+		// The user keeps the counts too: the next start and the server read them from there.
+		UserState.SharedInstance.Data.totalWords = UnlockWorldLevel.UnlockWorlds;
 		UserState.SharedInstance.Data.totalLevels = UnlockWorldLevel.UnlockLevels;
 		UserState.SharedInstance.SaveUser ();
 	}
