@@ -149,12 +149,13 @@ public class AccountTests : IDisposable
 	}
 
 	[Fact]
-	public void SignIn_PopulatesUser_UnlocksWorlds_LoadsMainMenu_CountsLoginAchievement()
+	public void SignIn_PopulatesUser_UnlocksWorlds_LoadsAchievements_LoadsMainMenu_CountsLoginAchievement()
 	{
 		Started();
 		string email = Unique("cat");
 		string id = Seed("{\"user_email\":\"" + email + "\",\"user_password\":\"secret1\",\"user_name\":\"cat\"}");
-		Game.Post("/user/update_user", "{\"user_id\":\"" + id + "\",\"user_unlocked_worlds\":3,\"user_unlocked_levels\":7}");
+		string state = System.Text.Json.JsonSerializer.Serialize("{\"achivement_state\":[{\"id\":1,\"claimedProgress\":0,\"currentProgress\":1}]}");
+		Game.Post("/user/update_user", "{\"user_id\":\"" + id + "\",\"user_unlocked_worlds\":3,\"user_unlocked_levels\":7,\"achivement_state\":" + state + "}");
 		RegistrationController reg = Registration();
 
 		reg.signInEmail.Text = email;
@@ -168,6 +169,7 @@ public class AccountTests : IDisposable
 		Assert.Equal("cat", UserState.SharedInstance.Data.UserName);
 		Assert.Equal(3, WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds);
 		Assert.Equal(7, WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels);
+		Assert.Equal(1, AchievmentsManager.SharedInstance.userAchievements.Find(a => a.id == 1).currentProgress);
 		int login = AchievmentsManager.SharedInstance.metaAchievmentsList.Find(a => a.Description == "Login for Online Play").AchievmentId;
 		Assert.Equal(1, AchievmentsManager.SharedInstance.userAchievements.Find(a => a.id == login).currentProgress);
 	}

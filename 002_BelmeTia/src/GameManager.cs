@@ -405,6 +405,8 @@ public class GameManager : BelmeTia.CallBackDelegate {
 	public void PopulateUserData(JsonData data)
 	{
 		UserState.SharedInstance.PopulateUser(data);
+		if(!string.IsNullOrEmpty(UserState.SharedInstance.Data.achivementState))
+			AchievmentsManager.SharedInstance.LoadUserAchievments(JsonMapper.ToObject(UserState.SharedInstance.Data.achivementState));
 		
 		MainGameManagers.SharedInstance.GetStoresFromServer();
 		WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds = UserState.SharedInstance.Data.totalWords;
