@@ -497,6 +497,7 @@ public class SelectionTests
 		QuickSelectionBike bike; QuickSelectionRider rider; QuickSelectionWorld world; QuickSelectionLevel level;
 		BaseLayout layout = QuickScene(out bike, out rider, out world, out level);
 		Assert.Equal(new[] { "THE BEAST", "FEMALE", "DESERT", "LEVEL 1" }, new[] { bike.bikeName.text, rider.riderName.text, world.worldName.text, level.levelName.text });
+		Assert.Same(WorldsManager.SharedInstance.characters[0], GameManager.instance.currentcharacter);
 		Assert.Equal(23f, GameManager.instance.topVelocity);
 		Assert.False(rider.buttonUp.activeSelf);
 
@@ -507,7 +508,7 @@ public class SelectionTests
 		Click(bike.NextButtonCollider.gameObject);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("2"));
 		Assert.False(bike.quickInfo.activeSelf);
-		Assert.Equal(3, UserState.SharedInstance.Data.Bikes.Count);
+		Assert.Equal(2, UserState.SharedInstance.Data.Bikes.Count);
 
 		Click(level.buttonUp);
 		Assert.Equal(2, WorldsManager.SharedInstance.CurrentLevelNo);

@@ -202,7 +202,6 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
 
         quickInfo.SetActive (false);
         MainGameManagers.SharedInstance.SetBikeDownloaded (((BikeModel)model).Id);
-        UserState.SharedInstance.AddBikeToUserProfile (((BikeModel)model));
 
         string eventName = "BikeDownloaded";
             Dictionary<string, object> dictionary = new Dictionary<string, object>() {{

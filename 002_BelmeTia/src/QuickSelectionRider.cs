@@ -32,6 +32,7 @@ public class QuickSelectionRider : QuickSelection
 	private void PopulateRider (StoreItemsModel characterModel)
 	{
 		riderName.text = characterModel.ItemName.Trim ().ToUpper ();
+		GameManager.instance.currentcharacter = characterModel;
 		if (characterModel.assetMetaURL == string.Empty) {
 			Texture2D texture = Resources.Load<Texture2D>("CharImages/" + characterModel.ItemName);
 			riderImage.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), Vector2.zero);
