@@ -358,6 +358,16 @@ public class MultiplayerTests : IDisposable
 	}
 
 	[Fact]
+	public void ChallengeTabs_NoBetTabWhileNoneListed_ShowsNone()
+	{
+		Menu m = Started("Bo" + Tag());
+		Game.Click(m.panel, "OnButtonChallenges");
+		Game.Click(m.challenges, "SwitchToWithoutBet");
+		Assert.False(m.challenges.loadingPleaseWait.activeSelf);
+		Assert.Equal(0, m.challenges.challengeContentView.transform.childCount);
+	}
+
+	[Fact]
 	public void ChallengeCells_AffordabilityPerBetKind_MissingResourcesSaid()
 	{
 		string y = "Y_" + Tag();

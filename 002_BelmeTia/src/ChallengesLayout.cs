@@ -14,7 +14,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
 {
     private const int NETWORK_POOL_RACES = 1;
 
-    public List<ChallengeRace> challenges;
+    public List<ChallengeRace> challenges = new List<ChallengeRace>();
     public ContentListView challengeContentView;
     public GameObject loadingPleaseWait;
 
