@@ -25,6 +25,7 @@ public static class FirstScene
 		game.SetActive(true);
 
 		new GameObject("tk2dCamera").AddComponent<AudioSource>();
+		new GameObject("UnityAnalytics").AddComponent<unityAnalyticsIntegretion>();
 
 		GameObject managers = new GameObject("MainGameManagers");
 		managers.SetActive(false);

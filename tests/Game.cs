@@ -36,6 +36,7 @@ public static class Game
 		foreach (Type t in new[] { typeof(UserState), typeof(WorldsManager), typeof(AchievmentsManager), typeof(StoreManager) })
 			NewSingleton(t);
 		FB.StandInUser = null;
+		UnityEngine.Cloud.Analytics.UnityAnalytics.StandInProjectId = null;
 		FB.Login("", null);
 		Environment.SetEnvironmentVariable("WWW_BASE_URL", ServerUrl);
 	}

@@ -14,7 +14,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void FirstRun_FillsFromDefaultData_GameConnectSyncsCatalogue_DownloadsWorldUi()
+	public void FirstRun_FillsFromDefaultData_StartsAnalytics_GameConnectSyncsCatalogue_DownloadsWorldUi()
 	{
 		Game.Fresh();
 		Game.Start();
@@ -27,6 +27,7 @@ public class StartTests
 		Assert.Equal(new[] { "1", "2", "3" }, WorldsManager.SharedInstance.Bikes.ConvertAll(b => b.Id));
 		Assert.Equal(2, WorldsManager.SharedInstance.characters.Count);
 		Assert.Equal(1, AchievmentsManager.SharedInstance.AchievmentsRevision);
+		Assert.Equal("YOUR_UNITY_ANALYTICS_PROJECT_ID", UnityEngine.Cloud.Analytics.UnityAnalytics.StandInProjectId);
 	}
 
 	[Fact]
