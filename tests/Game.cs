@@ -131,12 +131,12 @@ public static class Game
 		return root;
 	}
 
-	/// <summary>The rider prefab Female, registered: an animator and the meshes that the bike's crash swaps.</summary>
-	public static GameObject FemalePrefab()
+	/// <summary>The rider prefab under path (Female, or a rider bundle's URL), registered: an animator and the meshes that the bike's crash swaps.</summary>
+	public static GameObject RiderPrefab(string path = "Female")
 	{
-		GameObject rider = RiderParts(Child(null, "Female", false));
+		GameObject rider = RiderParts(Child(null, path, false));
 		rider.AddComponent<Animator>();
-		Engine.RegisterPrefab("Female", rider);
+		Engine.RegisterPrefab(path, rider);
 		return rider;
 	}
 

@@ -60,7 +60,7 @@ public class RaceTests
 	static JsonData Login(string email) { return Game.Post("/user/login", "{\"user_email\":\"" + email + "\",\"user_password\":\"pw\"}"); }
 
 	/// <summary>The first scene started (game connect answered), then W1L1N loaded with its objects.</summary>
-	static Scene Race(BIKE_TYPE pick = BIKE_TYPE.Bike2)
+	static Scene Race(BIKE_TYPE pick = BIKE_TYPE.Bike2, bool downloaded = false)
 	{
 		Game.Fresh();
 		Game.Start();
@@ -124,7 +124,7 @@ public class RaceTests
 		s.vehicles = manager.AddComponent<VehicleManager>();
 		s.vehicles.animatedCam = s.animatedCam.animation;
 		s.vehicles.StartLevelGui = Obj("StartLevelGui");
-		s.vehicles.hudSpawn = Obj("HudSpawn");
+		s.vehicles.hudSpawn = Game.Child(null, "HudSpawn", false);
 		s.vehicles.BikePoolManager = Obj("BikePoolManager");
 		s.vehicles.loading = Obj("Loading");
 		s.vehicles.UpBtn = GameObject.Find("Up").GetComponent<GUITexture>();
@@ -134,22 +134,24 @@ public class RaceTests
 		generator.vehicleManager = manager;
 		generator.loading = s.vehicles.loading;
 
-		// The garage's pick (StartRace) of the built-in bike, or the splash's; the rider's pick and dress; the editor's physics.
-		Game.BikePrefab("Player" + pick);
-		Game.FemalePrefab();
+		// The garage's pick (StartRace) of the built-in bike, or the splash's, or of a downloaded bike
+		// (its bundle's prefab); the rider's pick and dress; the editor's physics.
 		GameManager game = GameManager.instance;
+		game.currentBike = WorldsManager.SharedInstance.Bikes[downloaded ? 1 : 0];
+		game.currentcharacter = WorldsManager.SharedInstance.characters[downloaded ? 1 : 0];
+		Game.BikePrefab(downloaded ? game.currentBike.UrlAnd : "Player" + pick);
+		Game.RiderPrefab(downloaded ? game.currentcharacter.assetURL : "Female");
 		game.SetBikeSelection(pick);
-		game.isBikeoffline = true;
-		game.currentBike = WorldsManager.SharedInstance.Bikes[0];
-		game.currentcharacter = WorldsManager.SharedInstance.characters[0];
+		game.isBikeoffline = !downloaded;
 		game.characterBodyMat = new Texture2D(1, 1);
 		game.levelId = 1;
 		game.accel = 1.48f;
 		game.topVelocity = 24.5f;
 		game.steeringSpeed = 3.9f;
 		game.boostTime = 3;
-		Game.Steps(2);
-		s.root = GameObject.Find("Player" + pick + "(Clone)");
+		Game.StepUntil(() => s.vehicles.hudSpawn.activeSelf);
+		Game.Steps(1);
+		s.root = HUDController.bike_121.transform.parent.gameObject;
 		s.player = s.root.GetComponent<PlayerController>();
 		s.userBike = s.player.bike;
 		s.swipe = s.player.swipe;
@@ -166,6 +168,16 @@ public class RaceTests
 		Assert.Same(GameManager.instance.characterBodyMat, s.player.staticCharacter.transform.FindChild("Male_Biker").renderer.materials[0].mainTexture);
 		Assert.True(s.vehicles.hudSpawn.activeSelf && s.vehicles.BikePoolManager.activeSelf);
 		Assert.Equal(1.48f, s.swipe.accel);
+	}
+
+	[Fact]
+	public void Race_DownloadedBikeAndRider_SpawnFromTheirBundles_RiderSeatedOnUserBike()
+	{
+		Scene s = Race(BIKE_TYPE.Bike2, true);
+		Assert.Equal("http://game-server.example/bundles/bike2(Clone)", s.root.name);
+		Assert.Equal("http://game-server.example/bundles/rider2(Clone)", s.player.staticCharacter.name);
+		Assert.Same(s.userBike.transform, s.player.staticCharacter.transform.parent);
+		Assert.True(s.vehicles.BikePoolManager.activeSelf);
 	}
 
 	/// <summary>The start screen's Play button, then the intro animation's end event.</summary>

@@ -387,12 +387,13 @@ public class SelectionTests
 	}
 
 	[Fact]
-	public void Garage_BuiltInBikeTurns_RiderShown_FreeBikes_Next_Download_Purchase_StartRaceCostsFuel()
+	public void Garage_BuiltInBikeTurns_RiderShown_FreeBikes_Next_Download_DownloadedBikeShown_Purchase_StartRaceCostsFuel()
 	{
 		string user = StartSignedIn();
 		QuickDownloads();
 		Game.BikePrefab("PlayerBike2");
-		Game.FemalePrefab();
+		Game.RiderPrefab();
+		Game.BikePrefab(WorldsManager.SharedInstance.Bikes[2].UrlAnd);
 		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[1]);
 		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[2]);
 		UserState.SharedInstance.Data.Shields = 2;
@@ -416,6 +417,16 @@ public class SelectionTests
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("3"));
 		Assert.True(g.Buttons[3].activeSelf);
 		Assert.False(g.QuickInfo.activeSelf);
+		Game.StepUntil(() => g.currentBikeGameObject.name == "http://game-server.example/bundles/bike3(Clone)");
+		GameObject downloaded = g.currentBikeGameObject;
+		Assert.False(downloaded.GetComponent<PlayerController>().enabled);
+		Click(g.Buttons[0]);
+		Assert.Equal("THE PHANTOM", g.bikeName.text);
+		Assert.False(downloaded.activeSelf);
+		Click(g.Buttons[1]);
+		float turned = downloaded.transform.eulerAngles.y;
+		Game.Steps(6);
+		Assert.True(downloaded.activeSelf && downloaded.transform.eulerAngles.y > turned);
 
 		Click(g.Buttons[2]);
 		Game.StepUntil(() => UserState.SharedInstance.Data.Bikes.Count == 4);
@@ -483,7 +494,7 @@ public class SelectionTests
 		Assert.Equal(750, UserState.SharedInstance.Data.Coins);
 		Assert.Single(UserState.SharedInstance.Data.Bikes);
 
-		Game.FemalePrefab();
+		Game.RiderPrefab();
 		Click(st.Buttons[9]);
 		Assert.Equal("Female(Clone)", st.currentBikeGameObject.name);
 		Click(StoreButton("CharacterPanel", 1));

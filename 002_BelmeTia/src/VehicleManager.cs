@@ -133,7 +133,7 @@ public class VehicleManager : MonoBehaviour {
 			calledOnce = true;
 			// Bike2 seats a rider on the bike, while Bikes 1, 3 and 4 only retexture an existing
 			// object named "Character".
-			InstantiateCHaracterOffline(bike.transform.FindChild("UserBike").gameObject);
+			StartCoroutine(InstantiateCHaracterOffline(bike.transform.FindChild("UserBike").gameObject));
 		}
 		//Bike3
 		else if(GameManager.instance.GetBikeSelection()== BIKE_TYPE.Bike3)
@@ -166,7 +166,7 @@ public class VehicleManager : MonoBehaviour {
 	}
 
 	//this function places the rider character on the given bike part
-	void InstantiateCHaracterOffline(GameObject parent)
+	IEnumerator InstantiateCHaracterOffline(GameObject parent)
 	{
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log("<color=green> InstantiateCHaracterOffline</color>");
@@ -174,10 +174,10 @@ public class VehicleManager : MonoBehaviour {
 			{
 				if(GameManager.instance.currentcharacter.assetURL != string.Empty)
 				{
-					// This character download is never yielded on, so the bundle may not be ready
-					// when it is read here. The cache version is fixed at 5.
+					// The cache version is fixed at 5.
 					using (www = WWW.LoadFromCacheOrDownload (GameManager.instance.currentcharacter.assetURL,5))
 					{ 
+						yield return www;
 						if (www.error != null)
 							throw new Exception("WWW download had an error:" + www.error); 
 						character = Instantiate(www.assetBundle.mainAsset)as GameObject;
@@ -234,7 +234,7 @@ public class VehicleManager : MonoBehaviour {
 			www.assetBundle.Unload(false);
 		
 			// The rider is seated before the HUD spawners are enabled.
-			InstantiateCHaracterOffline(bike.transform.FindChild("UserBike").gameObject);
+			yield return StartCoroutine(InstantiateCHaracterOffline(bike.transform.FindChild("UserBike").gameObject));
 
 			//enabling hudspawn manager inorder to start spawning the dynamic fixtures such as nitro,coins
 			hudSpawn.SetActive(true);

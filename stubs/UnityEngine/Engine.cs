@@ -50,8 +50,15 @@ namespace UnityEngine
 		/// <summary>The prefab registered under path, else a blank placeholder named after it (missing art).</summary>
 		internal static GameObject Prefab(string path)
 		{
+			GameObject prefab = Registered(path);
+			if (prefab == null) RegisterPrefab(path, prefab = new GameObject(path));
+			return prefab;
+		}
+		/// <summary>The prefab registered under path, else null.</summary>
+		internal static GameObject Registered(string path)
+		{
 			GameObject prefab;
-			if (!prefabs.TryGetValue(path, out prefab)) RegisterPrefab(path, prefab = new GameObject(path));
+			prefabs.TryGetValue(path, out prefab);
 			return prefab;
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): WWW over real HTTP, and asset bundles whose art is a blank placeholder.
+// Stand-in for the Unity engine (UnityEngine): WWW over real HTTP, and asset bundles whose prefab a host registers (other art is a blank placeholder).
 // WWW_BASE_URL, when set, sends every request to that base URL with the request's path and query kept.
 using System;
 using System.Collections;
@@ -75,10 +75,10 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
-	/// <summary>A downloaded bundle: its assets are blank placeholders (the art is missing); a prefab it names is scene content and loads as null.</summary>
+	/// <summary>A downloaded bundle: its main asset is the prefab the host registered under the bundle's URL (as the game requests it), else a blank placeholder (the art is missing).</summary>
 	public class AssetBundle : Object
 	{
-		public Object mainAsset { get { return Load(name); } }
+		public Object mainAsset { get { return (Object)Engine.Registered(name) ?? Load(name); } }
 		public Object Load(string name) { return Resources.Load(name); }
 		public Object Load(string name, Type type) { return Resources.Load(name, type); }
 		public void Unload(bool unloadAllLoadedObjects) { }
