@@ -363,11 +363,11 @@ public class SelectionTests
 	}
 
 	[Fact]
-	public void Worlds_CupOfTheHighestWorldWon_OpensTheNextWorld_Congratulates_ItsLevel1Starts()
+	public void Worlds_CupOfTheHighestWorldWon_OpensTheNextWorld_SendsIt_Congratulates_ItsLevel1AndEarlierLevelsStart()
 	{
-		Game.Fresh();
-		Game.Start();
+		string user = StartSignedIn();
 		MainGameManagers.SharedInstance.SetWorldDownloaded(2);
+		PrefsManager.Save("W1L3", new LevelBestScore { score = 59 });
 		WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels = 5;
 		WorldsManager.SharedInstance.CurrentLevelNo = 5;
 		PrefsManager.Save("W1L5", new LevelBestScore { score = 80 });
@@ -377,13 +377,40 @@ public class SelectionTests
 		Assert.Equal("WorldSelection", Application.loadedLevelName);
 		Assert.StartsWith("Congratulation", Popup);
 		Assert.Equal(2, UserState.SharedInstance.Data.totalWords);
+		Game.StepUntil(() => Game.Post("/gameConnect", "{\"user_id\":\"" + user + "\"}").ToJson().Contains("\"user_unlocked_worlds\":2"));
 
 		WorldsUIController w = WorldsScene();
+		Click(WorldButton(w, 0));
+		Assert.Equal(2, Medal(w, 2));
+		Click(w.Buttons[2]);
+		Click(w.Buttons[2]);
+		Assert.Equal("Garage", Application.loadedLevelName);
+		Assert.Equal(3, GameManager.instance.levelId);
+		Game.Steps(2);
+
+		w = WorldsScene();
 		Click(WorldButton(w, 1));
 		Assert.False(Locked(w, 0));
 		Click(w.Buttons[0]);
 		Assert.Equal("Garage", Application.loadedLevelName);
 		Assert.Equal(2, GameManager.instance.worldId);
+	}
+
+	[Fact]
+	public void Worlds_CupFinishedTooSlowly_KeepsTheWorld_LevelPickerOffersItsFiveLevels()
+	{
+		Game.Fresh();
+		Game.Start();
+		WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels = 5;
+		WorldsManager.SharedInstance.CurrentLevelNo = 5;
+		PrefsManager.Save("W1L5", new LevelBestScore { score = 85.27 });
+		WorldsManager.SharedInstance.UnlockNextLevel();
+		Assert.Equal(1, WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds);
+		QuickSelectionBike bike; QuickSelectionRider rider; QuickSelectionWorld world; QuickSelectionLevel level;
+		QuickScene(out bike, out rider, out world, out level);
+		Assert.Equal("LEVEL 1", level.levelName.text);
+		Click(level.buttonDown);
+		Assert.Equal(5, WorldsManager.SharedInstance.CurrentLevelNo);
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ public class QuickSelectionLevel : QuickSelection
 		// In the last unlocked world only UnlockLevels levels are offered, and every earlier world
 		// offers all of its levels. worldIndex is zero-based, hence the - 1.
 		if (worldIndex == WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds - 1) {
-			for (int i = 0; i < WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels; i++) {
+			for (int i = 0; i < WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels && i < currentWorld.Levels.Length; i++) {
 				userLevels.Add (currentWorld.Levels [i]);
 			}
 

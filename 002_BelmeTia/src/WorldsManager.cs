@@ -249,14 +249,19 @@ public class WorldsManager {
 		}
 		// The cup (level 5) of the highest unlocked world won within the next world's cup limit
 		// opens the next world at its level 1, as the world screen shows it (LevelBadge).
-		if (CurrentLevelNo == 5 && currentWorld == UnlockWorldLevel.UnlockWorlds && currentWorld < TotalWorlds && GettingPlayerBestScore ().score <= (int)worldsList [currentWorld].Levels [4].LevelTimeUpperLimit) {
+		bool worldOpened = CurrentLevelNo == 5 && currentWorld == UnlockWorldLevel.UnlockWorlds && currentWorld < TotalWorlds && GettingPlayerBestScore ().score <= (int)worldsList [currentWorld].Levels [4].LevelTimeUpperLimit;
+		if (worldOpened)
 			SetUnlockWorlds (currentWorld + 1, 1);
-			GameManager.instance.RunScene ("WorldSelection", Application.loadedLevelName);
-		}
 		// The user keeps the counts too: the next start and the server read them from there.
 		UserState.SharedInstance.Data.totalWords = UnlockWorldLevel.UnlockWorlds;
 		UserState.SharedInstance.Data.totalLevels = UnlockWorldLevel.UnlockLevels;
 		UserState.SharedInstance.SaveUser ();
+		// The congratulation's scene change drops the score post's reply, so the user update that
+		// the reply makes is made first.
+		if (worldOpened) {
+			GameManager.instance.raceManager.UpdateUser ();
+			GameManager.instance.RunScene ("WorldSelection", Application.loadedLevelName);
+		}
 	}
 
 	public bool IsCurrentWorldIsUnlock{

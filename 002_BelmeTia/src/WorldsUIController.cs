@@ -323,7 +323,7 @@ public class WorldsUIController : CallBackDelegate
 
     /// <summary>
     /// The first tap on a level that is not centered only scrolls to it; a second tap starts it.
-    /// Worlds or levels beyond the saved unlock limits do nothing. The built-in world always runs
+    /// Worlds beyond the saved unlock limit, or levels of the last unlocked world beyond its limit, do nothing. The built-in world always runs
     /// as world 1 with a fixed level id.
     /// </summary>
     private void Level1Click()
@@ -338,7 +338,7 @@ public class WorldsUIController : CallBackDelegate
         {
             return;
         }
-        if (WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
+        if (WorldsManager.SharedInstance.CurrentWorldNo == WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds && WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
         {
             return;
         }
@@ -371,7 +371,7 @@ public class WorldsUIController : CallBackDelegate
         {
             return;
         }
-        if (WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
+        if (WorldsManager.SharedInstance.CurrentWorldNo == WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds && WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
         {
             return;
         }
@@ -403,7 +403,7 @@ public class WorldsUIController : CallBackDelegate
         {
             return;
         }
-        if (WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
+        if (WorldsManager.SharedInstance.CurrentWorldNo == WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds && WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
         {
             return;
         }
@@ -435,7 +435,7 @@ public class WorldsUIController : CallBackDelegate
         {
             return;
         }
-        if (WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
+        if (WorldsManager.SharedInstance.CurrentWorldNo == WorldsManager.SharedInstance.UnlockWorldLevel.UnlockWorlds && WorldsManager.SharedInstance.CurrentLevelNo > WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels)
         {
             return;
         }
