@@ -545,6 +545,30 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void Store_PurchaseOfEveryCoin_SavedAndSent_NextPurchaseWorks_FuelNeedsItsFiftyCoins()
+	{
+		string user = StartSignedIn();
+		UserState.SharedInstance.Data.Coins = 500;
+		StoreController st = StoreScene();
+		Click(StoreButton("BikePanel", 1));
+		Click(st.Buttons[2]);
+		Game.StepUntil(() => Popup.StartsWith("CONGRATULATION") && PrefsManager.Load<UserModel>("user_prv_state").Coins == 0);
+		Game.StepUntil(() => Game.Post("/gameConnect", "{\"user_id\":\"" + user + "\"}").ToJson().Contains("\"user_coins\":0"));
+
+		Click(st.Buttons[5]);
+		Game.StepUntil(() => Popup == "BIKE SOLD");
+		Click(st.Buttons[8]);
+		Game.StepUntil(() => PrefsManager.Load<UserModel>("user_prv_state").Coins == 200);
+		Assert.Equal(11, UserState.SharedInstance.Data.Fuel);
+
+		UserState.SharedInstance.Data.Coins = 47;
+		Click(st.Buttons[8]);
+		Game.Steps(10);
+		Assert.Contains("ENOUGH COINS", Popup);
+		Assert.Equal(new[] { 47, 11 }, new[] { UserState.SharedInstance.Data.Coins, UserState.SharedInstance.Data.Fuel });
+	}
+
+	[Fact]
 	public void Store_PurchaseRefused_WithoutSignIn_Coins_OrBikeSpace()
 	{
 		Game.Fresh();

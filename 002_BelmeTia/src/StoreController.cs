@@ -557,7 +557,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 	IEnumerator MakeFlashText(int RemainingAmount, int TotalAmount)
 	{
 
-	yield return new WaitForSeconds (RemainingAmount/TotalAmount/200);
+	yield return new WaitForSeconds (RemainingAmount/Mathf.Max(TotalAmount, 1)/200);
 
 		if (TotalAmount > RemainingAmount) 
 		{
@@ -597,7 +597,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 			return;
 		}
 		
-		if(UserState.SharedInstance.Data.Coins < 45)
+		if(UserState.SharedInstance.Data.Coins < 50)
 		{
 			MainGameManagers.SharedInstance.ShowInfoPopup("sorry \n you don't have enough coins".ToUpper(), string.Empty);
 			return;
