@@ -323,8 +323,8 @@ public class WorldsUIController : CallBackDelegate
 
     /// <summary>
     /// The first tap on a level that is not centered only scrolls to it; a second tap starts it.
-    /// Worlds beyond the saved unlock limit, or levels of the last unlocked world beyond its limit, do nothing. The built-in world always runs
-    /// as world 1 with a fixed level id.
+    /// Worlds beyond the saved unlock limit, or levels of the last unlocked world beyond its limit,
+    /// do nothing. The built-in world always runs as world 1 with a fixed level id.
     /// </summary>
     private void Level1Click()
     {
