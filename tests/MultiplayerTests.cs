@@ -303,8 +303,7 @@ public class MultiplayerTests : IDisposable
 		Assert.True(m.friends.gameObject.activeSelf && !m.panel.gameObject.activeSelf);
 		List<FacebookFriendCell> cells = Cells<FacebookFriendCell>(m.friends.friendsContentView);
 		Assert.Equal(new[] { "Bob Ray", "Christopher.." }, cells.ConvertAll(c => c.facebookName.text));
-		Game.Steps(5);
-		Assert.NotNull(cells[0].profilePicGO.GetComponent<Renderer>().material.mainTexture);
+		Game.StepUntil(() => cells[0].profilePicGO.GetComponent<Renderer>().material.mainTexture != null);
 		Game.Click(cells[0], "OnCellClick");
 		Assert.Equal("Ann Vs Bob", m.pvp.pvpTitle.text);
 		BikePicked("1");
