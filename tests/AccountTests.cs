@@ -261,6 +261,24 @@ public class AccountTests : IDisposable
 	}
 
 	[Fact]
+	public void FacebookLogin_ServerUnreachable_SignUpFails_LoadingPopupHidden()
+	{
+		Started();
+		FB.StandInUser = new FB.StandInAccount { Id = FbId(), Name = "Kim", Email = Unique("kim") };
+		ButtonEventsScript events = Events();
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+
+		Game.Click(events, "OnFBLogin");
+		Game.StepUntil(() => { lock (Debug.logs) return Debug.logs.FindAll(l => l.StartsWith("WWW Error: ")).Count == 2; });
+		Engine.Step();
+
+		Assert.True(Game.Logged("https://game-server.example/user/login") && Game.Logged("https://game-server.example/user/signUp"));
+		Assert.False(MainGameManagers.SharedInstance.loadingPopUp.activeSelf);
+		Assert.Equal("", UserState.SharedInstance.Data.UserId);
+		lock (Debug.logs) Debug.logs.RemoveAll(l => l.StartsWith("WWW Error: "));
+	}
+
+	[Fact]
 	public void AttachFacebook_RefusedIsRolledBack_FreeIdIsKept_LoggedOutFails()
 	{
 		Started();

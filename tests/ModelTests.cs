@@ -81,6 +81,20 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void WholeNumberScoresFromTheServer_AreReadAsDoubles()
+	{
+		Managers();
+		WorldsManager.SharedInstance.PopulateWorlds(JsonMapper.ToObject("{\"worlds\":[" + World(1, 1, 1) + "],\"all_worlds_revision\":1}"));
+
+		new GameObject("QuickDownloadManager").AddComponent<QuickDownloadManager>()
+			.NetworkCallSuccess(3, JsonMapper.ToObject("{\"status_code\":200,\"message\":\"ok\",\"user_score\":[45,52.5]}"));
+
+		Assert.Equal(45, PrefsManager.Load<LevelBestScore>("W1L1").score);
+		Assert.Equal(52.5, PrefsManager.Load<LevelBestScore>("W1L2").score);
+		Assert.Equal(40, new LevelScoreModel(JsonMapper.ToObject("{\"user_score\":40,\"user_name\":\"Ann\"}")).score);
+	}
+
+	[Fact]
 	public void Achievements_UnknownTypeCreditsFirst_IncrementsAndAdds_JsonState()
 	{
 		Managers();

@@ -28,6 +28,24 @@ public class StartTests
 		Assert.Equal(2, WorldsManager.SharedInstance.characters.Count);
 		Assert.Equal(1, AchievmentsManager.SharedInstance.AchievmentsRevision);
 		Assert.Equal("YOUR_UNITY_ANALYTICS_PROJECT_ID", UnityEngine.Cloud.Analytics.UnityAnalytics.StandInProjectId);
+		Assert.True(Game.Logged("https://game-server.example/gameConnect") && Game.Logged("https://game-server.example/getworlds"));
+	}
+
+	[Fact]
+	public void WorldUiDownloadOfTheLastPendingWorldFails_IsAskedOnce()
+	{
+		Game.Fresh();
+		Game.Start();
+		Game.StepUntil(() => MainGameManagers.SharedInstance.IsWorldUIAssetDownloaded(2));
+		string third = "{\"world_id\":3,\"active\":true,\"world_revision\":1,\"world_required_gold\":1,\"world_required_silver\":1,\"is_night\":false,\"world_name\":\"W3\","
+			+ "\"world_url_and\":\"\",\"world_url_ios\":\"\",\"world_asset_version\":1,\"world_meta_url_and\":\"https://game-server.example/missing/world3_ui\",\"world_meta_url_ios\":\"\",\"world_levels\":[]}";
+
+		MainGameManagers.SharedInstance.NetworkCallSuccess(2, LitJson.JsonMapper.ToObject("{\"worlds\":[" + third + "],\"all_worlds_revision\":2,\"status_code\":200}"));
+		Game.StepUntil(() => MainGameManagers.SharedInstance.infotext.text == "DOWNLOAD FAILER");
+		for (int i = 0; i < 200; i++) { Engine.Step(); System.Threading.Thread.Sleep(5); }
+
+		lock (Debug.logs) Assert.Single(Debug.logs.FindAll(l => l == "3 : WASSUP : 2"));
+		Assert.False(MainGameManagers.SharedInstance.IsWorldUIAssetDownloaded(3));
 	}
 
 	[Fact]

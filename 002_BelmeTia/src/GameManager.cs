@@ -132,7 +132,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 		writer.WriteObjectEnd ();
 		
 		JsonData sendData = JsonMapper.ToObject(dataBuilder.ToString());
-		BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler(1, "http://game-server.example/user/login", this);
+		BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler(1, "https://game-server.example/user/login", this);
 		handler.PostDataToServer(sendData);
 		MainGameManagers.SharedInstance.ShowLoadingPopUp();
 	}
@@ -156,7 +156,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 		writer.WriteObjectEnd ();
 		
 		JsonData sendData = JsonMapper.ToObject(dataBuilder.ToString());
-		BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler(2, "http://game-server.example/user/signUp", this);
+		BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler(2, "https://game-server.example/user/signUp", this);
 		handler.PostDataToServer(sendData);
 		MainGameManagers.SharedInstance.ShowLoadingPopUp();
 	}
@@ -398,7 +398,11 @@ public class GameManager : BelmeTia.CallBackDelegate {
 		{
 			_onLoginDelegate(false);
 		}
-		
+		else if(tag == 2)
+		{
+			MainGameManagers.SharedInstance.HideLoadingPopUp();
+			_onSignUpDelegate(false);
+		}
 		
 	}
 

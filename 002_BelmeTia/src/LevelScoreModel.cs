@@ -19,7 +19,7 @@ public class LevelScoreModel
     public LevelScoreModel(JsonData scoreData)
     {
        
-        score = (double)scoreData["user_score"];
+        score = scoreData["user_score"].AsDouble();
         Username = (string)scoreData["user_name"];
     }
 

@@ -322,7 +322,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
             {
                 NetworkDelegate = this,
                 Tag = 1,
-                Url = "http://game-server.example/gameConnect"
+                Url = "https://game-server.example/gameConnect"
             };
             handler.PostDataToServer(data);
         }
@@ -400,7 +400,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
             {
                 NetworkDelegate = this,
                 Tag = 3,
-                Url = "http://game-server.example/getallbikes"
+                Url = "https://game-server.example/getallbikes"
             };
 
             handler.SendRequest();
@@ -520,7 +520,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
             {
                 NetworkDelegate = this,
                 Tag = 9,
-                Url = "http://game-server.example/post_score"
+                Url = "https://game-server.example/post_score"
             };
             handler.PostDataToServer(jsonData);
         }
@@ -545,7 +545,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
         {
             NetworkDelegate = this,
             Tag = 4,
-            Url = "http://game-server.example/getstores"
+            Url = "https://game-server.example/getstores"
         };
         handler.PostDataToServer(data);
         SharedInstance.ShowLoadingPopUp();
@@ -588,7 +588,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
             {
                 NetworkDelegate = this,
                 Tag = 5,
-                Url = "http://game-server.example/user/add_achivement"
+                Url = "https://game-server.example/user/add_achivement"
             };
             handler.PostDataToServer(data);
         }
@@ -645,7 +645,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
                 {
                     NetworkDelegate = this,
                     Tag = 2,
-                    Url = "http://game-server.example/getworlds"
+                    Url = "https://game-server.example/getworlds"
                 };
                 handler.PostDataToServer(requestData);
             }
@@ -735,7 +735,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
         {
             NetworkDelegate = this,
             Tag = 5,
-            Url = "http://game-server.example/user/update_user"
+            Url = "https://game-server.example/user/update_user"
         };
         handler.PostDataToServer(requestData);
     }
@@ -748,7 +748,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
         {
             NetworkDelegate = this,
             Tag = 6,
-            Url = "http://game-server.example/user/update_user"
+            Url = "https://game-server.example/user/update_user"
         };
         Debug.Log("throwing data on server : " + requestData.ToJson());
         handler.PostDataToServer(requestData);
@@ -921,10 +921,15 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
                 downloadingCalledOnceFlag = false;
             }
 
+            lastUIAsset = id;
             if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor)
             {
                 
                 downloadHandler = new DownloadHandler(nworlds[id].WorldUIAssetURLAND, nworlds[id].WorldRevision, this, nworlds[id].WorldId, 2);
+            }
+            else
+            {
+                downloadHandler = new DownloadHandler(nworlds[id].WorldUIAssetURLIOS, nworlds[id].WorldRevision, this, nworlds[id].WorldId, 2);
             }
 
             downloadHandler.StartDownload();
@@ -941,7 +946,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
      public override void DownloadFailure(string errorMsg) 
     {
         ShowInfoPopup("Download failer".ToUpper(), string.Empty);
-        if (currentUIAsset - 1 == lastAssetID)
+        if (nworlds[lastUIAsset].WorldId == lastAssetID)
         {
             HideLoadingPopUp();
         }

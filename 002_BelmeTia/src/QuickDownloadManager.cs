@@ -129,8 +129,8 @@ public class QuickDownloadManager : BelmeTia.CallBackDelegate
 			// order, starting at level 1.
 			for (int i =0; i< data["user_score"].Count; i ++)
 			{
-				// Each score is read with a cast to double.
-				scoreObj.score=(double)data["user_score"][i];
+				// Each score is read as a double, whole numbers included.
+				scoreObj.score=data["user_score"][i].AsDouble();
 				
 				if(MainGameManagers.IsLogEnabled) Debug.Log ("Total Records Found: "+ data["user_score"].Count +" ----- Level "+(i+1)+"High Score:"+scoreObj.score);
 				PrefsManager.Save<LevelBestScore>("W"+WorldsManager.SharedInstance.CurrentWorld.WorldId+"L"+(i+1),scoreObj);

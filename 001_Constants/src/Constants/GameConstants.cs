@@ -13,43 +13,43 @@ namespace Constants
 				public const string WORLDS_SCENE = "WorldSelection";
 				public const string REGISTRATION_SCENE = "RegistrationScene";
 				public const string GAMEPLAY_SCENE = "W1L1N";
-				public const string GAME_DEV_URL = "http://game-server.example";
+				public const string GAME_DEV_URL = "https://game-server.example";
 				public const string SELL_BIKES_URL =  //Endpoint to sell bikes
- "http://game-server.example/bike/sell";
+ "https://game-server.example/bike/sell";
 				public const string GET_WORLDS_URL =  //Endpoint to get worlds
- "http://game-server.example/getworlds";
+ "https://game-server.example/getworlds";
 				public const string GET_BIKES_URL =  //Endpoint to get all bikes
- "http://game-server.example/getallbikes";
+ "https://game-server.example/getallbikes";
 				public const string POST_SCORE_URL =  //Endpoint to post scores
- "http://game-server.example/post_score";
+ "https://game-server.example/post_score";
 				public const string GAME_SIGNIN_URL =  //Endpoint for game signin
- "http://game-server.example/user/login";
+ "https://game-server.example/user/login";
 				public const string GAME_SIGNUP_URL =  //Endpoint for game signup
- "http://game-server.example/user/signUp";
+ "https://game-server.example/user/signUp";
 				public const string GAME_CONNECT_URL =  //Endpoint to check connectivity
- "http://game-server.example/gameConnect";
+ "https://game-server.example/gameConnect";
 				public const string LEVEL_SCORE_URL =  //Endpoint to get level scores
- "http://game-server.example/getlevelScore";
+ "https://game-server.example/getlevelScore";
 				public const string LEVEL_LEADERBOARD_URL =  //Endpoint to get level leaderboard
- "http://game-server.example/getlevelScore";
+ "https://game-server.example/getlevelScore";
 				public const string PURCHASE_BIKES_URL =  //Endpoint to purchase bikes
- "http://game-server.example/bike/purchase";
+ "https://game-server.example/bike/purchase";
 				public const string UPDATE_USER_URL =  //Endpoint to update user
- "http://game-server.example/user/update_user";
+ "https://game-server.example/user/update_user";
 				public const string GET_STORES_URL =  //Endpoint to get stores
- "http://game-server.example/getstores";
+ "https://game-server.example/getstores";
                 public const string UPDATE_ACHIEVEMENT_URL = //Endpoint to add achievements
- "http://game-server.example/user/add_achivement";
+ "https://game-server.example/user/add_achivement";
                 public const string GET_CHALLENGES =  //Endpoint to get live challenges
-                         "http://game-server.example/get_challanges";
+                         "https://game-server.example/get_challanges";
                 public const string GET_MY_CHALLENGES =  //Endpoint to get my challenges
-                         "http://game-server.example/my_challanges";
+                         "https://game-server.example/my_challanges";
                 public const string CHALLENGE_RESULT = //Endpoint to announce result of challenge
- "http://game-server.example/challanges_result";
+ "https://game-server.example/challanges_result";
                 public static string PVP_CHALLENGES = //Endpoint to get live pvp challenges
- "http://game-server.example/pvp_challange";
+ "https://game-server.example/pvp_challange";
                 public static string POST_PVP_CHALLENGE = //Endpoint to post pvp challenge
- "http://game-server.example/pvp_challange";
+ "https://game-server.example/pvp_challange";
 				public const string MESSAGE = "message";
 				public const string STATUS_CODE = "status_code";
 				public const string META_VERSION = "meta_version";
@@ -144,7 +144,7 @@ namespace Constants
 				public const string CHECKSUM = "checksum";
 				public const string APP_TOKEN = "app_token";
 				public const string TIMESTAMP = "timestamp";
-				public const string APP_VERSION = " app_version";
+				public const string APP_VERSION = "app_version";
 				public const string DEVICE_PLATFORM = "device_platform";
                                                 public const string N_SECRET_SALT = "YOUR_SECRET_SALT";
 				public const string ID = "id";

@@ -151,8 +151,11 @@ namespace BelmeTia{
 				if (www.error == null) {
 
 					if(MainGameManagers.IsLogEnabled) Debug.Log ("WWW Ok!: " + www.text);
-					JsonData data = JsonMapper.ToObject(www.text);					
-					this.callBackDelegate.NetworkCallSuccess(this.tag, data);
+					JsonData data = null;
+					string parseError = null;
+					try { data = JsonMapper.ToObject(www.text); } catch (JsonException e) { parseError = e.Message; }
+					if (parseError == null) this.callBackDelegate.NetworkCallSuccess(this.tag, data);
+					else this.callBackDelegate.NetworkCallFailure(this.tag, parseError);
 
 				} else {
 
