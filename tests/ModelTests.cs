@@ -49,6 +49,23 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void PopulateWorlds_AfterInitWithNothingSaved_KeepsTheLevelsBestScores()
+	{
+		Managers();
+		WorldsManager worlds = WorldsManager.SharedInstance;
+		worlds.Init();
+		string levels = "[{\"level_id\":1,\"level_name\":\"L1\",\"level_first_position_time\":40,\"level_second_position_time\":45,\"level_third_position_time\":50}]";
+		worlds.PopulateWorlds(JsonMapper.ToObject("{\"worlds\":[" + World(1, 1, 1).Replace("[]", levels) + "],\"all_worlds_revision\":1}"));
+		worlds.UpdateCurrentLevelScore(38.5);
+
+		worlds.PopulateWorlds(JsonMapper.ToObject("{\"worlds\":[" + World(1, 2, 1).Replace("[]", levels) + "],\"all_worlds_revision\":2}"));
+
+		Assert.Equal(38.5, worlds.CurrentLevel.BestScore);
+		worlds.Init();
+		Assert.Equal(38.5, worlds.CurrentLevel.BestScore);
+	}
+
+	[Fact]
 	public void PopulateBikes_ReplacesById_FlagsNewerAsset_SortsById()
 	{
 		MainGameManagers main = Managers();

@@ -414,6 +414,38 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void Worlds_CupOfEachWorldNeedsItsOwnLevelFour_WholeTimesFromServerSaved_FailedDownloadNotRepeated()
+	{
+		Game.Fresh();
+		Game.Start();
+		MainGameManagers.SharedInstance.SetWorldDownloaded(2);
+		double[] times = { 39.9, 45.0, 54.9, 64.9, 49, 54, 59, 0 };
+		for (int i = 0; i < 8; i++)
+			if (times[i] > 0) PrefsManager.Save("W" + (i / 4 + 1) + "L" + (i % 4 + 1), new LevelBestScore { score = times[i] });
+		WorldsUIController w = WorldsScene();
+		Click(WorldButton(w, 0));
+		Assert.False(Locked(w, 4));
+		// World 2: gold on levels 1 to 3 gives the cup's points, but its level 4 is not cleared.
+		Click(WorldButton(w, 1));
+		Assert.Equal("2/3", w.GoldText.text);
+		Assert.True(Locked(w, 4));
+
+		// The server's reply for world 2's best times, one a whole number.
+		w.NetworkCallSuccess(1, LitJson.JsonMapper.ToObject("{\"status_code\":200,\"message\":\"ok\",\"user_score\":[48,53.5]}"));
+		Assert.Equal(48.0, PrefsManager.Load<LevelBestScore>("W2L1").score);
+		Assert.Equal(53.5, PrefsManager.Load<LevelBestScore>("W2L2").score);
+
+		MainGameManagers.SharedInstance.SetWorldDownloadable(2);
+		WorldsManager.SharedInstance.Worlds[1].WorldURL = "http://game-server.example/missing/world2";
+		Click(WorldButton(w, 1));
+		Assert.True(w.progressBar.gameObject.activeSelf);
+		Game.StepUntil(() => Popup == "DOWNLOAD FAILER");
+		Game.Steps(5);
+		Assert.False(w.progressBar.gameObject.activeSelf);
+		Assert.True(w.WorldsPanel.activeSelf);
+	}
+
+	[Fact]
 	public void Garage_BuiltInBikeTurns_RiderShown_FreeBikes_Next_Download_DownloadedBikeShown_Purchase_StartRaceCostsFuel()
 	{
 		string user = StartSignedIn();

@@ -91,9 +91,9 @@ public class QuickSelectionWorld : QuickSelection,QuickDownloadManager.IQuickDow
 
 		quickInfo.SetActive (false);
 		MainGameManagers.SharedInstance.SetWorldDownloaded (((WorldModel)model).WorldId); 
-		// The key is built from the current world number, not from the downloaded model, so it
-		// marks whichever world is selected when the download ends.
-		PlayerPrefs.SetInt ("IsWorldDownloadedd" + (WorldsManager.SharedInstance.CurrentWorldNo), 1);
+		// The key is built from the downloaded world's number, whichever world is selected when
+		// the download ends.
+		PlayerPrefs.SetInt ("IsWorldDownloadedd" + (WorldsManager.SharedInstance.Worlds.IndexOf ((WorldModel)model) + 1), 1);
 		string eventName = "BikeDownloaded";
 		Dictionary<string, object> dictionary = new Dictionary<string, object>() {{
 				"World_id : ", (((WorldModel)model).WorldId)

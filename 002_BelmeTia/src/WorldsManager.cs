@@ -24,6 +24,7 @@ public class WorldsManager {
 		} 
 			bikeRevision = PlayerPrefs.GetInt ("bike_revision",0);
 			storeRevision = PlayerPrefs.GetInt ("store_revision",0);
+			worldRevision = PlayerPrefs.GetInt ("all_worlds_revision",0);
 	}
 	public void SetUnlockWorlds(int worlds, int levels){
 		if (MainGameManagers.IsLogEnabled) {
@@ -52,9 +53,9 @@ public class WorldsManager {
 	UnlockWorldsLevelsModel unlockWorldsLevels;
 
 	public void Init(){
-		bikesList = PrefsManager.Load<List<BikeModel>> (bikes_prv_State);
-		characterList = PrefsManager.Load<List<StoreItemsModel>> (character_prv_State);
-		worldsList = PrefsManager.Load<List<WorldModel>> (worlds_prv_State);
+		bikesList = PrefsManager.Load<List<BikeModel>> (bikes_prv_State) ?? new List<BikeModel> ();
+		characterList = PrefsManager.Load<List<StoreItemsModel>> (character_prv_State) ?? new List<StoreItemsModel> ();
+		worldsList = PrefsManager.Load<List<WorldModel>> (worlds_prv_State) ?? new List<WorldModel> ();
 	}
 
 	public void SaveWorldsAndBikeLocally(){
@@ -90,9 +91,9 @@ public class WorldsManager {
 			bool isNewWorld = false;
 			for (int j = 0; j < prevCnt; j++) {
 				WorldModel oldWorld = worldsList[j];
-				// A match replaces the stored world at the same index. Before that, higher version
-				// numbers flag the world for download: the asset version for the world itself and
-				// the revision for its UI assets.
+				// A match replaces the stored world at the same index, its levels keeping their saved
+				// best scores. Before that, higher version numbers flag the world for download: the
+				// asset version for the world itself and the revision for its UI assets.
 				if(oldWorld.WorldId == newWorld.WorldId){
 					isNewWorld = true;
 					if(newWorld.WorldAssetVersion > oldWorld.WorldAssetVersion){
@@ -103,6 +104,8 @@ public class WorldsManager {
 					{ 
 						MainGameManagers.SharedInstance.SetWorldUIAssetDownloadable(oldWorld.WorldId);
 					}
+					for (int k = 0; k < newWorld.Levels.Length && k < oldWorld.Levels.Length; k++)
+						newWorld.Levels[k].BestScore = oldWorld.Levels[k].BestScore;
 					worldsList.RemoveAt(j);
 					worldsList.Insert(j, newWorld);	
 					break;
@@ -249,7 +252,7 @@ public class WorldsManager {
 		}
 		// The cup (level 5) of the highest unlocked world won within the next world's cup limit
 		// opens the next world at its level 1, as the world screen shows it (LevelBadge).
-		bool worldOpened = CurrentLevelNo == 5 && currentWorld == UnlockWorldLevel.UnlockWorlds && currentWorld < TotalWorlds && GettingPlayerBestScore ().score <= (int)worldsList [currentWorld].Levels [4].LevelTimeUpperLimit;
+		bool worldOpened = CurrentLevelNo == 5 && currentWorld == UnlockWorldLevel.UnlockWorlds && currentWorld < TotalWorlds && GettingPlayerBestScore ().score <= worldsList [currentWorld].Levels [4].LevelTimeUpperLimit;
 		if (worldOpened)
 			SetUnlockWorlds (currentWorld + 1, 1);
 		// The user keeps the counts too: the next start and the server read them from there.

@@ -252,7 +252,7 @@ public class WorldsUIController : CallBackDelegate
 
     /// <summary>
     /// calledOnce blocks the Escape shortcut to the main menu while a download is running. It is
-    /// cleared only in DownloadCompleted, which DownloadSuccess calls; DownloadFailure leaves it set.
+    /// cleared in DownloadCompleted, which DownloadSuccess calls, and in DownloadFailure.
     /// </summary>
     private void StartDownloadingWorld()
     {
@@ -567,7 +567,7 @@ public class WorldsUIController : CallBackDelegate
     private IEnumerator GetUIAssets(SpriteRenderer sprite, string annotation)
     {
         while (!Caching.ready) yield return null;
-        using (www = WWW.LoadFromCacheOrDownload(WorldsManager.SharedInstance.CurrentWorld.WorldUIAssetURLAND,
+        using (WWW www = WWW.LoadFromCacheOrDownload(WorldsManager.SharedInstance.CurrentWorld.WorldUIAssetURLAND,
                                                  WorldsManager.SharedInstance.CurrentWorld.WorldRevision))
         {
             yield return www;
@@ -599,23 +599,22 @@ public class WorldsUIController : CallBackDelegate
     /// <summary>
     /// Sets one level button's lock and medal from the locally saved best time, and adds to the
     /// medal counters. Lower times are better: below the lower limit earns gold, below the mid
-    /// limit silver, below the upper limit bronze. The limits are truncated to int, so a best time
-    /// of 30.5 against an upper limit of 30.9 compares with 30 and gets no bronze. It always
-    /// returns 0.
+    /// limit silver, below the upper limit bronze. It always returns 0.
     /// </summary>
     public int LevelBadge(int level)
     {
-        int upper, med, lower;
+        double upper, med, lower;
         double bestScore = 0.0f;
     
-        upper = (int) WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeUpperLimit;
-        med = (int) WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeMidLimit;
-        lower = (int) WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeLowerLimit;
+        upper = WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeUpperLimit;
+        med = WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeMidLimit;
+        lower = WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeLowerLimit;
         // Prefs key format is "W{worldId}L{levelNumber}" with a 1-based level number, matching the
         // keys written by SaveLevelsScoreLocally.
         LevelBestScore _sc = PrefsManager.Load<LevelBestScore>("W" + WorldsManager.SharedInstance.CurrentWorld.WorldId + "L" + (level + 1));
         if (level == 3)
         {
+            level4isClear = false;
             if (_sc != null)
             {
                 if (_sc.score <upper) {
@@ -734,7 +733,7 @@ public class WorldsUIController : CallBackDelegate
                 {
                     if (WorldsManager.SharedInstance.CurrentWorld.WorldId != 1)
                     {
-                        int _upper = (int)WorldsManager.SharedInstance.CurrentWorld.Levels[4].LevelTimeUpperLimit;
+                        double _upper = WorldsManager.SharedInstance.CurrentWorld.Levels[4].LevelTimeUpperLimit;
                         LevelBestScore _sc1 = PrefsManager.Load<LevelBestScore>("W" + (WorldsManager.SharedInstance.CurrentWorldNo - 1) + "L" + 5);
 
                         if (_sc1 != null && _sc1.score <= _upper)
@@ -762,7 +761,7 @@ public class WorldsUIController : CallBackDelegate
 
     /// <summary>
     /// Alternative medal check that lets surplus gold cover missing silver, and surplus silver or
-    /// gold cover missing bronze. It returns true only when every difference ends at exactly zero.
+    /// gold cover missing bronze. It returns true only when no difference ends below zero.
     /// For example, with 2 gold, 0 silver and 1 bronze required against 3 gold, 0 silver and 0
     /// bronze earned, eg=1 and eb=-1, so gold covers the bronze and all differences reach 0.
     /// Nothing shown here calls it; the unlock path uses CheckWhetherPlayOrNot.
@@ -831,7 +830,7 @@ public class WorldsUIController : CallBackDelegate
         {
             Debug.Log("eG =" + eg + " eS =" + es + " eB =" + eb);
         }
-        if (eg == 0 && es == 0 && eb == 0)
+        if (eg >= 0 && es >= 0 && eb >= 0)
         {
             return true;
         }
@@ -942,7 +941,7 @@ public class WorldsUIController : CallBackDelegate
         MainGameManagers.SharedInstance.ShowInfoPopup("Download failer".ToUpper(), string.Empty);
         progressBar.gameObject.SetActive(false);
         downloadingCoolider.SetActive(false);
-        UpdateButtonStates();
+        calledOnce = false;
         WorldsPanel.SetActive(true);
         MainLevelPanel.SetActive(false);
     }
@@ -1054,7 +1053,7 @@ public class WorldsUIController : CallBackDelegate
             LevelBestScore _sc = new LevelBestScore();
             for (int index = 0; index < data["user_score"].Count; index++)
             {
-                _sc.score = (double)data["user_score"][index];
+                _sc.score = data["user_score"][index].AsDouble();
                 if (MainGameManagers.IsLogEnabled)
                 {
                     Debug.Log("Total Records Found: " + data["user_score"].Count + " ----- Level " + (index + 1) + "High Score:" + _sc.score);
@@ -1146,9 +1145,8 @@ public class WorldsUIController : CallBackDelegate
                 Debug.Log("<color=red>" + canPlayWorldCupFlag + "</color> canPlayWorldCupFlag ");
             }
             // The cup unlocks only when both conditions hold: enough medal points, and level 4's
-            // best time under its upper limit. level4isClear is set only by LevelBadge and is
-            // never cleared again except in Start, so after one world sets it, later worlds keep
-            // it true.
+            // best time under its upper limit. level4isClear is set by LevelBadge for the world
+            // whose levels it last counted.
             if (canPlayWorldCupFlag && level4isClear)
 			{
 				isLockedText.text = "UNLOCKED".ToUpper();
