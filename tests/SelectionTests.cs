@@ -514,7 +514,7 @@ public class SelectionTests
 
 		Click(st.Buttons[4]);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("2"));
-		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[4].activeSelf);
+		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[4].activeSelf || st.calledOnce);
 
 		Click(st.Buttons[5]);
 		Game.StepUntil(() => Popup == "BIKE SOLD");
@@ -529,7 +529,7 @@ public class SelectionTests
 		Click(st.Buttons[7]);
 		Assert.True(st.downloadingCoolider.activeSelf);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsCharacterAssetDownloaded(2));
-		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[7].activeSelf);
+		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[7].activeSelf || st.calledOnce);
 
 		Click(st.Buttons[8]);
 		Game.StepUntil(() => UserState.SharedInstance.Data.Coins == 700);
@@ -589,6 +589,32 @@ public class SelectionTests
 		Game.Steps(10);
 		Assert.Single(UserState.SharedInstance.Data.Bikes);
 		Assert.Equal(5000, UserState.SharedInstance.Data.Coins);
+	}
+
+	[Fact]
+	public void Store_PurchaseOrDownloadFailed_KeepsTheCoins_LeavesTheStoreFree()
+	{
+		StartSignedIn();
+		StoreController st = StoreScene();
+		Click(StoreButton("BikePanel", 1));
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+		Click(st.Buttons[2]);
+		Game.StepUntil(() => Popup.Contains("INTERNET"));
+		Game.Steps(100);
+		Assert.Equal(new[] { 1000, 1000, 1 }, new[] { UserState.SharedInstance.Data.Coins, PrefsManager.Load<UserModel>("user_prv_state").Coins, UserState.SharedInstance.Data.Bikes.Count });
+
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", Game.ServerUrl);
+		Click(st.Buttons[2]);
+		Game.StepUntil(() => Popup.StartsWith("CONGRATULATION") && st.totalCoins.text == "500");
+
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+		Click(st.Buttons[4]);
+		Game.StepUntil(() => Popup == "DOWNLOAD FAILER");
+		Assert.False(st.downloadingCoolider.activeSelf || MainGameManagers.SharedInstance.IsBikeDownloaded("2"));
+		UnityEngine.Input.SetKey("escape", true);
+		Engine.Step();
+		UnityEngine.Input.SetKey("escape", false);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]

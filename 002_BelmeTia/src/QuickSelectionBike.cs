@@ -140,6 +140,7 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
         var minMaxHandling = ((float)currentBike.SwitchSpeedMin / (float)currentBike.SwitchSpeedMax) * 10;
         var minMaxAcceleration = ((float)currentBike.AccelerationMin / (float)currentBike.AccelerationMax) * 10;
 
+        StopAllCoroutines ();
         StartCoroutine (SetSlider (SliderSpeed, Mathf.FloorToInt (minMaxSpeed)));
         StartCoroutine (SetSlider (SliderBoost, Mathf.FloorToInt (minMaxBoost)));
         StartCoroutine (SetSlider (SliderHandling, Mathf.FloorToInt (minMaxHandling)));

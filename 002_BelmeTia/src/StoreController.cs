@@ -397,9 +397,6 @@ public class StoreController : BelmeTia.CallBackDelegate
 					JsonData data = JsonMapper.ToObject (builder.ToString ());
 					networkhandler = new BelmeTia.NetworkHandler (1, "http://game-backend.example/bike/purchase", this);
 					networkhandler.PostDataToServer (data);
-						
-					int tempcoins = UserState.SharedInstance.Data.Coins - currentBike.BikePriceCoins;
-					StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
 
 							AchievmentsManager.SharedInstance.UpdateUserAchievement ("Buy Bikes");
 
@@ -1131,7 +1128,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 			{
 				Debug.Log(www.error);
 			}
-			yield return www;
+			www.Dispose ();
+			yield break;
 			
 		}
 
@@ -1146,6 +1144,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 		
 		BtnSprite.sprite = www.assetBundle.Load (asset.name +"", typeof(Sprite)) as Sprite; 
 		myLoadedAssetBundle.Unload(false);
+		www.Dispose ();
 	}
 
 
@@ -1618,6 +1617,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 	{
 		MainGameManagers.SharedInstance.ShowInfoPopup("Download failer".ToUpper(), string.Empty);
 		progressBar.gameObject.SetActive (false);
+		downloadingCoolider.SetActive (false);
+		calledOnce = false;
 	}
 
 	public override void DownloadProgress (float progress)
@@ -1661,6 +1662,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 		}
 		dummyBikeGameObject.SetActive (false);
 		progressBar.gameObject.SetActive (false);
+		calledOnce = false;
 	}
 
 	public override void DownloadSuccess (AssetBundle asset, string id,int tag)
@@ -1679,11 +1681,13 @@ public class StoreController : BelmeTia.CallBackDelegate
 		}
 		dummyBikeGameObject.SetActive (false);
 		progressBar.gameObject.SetActive (false);
+		calledOnce = false;
 	}
 
 	public override void NetworkCallFailure (int tag, string errorMsg)
 	{
 		if(tag == 1){
+			isItemBuy = true;
 			MainGameManagers.SharedInstance.ShowInfoPopup("bike not downloaded \n "+"Failed\nInternet Connectivity error".ToUpper(), string.Empty);
 		}else if(tag == 2){
 			MainGameManagers.SharedInstance.ShowInfoPopup("character not downloaded \n "+"Failed\nInternet Connectivity error".ToUpper(), string.Empty);
@@ -1698,6 +1702,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 			if (tag == 1) 
 			{
 					UserState.SharedInstance.AddBikeToUserProfile(currentBike);
+					int tempcoins = UserState.SharedInstance.Data.Coins - currentBike.BikePriceCoins;
+					StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
 					Buttons [2].SetActive (false);
 					Buttons [5].SetActive (true);
 					MainGameManagers.SharedInstance.ShowInfoPopup("Congratulation\n you successfully purchased bike".ToUpper(), string.Empty); 
@@ -1730,6 +1736,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 		} 
 		else 
 		{
+			if (tag == 1)
+				isItemBuy = true;
 			MainGameManagers.SharedInstance.ShowInfoPopup("bad request".ToUpper(), string.Empty);
 		}
 	}
