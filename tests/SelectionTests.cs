@@ -427,7 +427,7 @@ public class SelectionTests
 		GarageController g = GarageScene();
 		Game.Steps(30);
 		Assert.Equal(new[] { "2", "0", "10" }, new[] { g.ShieldCount.text, g.BoastCounter.text, g.fuelcounter.text });
-		Assert.Equal(7, g.SliderSpeed.Value);
+		Assert.Equal(6, g.SliderSpeed.Value);
 		Assert.Equal("PlayerBike2(Clone)", g.currentBikeGameObject.name);
 		Assert.False(g.currentBikeGameObject.GetComponent<PlayerController>().enabled);
 		Assert.Equal(17.5f, g.currentBikeGameObject.transform.eulerAngles.y, 1);
@@ -486,6 +486,65 @@ public class SelectionTests
 		Assert.Contains("ENOUGH FUEL", Popup);
 		Assert.Equal("", Application.loadedLevelName);
 		Assert.Equal(0, UserState.SharedInstance.Data.Fuel);
+	}
+
+	[Fact]
+	public void Garage_UnknownAndSuffixedOwnedBikes_SwitchingWhileBikesAndRidersLoad()
+	{
+		Game.Fresh();
+		Game.Start();
+		QuickDownloads();
+		Game.BikePrefab("PlayerBike2");
+		var bikes = WorldsManager.SharedInstance.Bikes;
+		Game.BikePrefab(bikes[2].UrlAnd);
+		// Owned: 1, 99 (not in the meta list), 2, and 3 under a suffixed id.
+		UserState.SharedInstance.Data.Bikes.Add(new UserBikeModel { Id = "99" });
+		UserState.SharedInstance.AddBikeToUserProfile(bikes[1]);
+		UserState.SharedInstance.AddBikeToUserProfile(bikes[2]);
+		UserState.SharedInstance.SelectedBike.Id = "3_*_1";
+		// The first rider comes from a bundle too.
+		var riders = WorldsManager.SharedInstance.characters;
+		riders[0].assetURL = "http://game-server.example/bundles/rider1";
+		foreach (StoreItemsModel r in riders)
+		{
+			Game.RiderPrefab(r.assetURL);
+			MainGameManagers.SharedInstance.SetCharacterAssetDownloaded(r.ItemId);
+		}
+		GarageController g = GarageScene();
+		CharacterController c = g.GetComponentInChildren<CharacterController>();
+		Game.Steps(1);
+		// Next and back while the first rider is still loading.
+		Game.Click(c, "OnClickNextButton");
+		Game.Click(c, "OnClickPreviousButton");
+
+		Click(g.Buttons[1]);
+		Click(g.Buttons[1]);
+		Assert.Equal("THE RED PANTHER", g.bikeName.text);
+		Assert.Equal("3_*_1", UserState.SharedInstance.SelectedBike.Id);
+		// Bike 3 downloads while bike 2, not downloaded, is shown.
+		Click(g.Buttons[4]);
+		Click(g.Buttons[0]);
+		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("3"));
+		Assert.False(g.Buttons[3].activeSelf);
+		Assert.True(g.QuickInfo.activeSelf);
+		// Bike 3's bundle arrives after the user is back on bike 2 (every bundle has arrived after the sleep).
+		Click(g.Buttons[1]);
+		Click(g.Buttons[0]);
+		System.Threading.Thread.Sleep(500);
+		Game.Steps(1);
+		Assert.Same(g.dummyBikeGameObject, g.currentBikeGameObject);
+		Assert.Equal("THE PHANTOM", g.bikeName.text);
+		Click(g.Buttons[1]);
+		Assert.Equal(bikes[2].UrlAnd + "(Clone)", g.currentBikeGameObject.name);
+		Assert.True(g.currentBikeGameObject.activeSelf && g.Buttons[3].activeSelf);
+		Assert.Equal("THE RED PANTHER", g.bikeName.text);
+
+		Assert.Equal("FEMALE", c.characterName.text);
+		Assert.Same(riders[0], GameManager.instance.currentcharacter);
+		Game.Click(c, "OnClickNextButton");
+		Assert.Equal("RACER", c.characterName.text);
+		Assert.Same(riders[1], GameManager.instance.currentcharacter);
+		Assert.Equal(new[] { riders[1].assetURL + "(Clone)" }, Array.ConvertAll((Animator[])UnityEngine.Object.FindObjectsOfType(typeof(Animator)), a => a.name));
 	}
 
 	[Fact]

@@ -95,7 +95,9 @@ public class CharacterController : MonoBehaviour
 
     void OnClickNextButton()
     {
-        currentCharacterGameobject.SetActive(false);
+        // No rider is shown yet while the first one is still downloading.
+        if (currentCharacterGameobject != null)
+            currentCharacterGameobject.SetActive(false);
         currentCharactersNo++;
         PopulateCharacterGarage();
         // The Next arrow disappears on the last entry, which keeps the 1-based index within
@@ -109,7 +111,8 @@ public class CharacterController : MonoBehaviour
 
     void OnClickPreviousButton()
     {
-        currentCharacterGameobject.SetActive(false);
+        if (currentCharacterGameobject != null)
+            currentCharacterGameobject.SetActive(false);
         currentCharactersNo--;
         PopulateCharacterGarage();
         if (currentCharactersNo <= 1)
@@ -146,12 +149,14 @@ public class CharacterController : MonoBehaviour
     /// </summary>
     IEnumerator GetDownloadedCharacter(string url)
     {
+        // The character this bundle is for: the user may press next or previous while it loads.
+        StoreItemsModel loadingCharacter = currentcharacter;
         while (!Caching.ready)
         {
             yield return null;
         }
 
-        using (www = WWW.LoadFromCacheOrDownload(url, 5))
+        using (WWW www = WWW.LoadFromCacheOrDownload(url, 5))
         {
             yield return www;
             if (www.error != null)
@@ -160,20 +165,37 @@ public class CharacterController : MonoBehaviour
                 // this entry.
                 throw new Exception("WWW download had an error:" + www.error);
             }
+            // The same character loads twice when the user returns to it before the first load
+            // completes; the later load is dropped.
+            if (characterObjects.ContainsKey(loadingCharacter.ItemId))
+            {
+                www.assetBundle.Unload(false);
+                yield break;
+            }
 
             GameManager.instance.bikeAsset = www.assetBundle;
             garageCharacterAsset = www.assetBundle;
+            GameObject shownCharacter = currentCharacterGameobject;
             currentCharacterGameobject = Instantiate(garageCharacterAsset.mainAsset) as GameObject;
-            characterObjects.Add(currentcharacter.ItemId, currentCharacterGameobject);
-            characterNames.Add(currentcharacter.ItemId, currentcharacter.ItemName);
+            characterObjects.Add(loadingCharacter.ItemId, currentCharacterGameobject);
+            characterNames.Add(loadingCharacter.ItemId, loadingCharacter.ItemName);
 
             if (MainGameManagers.IsLogEnabled)
                 Debug.Log("currentcharacterGameObject Is " + currentCharacterGameobject.name);
             currentCharacterGameobject.transform.position = new Vector3(-4.75f, -3.5f, -5);
             currentCharacterGameobject.transform.localScale = new Vector3(5, 4.75f, 5);
-            GameManager.instance.currentcharacter = currentcharacter;
-            characterName.text = currentcharacter.ItemName.Trim().ToUpper();
             currentCharacterGameobject.transform.localEulerAngles = new Vector3(0f,180f,0f);
+            // A character the user has already left is kept hidden for a later visit.
+            if (loadingCharacter != currentcharacter)
+            {
+                currentCharacterGameobject.SetActive(false);
+                currentCharacterGameobject = shownCharacter;
+            }
+            else
+            {
+                GameManager.instance.currentcharacter = currentcharacter;
+                characterName.text = currentcharacter.ItemName.Trim().ToUpper();
+            }
             // Unload(false) frees the bundle but keeps the instantiated rider alive.
             www.assetBundle.Unload(false);
         }

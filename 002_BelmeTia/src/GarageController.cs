@@ -66,9 +66,9 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
                 // and index 0 throws.
                 string bikeId = userBikes[i].Id.Split(new string[] { "_*_" }, StringSplitOptions.RemoveEmptyEntries)[0];
                 BikeModel bike = GetBikeModelFromMetaBikes(bikeId);
-                // A bike missing from the meta list is added as null, which PopulateGarage later
-                // dereferences.
-                bikes.Add(bike);
+                // A bike missing from the meta list is left out of the garage.
+                if (bike != null)
+                    bikes.Add(bike);
             }
         }
         if (bikes.Count > 0)
@@ -177,7 +177,7 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
         for (int i = 0, icount = userBikes.Count; i < icount; i++)
         {
             UserBikeModel bike = userBikes[i];
-            if (id == bike.Id)
+            if (id == bike.Id.Split(new string[] { "_*_" }, StringSplitOptions.RemoveEmptyEntries)[0])
             {
                 // Side effect: a match also makes this the user's selected bike, which StartRace
                 // and LogCurrentbikeValues read.
@@ -194,8 +194,8 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
     {
         currentBike = bikes[currentBikeNo - 1];
 
-        // Owned bike ids may carry a "_*_" suffix while currentBike.Id is stripped, so an exact
-        // match can fail and SelectedBike then keeps its previous value.
+        // Owned bike ids may carry a "_*_" suffix while currentBike.Id is stripped, so IsUserBike
+        // matches the owned id's part before it.
         IsUserBike(currentBike.Id);
 
         InstantiateBikeInGarage();
@@ -218,10 +218,9 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
     public IEnumerator SetSlider(tk2dUITiledProgressBar slider, int value)
     {
         // Restarting from zero replays the fill animation on every bike switch. The loop runs
-        // while Value <= value, so it ends one step past the target, e.g. 7 for a target of 6,
-        // unless the bar clamps.
+        // while Value < value, so it ends on the target, e.g. 6 for a target of 6.
         slider.Value = 0;
-        while (slider.Value <= value)
+        while (slider.Value < value)
         {
             slider.Value++;
             // One step every 0.05 s, so a full 10-step bar takes about half a second.
@@ -257,9 +256,10 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
              { "bike _id", (((BikeModel)model).Id) }
          };
         UnityAnalytics.CustomEvent(eventName, eventParameters);
-        // PopulateGarage runs again here, but isBikeDownloadedOrNot does not, so the start button
-        // state comes only from IsUserBike.
+        // isBikeDownloadedOrNot runs after PopulateGarage, as on a bike switch, so the start button
+        // shows for the bike now shown once it is downloaded.
         PopulateGarage();
+        isBikeDownloadedOrNot();
     }
 
     public void OnDownloadFail(EBModel model, string errormsg, int tag)
@@ -406,7 +406,7 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
                     else
                         StartCoroutine(GetDownloadedBike(currentBike.UrlIos));
                     // The bundle loads asynchronously; currentBikeGameObject still points at the
-                    // previous bike until the coroutine assigns the new one.
+                    // previous bike until the coroutine assigns the new one, if it is still shown.
                     dummyBikeGameObject.SetActive(false);
                 }
                 else
@@ -436,23 +436,31 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
 
     IEnumerator GetDownloadedBike(string url)
     {
+        // The bike this bundle is for: the user may switch bikes while it loads.
+        BikeModel loadingBike = currentBike;
         // Wait for the Caching system to be ready
         while (!Caching.ready) yield return null;
         // Load the AssetBundle file from Cache if it exists with the same version or download and store it in the cache
-        using (www = WWW.LoadFromCacheOrDownload(url, currentBike.BikeAssetVersion))
+        using (WWW www = WWW.LoadFromCacheOrDownload(url, loadingBike.BikeAssetVersion))
         {
             yield return www;
             if (www.error != null)
                 throw new Exception("WWW download had an error:" + www.error);
+            // The same bike loads twice when the user returns to it before the first load
+            // completes; the later load is dropped.
+            if (bikesObjects.ContainsKey(loadingBike.Id))
+            {
+                www.assetBundle.Unload(false);
+                yield break;
+            }
 
+            GameObject shownBike = currentBikeGameObject;
             currentBikeGameObject = Instantiate(www.assetBundle.mainAsset) as GameObject;
-            // Add throws if the same id finished loading twice, for example when the user returns
-            // to this bike before the first load completes.
-            bikesObjects.Add(currentBike.Id, currentBikeGameObject);
+            bikesObjects.Add(loadingBike.Id, currentBikeGameObject);
             currentBikeGameObject.transform.localPosition = bikePositionInGarage;
-            bikeNames.Add(currentBike.Id, currentBike.Name);
+            bikeNames.Add(loadingBike.Id, loadingBike.Name);
 
-            bikeName.text = currentBike.Name.Trim().ToUpper();
+            bikeName.text = loadingBike.Name.Trim().ToUpper();
 
             //Disabling componnents which are not in use when instantiating bike in garage
             Rigidbody bike = currentBikeGameObject.GetComponentInChildren<Rigidbody>();
@@ -463,6 +471,13 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             currentBikeGameObject.GetComponent<PlayerController>().enabled = false;
 
             currentBikeGameObject.transform.localScale = bikeSizeInGarage;
+            // A bike the user has already left is kept hidden for a later visit.
+            if (loadingBike != currentBike)
+            {
+                currentBikeGameObject.SetActive(false);
+                currentBikeGameObject = shownBike;
+                bikeName.text = currentBike.Name.Trim().ToUpper();
+            }
             // Unload(false) frees the bundle but keeps the instantiated bike and its assets alive.
             www.assetBundle.Unload(false);
         }

@@ -261,8 +261,9 @@ public class VehicleManager : MonoBehaviour {
 	{ 
 		while (!Caching.ready) 
 			yield return null;  
-		// This always uses the Android URL, whatever the platform.
-		using (www = WWW.LoadFromCacheOrDownload (GameManager.instance.currentBike.UrlAnd, GameManager.instance.currentBike.BikeAssetVersion))
+		// The editor takes the Android bundle URL, as in Update.
+		string url = (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor) ? GameManager.instance.currentBike.UrlAnd : GameManager.instance.currentBike.UrlIos;
+		using (www = WWW.LoadFromCacheOrDownload (url, GameManager.instance.currentBike.BikeAssetVersion))
 		{  
 			yield return www; 
 			if (www.error != null)
