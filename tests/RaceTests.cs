@@ -447,6 +447,75 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void Intro_ForwardAnimationBeforeAnyCrash_HidesThenShowsBikeAndRider_FollowCameraHoldsItsLockedAxis()
+	{
+		Scene s = Race();
+		s.player.fakeBike = Obj("FakeBike");
+		s.player.fakeBike.AddComponent<Animator>();
+		s.player.StartForwardAnimation();
+		Assert.False(s.player.staticBikerMesh[0].renderer.enabled || s.blinking[0].renderer.enabled);
+		s.player.StopForwardAnimation();
+		Assert.True(s.player.staticBikerMesh[0].renderer.enabled && s.blinking[0].renderer.enabled);
+
+		BikeFollowScript follow = Obj("FollowCamera").AddComponent<BikeFollowScript>();
+		follow.t_camera = follow.transform;
+		follow._camStartpositon = Obj("CamStart");
+		follow.LockZ = true;
+		follow.offset = new Vector3(2, 1, 3);
+		GameManager.instance.sec = 5;
+		Game.Steps(10);
+		Assert.Equal(s.userBike.transform.position.x + 2, follow.transform.position.x, 3);
+		Assert.Equal(0, follow.transform.position.z, 3);
+	}
+
+	static int lefts;
+	static void CountLeft() { lefts++; }
+
+	static void TouchSwipe(Vector2 from, Vector2 to, int frames)
+	{
+		Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = from } };
+		Game.Steps(1);
+		Input.touches = new[] { new Touch { phase = TouchPhase.Stationary, position = from } };
+		Game.Steps(frames - 1);
+		Input.touches = new[] { new Touch { phase = TouchPhase.Ended, position = to } };
+		Game.Steps(1);
+		Input.touches = new Touch[0];
+	}
+
+	static Swipe MouseSwipe(Vector2 from, Vector2 to, int frames)
+	{
+		Input.mousePosition = from;
+		Input.SetMouseButton(0, true);
+		Game.Steps(frames);
+		Input.mousePosition = to;
+		Input.SetMouseButton(0, false);
+		Game.Steps(1);
+		return SwipeManager.SwipeDirection;
+	}
+
+	[Fact]
+	public void PageSwipes_StraightDragsAreUpAndDown_ASlowSideSwipeAfterAFastVerticalOneTurnsOnePage()
+	{
+		Game.Fresh();
+		new GameObject("Swipes").AddComponent<SwipeManager>();
+		lefts = 0;
+		SwipeManager.SwipeLeftEvent += CountLeft;
+		try
+		{
+			TouchSwipe(new Vector2(100, 100), new Vector2(100, 600), 1);
+			TouchSwipe(new Vector2(500, 100), new Vector2(300, 100), 60);
+			Assert.Equal(1, lefts);
+
+			Assert.Equal(Swipe.Up, MouseSwipe(new Vector2(100, 100), new Vector2(100, 600), 1));
+			Assert.Equal(Swipe.Down, MouseSwipe(new Vector2(100, 600), new Vector2(100, 100), 1));
+			Assert.Equal(Swipe.UpRight, MouseSwipe(new Vector2(100, 100), new Vector2(400, 400), 1));
+			MouseSwipe(new Vector2(500, 100), new Vector2(300, 100), 60);
+			Assert.Equal(2, lefts);
+		}
+		finally { SwipeManager.SwipeLeftEvent -= CountLeft; }
+	}
+
+	[Fact]
 	public void Nitro_OnlyWithNitroInStock_DrainsBoostCounterThenStops()
 	{
 		Scene s = Race();

@@ -148,16 +148,16 @@ public class BikeFollowScript : MonoBehaviour {
 			
 			if (LockX)
 			{
-				// A locked axis drifts by offset on every frame instead of following the target.
-				v3Pos.x = thisTransform.position.x + offset.x;
+				// A locked axis holds the camera where it is instead of following the target.
+				v3Pos.x = thisTransform.position.x;
 			}
 			if (LockY)
 			{
-				v3Pos.y = thisTransform.position.y + offset.y;
+				v3Pos.y = thisTransform.position.y;
 			}
 			if (LockZ)
 			{
-				v3Pos.z = thisTransform.position.z + offset.z;
+				v3Pos.z = thisTransform.position.z;
 			}
 			if(GameManager.instance.sec > 4)
 			{

@@ -57,6 +57,8 @@ public class PlayerController : MonoBehaviour
 		isBikeCrashed = false;
 		crashFlag = false;
 		bikerSwitchingMesh = new GameObject[50];
+		bikerSwitchingMesh[0] = staticBikerMesh [0];
+		bikerSwitchingMesh[1] = staticBikerMesh [1];
 		bikeMove = true;
 		isLeftorRight = false;
 	}
@@ -267,8 +269,7 @@ public class PlayerController : MonoBehaviour
 	{
 		fakeBike.SetActive(true);
 		swipe.topVelocity=4.0f;
-		// bikerSwitchingMesh slots 0 and 1 are only filled by CrashAndResetBike, so they stay null
-		// until the first crash.
+		// bikerSwitchingMesh slots 0 and 1 hold the rider's meshes from Start on.
 		bikerSwitchingMesh[0].renderer.enabled = false;// turn sprite off
 		bikerSwitchingMesh[1].renderer.enabled = false;// turn sprite off
 		blinkingObjects[0].renderer.enabled=false;// turn sprite off
@@ -287,6 +288,8 @@ public class PlayerController : MonoBehaviour
 		fakeBike.SetActive(false);
 		// Restores the speed cap from GameManager after the intro's fixed cap of 4.
 		swipe.topVelocity=GameManager.instance.topVelocity;
+		bikerSwitchingMesh[0].renderer.enabled = true;// turn sprite on
+		bikerSwitchingMesh[1].renderer.enabled = true;// turn sprite on
 		blinkingObjects[0].renderer.enabled=true;// turn sprite on
 		blinkingObjects[1].renderer.enabled=true;// turn sprite on
 		blinkingObjects[2].renderer.enabled=true;// turn sprite on

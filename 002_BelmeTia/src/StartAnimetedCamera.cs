@@ -4,9 +4,14 @@ using UnityEngine;
 public class StartAnimetedCamera : MonoBehaviour
 {
 
-		public static StartAnimetedCamera sharedInstance = new StartAnimetedCamera ();
+		public static StartAnimetedCamera sharedInstance;
 	
 		public static event Action CamAnimationCompleteEvent;
+
+		void Awake ()
+		{
+				sharedInstance = this;
+		}
 
 		public void OnAnimationComplete ()
 		{

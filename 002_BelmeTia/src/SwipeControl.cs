@@ -159,7 +159,7 @@ public class SwipeControl : MonoBehaviour {
 	}
 
 	float GenRandomNum( float num1,float num2){
-		return UnityEngine.Random.Range(num1,(num2+1));
+		return UnityEngine.Random.Range(num1,num2);
 	}
 
 	public void HoldOnLane () {
@@ -520,8 +520,8 @@ public class SwipeControl : MonoBehaviour {
 		}
 		
 		
-		// LockVelocity runs every physics step, so it replaces accelInput set elsewhere with accel
-		// or -0.90.
+		// LockVelocity runs every physics step, so it replaces accelInput set elsewhere with -0.90,
+		// or with accel while the race runs.
 		LockVelocity();
 		// A brake asked for in the air is kept until landing; it holds the brake until x speed
 		// rounds to 0 and then starts the bike moving again.
@@ -680,7 +680,7 @@ public class SwipeControl : MonoBehaviour {
 		if (rigidbody.velocity.x < (-topVelocity + vehicle.boostVelocityTouch)){
 			vehicle.accelInput = -0.90f;
 		}
-		else
+		else if (GameManager.instance.start && !finish)
 		{
 			vehicle.accelInput = accel;
 		}

@@ -28,10 +28,11 @@ public class SwipeManager: MonoBehaviour {
         public static readonly Vector2 Down = new Vector2 (0, -1);
         public static readonly Vector2 Right = new Vector2 (1, 0);
         public static readonly Vector2 Left = new Vector2 (-1, 0);
-        public static readonly Vector2 UpRight = new Vector2(1, 1);
-        public static readonly Vector2 UpLeft = new Vector2(-1, 1);
-        public static readonly Vector2 DownRight = new Vector2(1, -1);
-        public static readonly Vector2 DownLeft = new Vector2(-1, -1);
+        // The diagonals are unit length too, so a dot product with them is also a cosine.
+        public static readonly Vector2 UpRight = new Vector2(0.7071f, 0.7071f);
+        public static readonly Vector2 UpLeft = new Vector2(-0.7071f, 0.7071f);
+        public static readonly Vector2 DownRight = new Vector2(0.7071f, -0.7071f);
+        public static readonly Vector2 DownLeft = new Vector2(-0.7071f, -0.7071f);
         
     }
 
@@ -72,7 +73,8 @@ public class SwipeManager: MonoBehaviour {
                 _newDistance = Vector2.Distance(_firstPressPos, _secondPressPos)/endPos;
                 
                 // Bands use strict comparisons, so a speed of exactly 3500, 4500 or 5500, or
-                // anything up to 3000, leaves moveSpeed unchanged at its default of 1.
+                // anything up to 3000, leaves moveSpeed at 1, which each swipe starts from.
+                moveSpeed = 1;
                 if ( _newDistance > 3000 && _newDistance < 3500 ) 
                 {
                 	moveSpeed = 2;
@@ -212,6 +214,7 @@ public class SwipeManager: MonoBehaviour {
                 
                 _newDistance = Vector2.Distance(_firstPressPos, _secondPressPos)/endPos;
                 
+                moveSpeed = 1;
                 if ( _newDistance > 3000 && _newDistance < 3500 ) 
                 {
                 	moveSpeed = 2;
@@ -236,14 +239,14 @@ public class SwipeManager: MonoBehaviour {
                 // Swipe up
                 if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Up) > 0.5f)
                 {
-                    // Swipe up and diagonally
-                    if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpRight) > 0.25f)
+                    // Swipe up and diagonally: within 22.5 degrees of a diagonal
+                    if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpRight) > 0.924f)
                     {
                         SwipeDirection = Swipe.UpRight;
                         print ("UpRight");
                         
                     }
-                    else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpLeft) > 0.5f)
+                    else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.UpLeft) > 0.924f)
                     {
                         
                         SwipeDirection = Swipe.UpLeft;
@@ -259,14 +262,14 @@ public class SwipeManager: MonoBehaviour {
                 // Swipe down
                 else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.Down) > 0.5f)
                 {
-                    // Swipe down and diagonally
-                    if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownLeft) > 0.5f)
+                    // Swipe down and diagonally: within 22.5 degrees of a diagonal
+                    if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownLeft) > 0.924f)
                     {
                         SwipeDirection = Swipe.DownLeft;
                         print ("DownLeft");
                         
                     }
-                    else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownRight) > 0.5f)
+                    else if(Vector2.Dot(_currentSwipe, GetCardinalDirections.DownRight) > 0.924f)
                     {
                         SwipeDirection = Swipe.DownRight;
                         print ("DownRight");

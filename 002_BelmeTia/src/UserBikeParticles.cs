@@ -37,10 +37,12 @@ public class UserBikeParticles : MonoBehaviour {
 	}
 	IEnumerator HurdleFlame()
 	{
+		// The landing ends the jump, so Update starts this once per landing.
+		hurdleJump = false;
 		while(count1<30)
 		{
 			yield return new WaitForSeconds(0f);
-			// Dust emits at 32 for 30 frames after landing, then stops and clears hurdleJump.
+			// Dust emits at 32 for 30 frames after landing, then stops.
 			dust.emissionRate = 32;
 			count1++;
 		}
@@ -64,6 +66,7 @@ public class UserBikeParticles : MonoBehaviour {
 		{
 
 			onceCalled2 = false;
+			StartCoroutine(BoostingWhiteFlash());
 
 		}
 
@@ -79,8 +82,7 @@ public class UserBikeParticles : MonoBehaviour {
 		if(hurdleJump)
 		{
 
-			// Starts a coroutine every frame until HurdleFlame clears hurdleJump, so several may
-			// run at once and share count1.
+			// HurdleFlame clears hurdleJump as it starts, so one runs per landing.
 			if(transform.position.y<0.1f)
 				StartCoroutine(HurdleFlame());
 		}

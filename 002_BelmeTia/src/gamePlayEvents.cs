@@ -314,9 +314,8 @@ public class gamePlayEvents : MonoBehaviour {
 		{
 			BikeTrackDustClone = Instantiate(GroundDustPrefab, _userBike.transform.FindChild("Back Shocks").transform.position, _userBike.transform.FindChild("Back Shocks").transform.rotation) as GameObject;
 			BikeTrackDustClone.transform.SetParent(_userBike.transform.FindChild("Back Shocks").transform);
-			// On the first airborne event the dust is created with emission on, and later airborne
-			// events turn emission off.
-			BikeTrackDustClone.GetComponentInChildren<ParticleSystem>().enableEmission = true;
+			// The dust is created with emission off, as later airborne events turn it off.
+			BikeTrackDustClone.GetComponentInChildren<ParticleSystem>().enableEmission = false;
 		}
 		else
 		{

@@ -21,7 +21,8 @@ public class swipeObjects : MonoBehaviour {
 		currentIndex = 0;
 		_initialValue = initialValue;
 		moveValue = 0.0f;
-		int length = parentObj.transform.childCount;
+		// A row that OnDisable destroyed leaves nothing to scroll until SetScroller gives a new one.
+		int length = parentObj != null ? parentObj.transform.childCount : 0;
 		ArrayOfButtons = new GameObject[length];
 		for (int i = 0; i < length;i++)
 		{
