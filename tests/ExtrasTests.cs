@@ -109,15 +109,16 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void DailyBonus_StreakFuel_FiveToTenForDaysOneToSix_ThenBaseOnly()
+	public void DailyBonus_StreakFuel_FiveToTenForDaysOneToSix_ThenFromDayOneAgain()
 	{
 		ServerTimer t = Bonus(new TimeSpan(1, 0, 1, 0), 0);
-		for (int day = 1; day <= 7; day++)
+		for (int day = 1; day <= 8; day++)
 		{
-			int fuel = UserState.SharedInstance.Data.Fuel;
+			int fuel = UserState.SharedInstance.Data.Fuel, streak = (day - 1) % 6 + 1;
 			t.SendMessage("timestore");
-			Assert.Equal(day, PlayerPrefs.GetInt("day_chk"));
-			Assert.Equal(fuel + 5 + (day <= 6 ? 4 + day : 0), UserState.SharedInstance.Data.Fuel);
+			Assert.Equal(streak, PlayerPrefs.GetInt("day_chk"));
+			Assert.Equal(fuel + 5 + 4 + streak, UserState.SharedInstance.Data.Fuel);
+			Assert.Equal(fuel + 5 + 4 + streak, PrefsManager.Load<UserModel>("user_prv_state").Fuel);
 		}
 	}
 

@@ -81,7 +81,7 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void Achievements_UnknownTypeCreditsFirst_IncrementsAndAdds_JsonState()
+	public void Achievements_UnknownTypeIgnored_IncrementsAndAdds_JsonState()
 	{
 		Managers();
 		AchievmentsManager achievements = AchievmentsManager.SharedInstance;
@@ -95,7 +95,7 @@ public class ModelTests
 		JsonData state = JsonMapper.ToObject(achievements.GetUserAchievementsAsJsonString())["achivement_state"];
 		Assert.Equal(2, state.Count);
 		Assert.Equal(1, (int)state[0]["id"]);
-		Assert.Equal(3, (int)state[0]["currentProgress"]);
+		Assert.Equal(2, (int)state[0]["currentProgress"]);
 		Assert.Equal(8, (int)state[1]["id"]);
 		Assert.Equal(50, (int)state[1]["currentProgress"]);
 	}

@@ -157,6 +157,8 @@ public class MultiplayerTests : IDisposable
 		m.main.PvpBadgeCount = Text(m.main.PvpBadge, "Count");
 		menu.SetActive(true);
 		Engine.Step();
+		// The menu's own challenge fetch answered, as the race manager hands each answer to the last asker.
+		Game.StepUntil(() => GameObject.Find("WWWCall" + GameManager.instance.raceManager) == null);
 		Game.Click(m.main, "OnButtonMultiplayer");
 		return m;
 	}
@@ -313,7 +315,7 @@ public class MultiplayerTests : IDisposable
 		Game.Click(m.bet, "OnButtonNext");
 		Assert.Equal(Constants.MultiplayerMode.P2P, GameManager.instance.raceManager.mode);
 		RaceEnded(4 + 70.5);
-		Game.StepUntil(() => Game.Logged("Single Race"));
+		Game.StepUntil(() => Game.Logged("Challenge Race"));
 
 		Game.Post("/user/signUp", "{\"fb_id\":\"" + bob + "\",\"user_name\":\"Bob Ray\"}");
 		GameManager.instance.PopulateUserData((Game.Post("/user/login", "{\"fb_id\":\"" + bob + "\"}")));
@@ -367,12 +369,50 @@ public class MultiplayerTests : IDisposable
 	}
 
 	[Fact]
+	public void ChallengeFetch_FailedOrEmpty_LoaderHidden_AnswerShownUnderTheHighlightedTab()
+	{
+		string x = "X_" + Tag();
+		string xid = OtherPlayer(x);
+		Thrown(xid, x, 1, 1, 61, 1, 1);
+		Thrown(xid, x, 1, 1, 62, 2, 1);
+		Menu m = Started("Gus" + Tag());
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+		Game.Click(m.panel, "OnButtonChallenges");
+		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
+		Assert.Equal(0, m.challenges.challengeContentView.transform.childCount);
+
+		// A server with no challenge yet answers the first fetch; the fuel tab's fetch lists them.
+		Microsoft.AspNetCore.Builder.WebApplication empty = GameServerApp.Create("http://127.0.0.1:0");
+		empty.StartAsync().Wait();
+		m = Started("Gus" + Tag());
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", System.Linq.Enumerable.First(empty.Urls));
+		Game.Click(m.panel, "OnButtonChallenges");
+		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", Game.ServerUrl);
+		Game.Click(m.challenges, "SwitchToBetWithFuel");
+		Game.StepUntil(() => !m.challenges.loadingPleaseWait.activeSelf);
+		Assert.Equal("62", string.Join(" ", Listed(m, x).ConvertAll(c => c.time.text)));
+
+		// The fuel tab picked while the cash tab's fetch runs: both answers shown under it, once.
+		m = Started("Gus" + Tag());
+		Game.Click(m.panel, "OnButtonChallenges");
+		Game.Click(m.challenges, "SwitchToBetWithFuel");
+		Game.StepUntil(() => GameObject.Find("WWWCall" + GameManager.instance.raceManager) == null);
+		Assert.True(m.challenges.selectionWithFuel.activeSelf);
+		Assert.Equal("62", string.Join(" ", Listed(m, x).ConvertAll(c => c.time.text)));
+		Game.Click(m.challenges, "SwitchToBetWithAllBets");
+		Assert.Equal("61 62", string.Join(" ", Listed(m, x).ConvertAll(c => c.time.text)));
+		empty.StopAsync().Wait();
+	}
+
+	[Fact]
 	public void ChallengeCells_AffordabilityPerBetKind_MissingResourcesSaid()
 	{
 		string y = "Y_" + Tag();
 		string yid = OtherPlayer(y);
-		// The user holds 1000 coins, 10 fuel, no shield: a bet must be less than what is held.
-		int[][] cases = { new[] { 1, 999, 1 }, new[] { 1, 1000, 0 }, new[] { 2, 9, 1 }, new[] { 2, 10, 0 }, new[] { 3, 1, 0 }, new[] { 6, 1, 1 }, new[] { 0, 0, 1 } };
+		// The user holds 1000 coins, 10 fuel, no shield: a cash or shield bet may be all that is held,
+		// a fuel bet must be less, as the race takes one fuel.
+		int[][] cases = { new[] { 1, 1000, 1 }, new[] { 1, 1001, 0 }, new[] { 2, 9, 1 }, new[] { 2, 10, 0 }, new[] { 3, 1, 0 }, new[] { 6, 1, 1 }, new[] { 0, 0, 1 } };
 		for (int i = 0; i < cases.Length; i++)
 			Thrown(yid, y, 1, 1, 70 + i, cases[i][0], cases[i][1]);
 		Menu m = Started("Bo" + Tag());
@@ -456,6 +496,14 @@ public class MultiplayerTests : IDisposable
 			new[] { "OnButtonIncrement", "Bet : Shield", "2" }, new[] { "OnButtonIncrement", "Bet : Shield", "2" },
 			new[] { "OnSelection01", "Bet : Nothing", "0" } };
 		foreach (string[] step in steps)
+		{
+			Game.Click(m.bet, step[0]);
+			Assert.Equal(step[1] + " " + step[2], m.bet.title.text + " " + m.bet.betInfo.text);
+		}
+		UserState.SharedInstance.Data.Coins = 50;
+		UserState.SharedInstance.Data.Shields = 0;
+		foreach (string[] step in new[] { new[] { "OnSelection02", "Bet : Cash", "0" }, new[] { "OnButtonDecrement", "Bet : Cash", "0" },
+			new[] { "OnSelection04", "Bet : Shield", "0" }, new[] { "OnButtonDecrement", "Bet : Shield", "0" } })
 		{
 			Game.Click(m.bet, step[0]);
 			Assert.Equal(step[1] + " " + step[2], m.bet.title.text + " " + m.bet.betInfo.text);

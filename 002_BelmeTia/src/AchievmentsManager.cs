@@ -49,8 +49,7 @@ public class AchievmentsManager {
 	
 	/// <summary>
 	/// Reloads the meta list from prefs on every call and matches by trimmed Description. If
-	/// nothing matches it falls back to the first entry, so an unknown type credits that
-	/// achievement, and an empty list throws.
+	/// nothing matches it gives null, so an unknown type credits no achievement.
 	/// </summary>
 	AchievmentModel GetAchievementFromType(string actionType)
 	{
@@ -63,12 +62,13 @@ public class AchievmentsManager {
 			}
 		}
 		
-		return MetaAchievmentsList[0];
+		return null;
 	}
 	
 	public void UpdateUserAchievement(string type)
 	{
 		AchievmentModel _achModel = GetAchievementFromType(type);
+		if(_achModel == null) return;
 		
 		AddORIncrementUserAchievment(_achModel);
 		SavedUserAchievmentLocally();
@@ -120,6 +120,7 @@ public class AchievmentsManager {
 	public void UpdateUserAchievement(string type, int _claimProgress)
 	{
 		AchievmentModel _achModel = GetAchievementFromType(type);
+		if(_achModel == null) return;
 		
 		AddORIncrementUserAchievment(_achModel, _claimProgress);
 		SavedUserAchievmentLocally();

@@ -99,7 +99,7 @@ public class BetSelectionLayout : BaseLayout
 	
 	public void OnButtonDecrement()
     {
-        amount = Mathf.Clamp((amount - incrementFactor), incrementFactor, limit);
+        amount = Mathf.Clamp((amount - incrementFactor), System.Math.Min(incrementFactor, limit), limit);
 		SetValues();
 	}
 	

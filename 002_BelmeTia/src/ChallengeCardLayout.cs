@@ -105,7 +105,10 @@ public class ChallengeCardLayout:BaseLayout
                 // the sprite keeps its previous value.
                 if (w.WorldURL != string.Empty && MainGameManagers.SharedInstance.IsWorldUIAssetDownloaded(w.WorldId))
                 {
-                    StartCoroutine(GetDownloadedImage(w.WorldRevision, w.WorldUIAssetURLAND, world));
+                    if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor)
+                        StartCoroutine(GetDownloadedImage(w.WorldRevision, w.WorldUIAssetURLAND, world));
+                    else
+                        StartCoroutine(GetDownloadedImage(w.WorldRevision, w.WorldUIAssetURLIOS, world));
                 }
                 else if (w.WorldURL == string.Empty)
                 {

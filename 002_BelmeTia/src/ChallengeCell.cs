@@ -19,7 +19,7 @@ public class ChallengeCell : Cell {
 		switch (race.BetType) {
 		case Constants.BetType.BetMyCash:
 		{
-			if (UserState.SharedInstance.Data.Coins > race.BetAmount)
+			if (UserState.SharedInstance.Data.Coins >= race.BetAmount)
 			{
 				return true;
 			}
@@ -37,7 +37,7 @@ public class ChallengeCell : Cell {
 		}break;
 		case Constants.BetType.BetMyShield:
 		{
-			if (UserState.SharedInstance.Data.Shields > race.BetAmount)
+			if (UserState.SharedInstance.Data.Shields >= race.BetAmount)
 			{
 				return true;
 			}

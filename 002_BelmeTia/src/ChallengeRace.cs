@@ -68,7 +68,7 @@ public class ChallengeRace:BaseRace,ICellData
                     isDay = true;
                 }
                string[] worldName = world.WorldName.Split(new string[]{"-"},System.StringSplitOptions.RemoveEmptyEntries);
-               if (worldName == null && worldName.Length != 2)
+               if (worldName == null || worldName.Length != 2)
                {
                    return world.WorldName;
                }

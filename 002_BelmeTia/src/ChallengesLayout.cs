@@ -198,6 +198,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
 
     public void OnGetChallengesSuccess(int tag, LitJson.JsonData data)
     {
+        loadingPleaseWait.SetActive(false);
         // AsInt throws if status_code is missing or not an integer.
         int statusCode = data["status_code"].AsInt();
         if (statusCode == GameConstants.SC_200 && tag == NETWORK_POOL_RACES)
@@ -217,10 +218,12 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
     }
 
     /// <summary>
-    /// On failure the loading indicator stays visible.
+    /// On failure the loading indicator is hidden and the list stays empty; the next wager tab
+    /// fetches again.
     /// </summary>
     public void OnGetChallengesFailure(int tag, string errorMsg)
     {
+        loadingPleaseWait.SetActive(false);
     }
 
     /// <summary>
@@ -239,9 +242,8 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
 
     private void PopulateChallanges(LitJson.JsonData challengesData)
     {
-        // Races are appended and never cleared, so each fetch adds to the list, including repeats.
-        if (challenges == null)
-            challenges = new List<ChallengeRace>();
+        // Each fetch replaces the list, so a second answered fetch lists no race twice.
+        challenges = new List<ChallengeRace>();
 
         int length = challengesData.Count;
         for (int i = 0; i < length; ++i)
@@ -253,17 +255,26 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
             if (isValidChallenge(race))
                 challenges.Add(race);
         }
-        // The first response is shown under the cash tab; the second, if any, under no bet.
+        // Each response is shown under the tab highlighted when it arrives.
         if (!fetchWithBet)
         {
-            PopulateCellsWithType(Constants.BetType.BetMyCash);
             fetchWithBet = true;
+            PopulateSelectedTab();
         }
         else if (!fetchWithoutBet)
         {
-            PopulateCellsWithType(Constants.BetType.Nothing);
+            PopulateSelectedTab();
             fetchWithoutBet = true;
         }
+    }
+
+    private void PopulateSelectedTab()
+    {
+        if (selectionWithAll.activeSelf)
+            SwitchToBetWithAllBets();
+        else
+            PopulateCellsWithType(selectionWithFuel.activeSelf ? Constants.BetType.BetMyFeul : selectionWithShield.activeSelf ? Constants.BetType.BetMyShield
+                : selectionWithBike.activeSelf ? Constants.BetType.BetMyBike : selectionWithoutBet.activeSelf ? Constants.BetType.Nothing : Constants.BetType.BetMyCash);
     }
 
 	public void OnChallengeSelect(ChallengeRace race)

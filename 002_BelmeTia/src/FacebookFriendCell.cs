@@ -10,6 +10,7 @@ public class FacebookFriendCell : Cell {
 	public Material defaultMaterial;
 	public tk2dTextMesh srNo;
     private FBWrapper.FBFriend friend;
+	private Material profilePic;
 
 	public int UsernamMaxLength = 11;
 	public override void PopulateCell(ICellData cellData,int displayId)
@@ -36,7 +37,7 @@ public class FacebookFriendCell : Cell {
 		www.texture.anisoLevel = 10;
 		www.texture.filterMode = FilterMode.Trilinear;
 		www.texture.Apply();
-		profilePicGO.GetComponent<Renderer>().material = (Material)Instantiate(defaultMaterial);
+		profilePicGO.GetComponent<Renderer>().material = profilePic = (Material)Instantiate(defaultMaterial);
 		profilePicGO.GetComponent<Renderer>().material.mainTexture = www.texture;
 	}
 
@@ -47,5 +48,14 @@ public class FacebookFriendCell : Cell {
 	void OnEnable()
 	{
 		iTween.MoveTo(gameObject,iTween.Hash("y",0f,"easetype",iTween.EaseType.easeInOutBack,"time",1f, "looptype", iTween.LoopType.none,"delay",0.001f));
+	}
+	void OnDestroy()
+	{
+		// The picture's own material and texture go with the cell.
+		if(profilePic != null)
+		{
+			Destroy(profilePic.mainTexture);
+			Destroy(profilePic);
+		}
 	}
 }

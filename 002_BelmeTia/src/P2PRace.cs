@@ -127,9 +127,9 @@ class P2PRace : BaseRace
 		if(UserState.SharedInstance.Data.UserId != String.Empty){
 			JsonData data = GetJsonData();
 			Debug.Log (data.ToJson());
-			// The request uses the single-play tag, so RaceManager logs its reply as a single
-			// race.
-			BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler (Constants.GameConstants.TAG_SINGLE_PLAY_RACE, Constants.GameConstants.POST_PVP_CHALLENGE, _callback);
+			// The request uses the challenge-user tag, so RaceManager logs its reply as a
+			// challenge race.
+			BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler (Constants.GameConstants.TAG_CHALLENGE_USER, Constants.GameConstants.POST_PVP_CHALLENGE, _callback);
 			handler.PostDataToServer (data);
 		}
 	}

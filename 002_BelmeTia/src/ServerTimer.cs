@@ -153,7 +153,8 @@ public class ServerTimer : MonoBehaviour
 		AchievmentsManager.SharedInstance.UpdateUserAchievement ("Daily Bonus Collected");
 		//daily bonus
 		if (day_seq == true) {
-						int day_no = PlayerPrefs.GetInt ("day_chk") + 1;
+						// After day six the streak starts again at day one.
+						int day_no = PlayerPrefs.GetInt ("day_chk") % 6 + 1;
 						PlayerPrefs.SetInt ("day_chk", day_no);
 				} else {
 			PlayerPrefs.SetInt ("day_chk", 0);
