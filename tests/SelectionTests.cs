@@ -559,11 +559,11 @@ public class SelectionTests
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("3"));
 		Assert.False(g.Buttons[3].activeSelf);
 		Assert.True(g.QuickInfo.activeSelf);
-		// Bike 3's bundle arrives after the user is back on bike 2 (every bundle has arrived after the sleep).
+		// Bike 3's bundle arrives after the user is back on bike 2, and both riders' bundles arrive.
 		Click(g.Buttons[1]);
 		Click(g.Buttons[0]);
-		System.Threading.Thread.Sleep(500);
-		Game.Steps(1);
+		Func<object, string, int> loaded = (o, field) => ((System.Collections.ICollection)o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o)).Count;
+		Game.StepUntil(() => loaded(g, "bikesObjects") == 2 && loaded(c, "characterObjects") == 2);
 		Assert.Same(g.dummyBikeGameObject, g.currentBikeGameObject);
 		Assert.Equal("THE PHANTOM", g.bikeName.text);
 		Click(g.Buttons[1]);
@@ -715,6 +715,7 @@ public class SelectionTests
 		Game.Start();
 		QuickDownloads();
 		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[1]);
+		UserState.SharedInstance.Data.Bikes[1].Id = "2_*_1";
 		UserState.SharedInstance.Data.totalWords = 2;
 		WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels = 3;
 		QuickSelectionBike bike; QuickSelectionRider rider; QuickSelectionWorld world; QuickSelectionLevel level;
@@ -726,7 +727,7 @@ public class SelectionTests
 
 		Click(bike.buttonUp);
 		Assert.Equal(24.5f, GameManager.instance.topVelocity);
-		Assert.Equal("2", UserState.SharedInstance.SelectedBike.Id);
+		Assert.Equal("2_*_1", UserState.SharedInstance.SelectedBike.Id);
 		Assert.True(bike.quickInfo.activeSelf && bike.NextButtonCollider.enabled);
 		Click(bike.NextButtonCollider.gameObject);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("2"));

@@ -99,7 +99,7 @@ public class BetSelectionLayout : BaseLayout
 	
 	public void OnButtonDecrement()
     {
-        amount = Mathf.Clamp((amount - incrementFactor), System.Math.Min(incrementFactor, limit), limit);
+        amount = Mathf.Clamp((amount - incrementFactor), Mathf.Min(incrementFactor, limit), limit);
 		SetValues();
 	}
 	

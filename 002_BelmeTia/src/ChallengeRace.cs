@@ -88,7 +88,7 @@ public class ChallengeRace:BaseRace,ICellData
             PerformRewardCalculations();
             JsonData serverData =GetJsonData();
 			UnityEngine.Debug.Log(serverData.ToJson());
-            BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler(Constants.REQUEST_TYPE.CHALLENGE_RESULT_POST, "http://game-server.example/challanges_result", _callback);
+            BelmeTia.NetworkHandler handler = new BelmeTia.NetworkHandler(Constants.REQUEST_TYPE.CHALLENGE_RESULT_POST, "https://game-server.example/challanges_result", _callback);
 			handler.PostDataToServer(serverData);
         }
 	}

@@ -287,7 +287,7 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             JsonData jData = JsonMapper.ToObject(dataString.ToString());
 
             //create instance of NetworkHandler
-            NetworkHandler networkHandler = new NetworkHandler(1, "http://api.example/bike/purchase", (CallBackDelegate)this);
+            NetworkHandler networkHandler = new NetworkHandler(1, "https://api.example/bike/purchase", (CallBackDelegate)this);
             // Tag 1 marks this as a purchase; NetworkCallSuccess uses it to route the response.
             networkHandler.PostDataToServer(jData);
         }

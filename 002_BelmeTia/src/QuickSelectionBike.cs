@@ -43,9 +43,9 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
     public IEnumerator SetSlider (tk2dUITiledProgressBar slider, int value)
     {
         slider.Value = 0;
-        // The loop runs while Value <= value, so it stops at value + 1, one step every 0.05 s. For
-        // a target of 5 that takes about 0.3 s.
-        while (slider.Value <= value) {
+        // The loop runs while Value < value, so it stops at value, one step every 0.05 s. For
+        // a target of 5 that takes about 0.25 s.
+        while (slider.Value < value) {
             slider.Value += 1;
             yield return new WaitForSeconds (0.05f);
         }
@@ -181,7 +181,7 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
         var count = userBikes.Count;
         for (int i = 0; i < count; i++) {
             var bike = userBikes [i];
-            if (id == bike.Id) {
+            if (id == bike.Id.Split (new string[] { "_*_" }, System.StringSplitOptions.RemoveEmptyEntries) [0]) {
 				UserState.SharedInstance.SelectedBike=bike;
                 return true;
             }

@@ -252,7 +252,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 	public IEnumerator SetSlider(tk2dUITiledProgressBar slider, int value)
 	{
 		slider.Value = 0;
-		while(slider.Value <= value)
+		while(slider.Value < value)
 		{
 			slider.Value++;
 			yield return new WaitForSeconds(0.05f);
@@ -332,7 +332,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 			jw.WriteObjectEnd ();
 			
 			JsonData data = JsonMapper.ToObject (builder.ToString ());
-			networkhandler=new BelmeTia.NetworkHandler(2,"http://game-backend.example/bike/sell",this);
+			networkhandler=new BelmeTia.NetworkHandler(2,"https://game-backend.example/bike/sell",this);
 			networkhandler.PostDataToServer(data);
 		}
 		else {
@@ -395,7 +395,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 					jw.WriteObjectEnd ();
 
 					JsonData data = JsonMapper.ToObject (builder.ToString ());
-					networkhandler = new BelmeTia.NetworkHandler (1, "http://game-backend.example/bike/purchase", this);
+					networkhandler = new BelmeTia.NetworkHandler (1, "https://game-backend.example/bike/purchase", this);
 					networkhandler.PostDataToServer (data);
 
 							AchievmentsManager.SharedInstance.UpdateUserAchievement ("Buy Bikes");

@@ -1015,7 +1015,7 @@ public class WorldsUIController : CallBackDelegate
             writer.Write(userID);
             writer.WriteObjectEnd();
             JsonData jsondata = JsonMapper.ToObject(json.ToString());
-            networkhandler = new NetworkHandler(1, "http://scores.example/getlevelScore", this);
+            networkhandler = new NetworkHandler(1, "https://scores.example/getlevelScore", this);
             networkhandler.PostDataToServer(jsondata);
         }
     }

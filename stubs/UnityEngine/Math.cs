@@ -158,6 +158,7 @@ namespace UnityEngine
 		}
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
