@@ -49,6 +49,23 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void PopulateWorlds_AfterInitWithNothingSaved_KeepsTheLevelsBestScores()
+	{
+		Managers();
+		WorldsManager worlds = WorldsManager.SharedInstance;
+		worlds.Init();
+		string levels = "[{\"level_id\":1,\"level_name\":\"L1\",\"level_first_position_time\":40,\"level_second_position_time\":45,\"level_third_position_time\":50}]";
+		worlds.PopulateWorlds(JsonMapper.ToObject("{\"worlds\":[" + World(1, 1, 1).Replace("[]", levels) + "],\"all_worlds_revision\":1}"));
+		worlds.UpdateCurrentLevelScore(38.5);
+
+		worlds.PopulateWorlds(JsonMapper.ToObject("{\"worlds\":[" + World(1, 2, 1).Replace("[]", levels) + "],\"all_worlds_revision\":2}"));
+
+		Assert.Equal(38.5, worlds.CurrentLevel.BestScore);
+		worlds.Init();
+		Assert.Equal(38.5, worlds.CurrentLevel.BestScore);
+	}
+
+	[Fact]
 	public void PopulateBikes_ReplacesById_FlagsNewerAsset_SortsById()
 	{
 		MainGameManagers main = Managers();
@@ -81,7 +98,21 @@ public class ModelTests
 	}
 
 	[Fact]
-	public void Achievements_UnknownTypeCreditsFirst_IncrementsAndAdds_JsonState()
+	public void WholeNumberScoresFromTheServer_AreReadAsDoubles()
+	{
+		Managers();
+		WorldsManager.SharedInstance.PopulateWorlds(JsonMapper.ToObject("{\"worlds\":[" + World(1, 1, 1) + "],\"all_worlds_revision\":1}"));
+
+		new GameObject("QuickDownloadManager").AddComponent<QuickDownloadManager>()
+			.NetworkCallSuccess(3, JsonMapper.ToObject("{\"status_code\":200,\"message\":\"ok\",\"user_score\":[45,52.5]}"));
+
+		Assert.Equal(45, PrefsManager.Load<LevelBestScore>("W1L1").score);
+		Assert.Equal(52.5, PrefsManager.Load<LevelBestScore>("W1L2").score);
+		Assert.Equal(40, new LevelScoreModel(JsonMapper.ToObject("{\"user_score\":40,\"user_name\":\"Ann\"}")).score);
+	}
+
+	[Fact]
+	public void Achievements_UnknownTypeIgnored_IncrementsAndAdds_JsonState()
 	{
 		Managers();
 		AchievmentsManager achievements = AchievmentsManager.SharedInstance;
@@ -95,7 +126,7 @@ public class ModelTests
 		JsonData state = JsonMapper.ToObject(achievements.GetUserAchievementsAsJsonString())["achivement_state"];
 		Assert.Equal(2, state.Count);
 		Assert.Equal(1, (int)state[0]["id"]);
-		Assert.Equal(3, (int)state[0]["currentProgress"]);
+		Assert.Equal(2, (int)state[0]["currentProgress"]);
 		Assert.Equal(8, (int)state[1]["id"]);
 		Assert.Equal(50, (int)state[1]["currentProgress"]);
 	}

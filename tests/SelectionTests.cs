@@ -414,6 +414,38 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void Worlds_CupOfEachWorldNeedsItsOwnLevelFour_WholeTimesFromServerSaved_FailedDownloadNotRepeated()
+	{
+		Game.Fresh();
+		Game.Start();
+		MainGameManagers.SharedInstance.SetWorldDownloaded(2);
+		double[] times = { 39.9, 45.0, 54.9, 64.9, 49, 54, 59, 0 };
+		for (int i = 0; i < 8; i++)
+			if (times[i] > 0) PrefsManager.Save("W" + (i / 4 + 1) + "L" + (i % 4 + 1), new LevelBestScore { score = times[i] });
+		WorldsUIController w = WorldsScene();
+		Click(WorldButton(w, 0));
+		Assert.False(Locked(w, 4));
+		// World 2: gold on levels 1 to 3 gives the cup's points, but its level 4 is not cleared.
+		Click(WorldButton(w, 1));
+		Assert.Equal("2/3", w.GoldText.text);
+		Assert.True(Locked(w, 4));
+
+		// The server's reply for world 2's best times, one a whole number.
+		w.NetworkCallSuccess(1, LitJson.JsonMapper.ToObject("{\"status_code\":200,\"message\":\"ok\",\"user_score\":[48,53.5]}"));
+		Assert.Equal(48.0, PrefsManager.Load<LevelBestScore>("W2L1").score);
+		Assert.Equal(53.5, PrefsManager.Load<LevelBestScore>("W2L2").score);
+
+		MainGameManagers.SharedInstance.SetWorldDownloadable(2);
+		WorldsManager.SharedInstance.Worlds[1].WorldURL = "http://game-server.example/missing/world2";
+		Click(WorldButton(w, 1));
+		Assert.True(w.progressBar.gameObject.activeSelf);
+		Game.StepUntil(() => Popup == "DOWNLOAD FAILER");
+		Game.Steps(5);
+		Assert.False(w.progressBar.gameObject.activeSelf);
+		Assert.True(w.WorldsPanel.activeSelf);
+	}
+
+	[Fact]
 	public void Garage_BuiltInBikeTurns_RiderShown_FreeBikes_Next_Download_DownloadedBikeShown_Purchase_StartRaceCostsFuel()
 	{
 		string user = StartSignedIn();
@@ -427,7 +459,7 @@ public class SelectionTests
 		GarageController g = GarageScene();
 		Game.Steps(30);
 		Assert.Equal(new[] { "2", "0", "10" }, new[] { g.ShieldCount.text, g.BoastCounter.text, g.fuelcounter.text });
-		Assert.Equal(7, g.SliderSpeed.Value);
+		Assert.Equal(6, g.SliderSpeed.Value);
 		Assert.Equal("PlayerBike2(Clone)", g.currentBikeGameObject.name);
 		Assert.False(g.currentBikeGameObject.GetComponent<PlayerController>().enabled);
 		Assert.Equal(17.5f, g.currentBikeGameObject.transform.eulerAngles.y, 1);
@@ -489,6 +521,65 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void Garage_UnknownAndSuffixedOwnedBikes_SwitchingWhileBikesAndRidersLoad()
+	{
+		Game.Fresh();
+		Game.Start();
+		QuickDownloads();
+		Game.BikePrefab("PlayerBike2");
+		var bikes = WorldsManager.SharedInstance.Bikes;
+		Game.BikePrefab(bikes[2].UrlAnd);
+		// Owned: 1, 99 (not in the meta list), 2, and 3 under a suffixed id.
+		UserState.SharedInstance.Data.Bikes.Add(new UserBikeModel { Id = "99" });
+		UserState.SharedInstance.AddBikeToUserProfile(bikes[1]);
+		UserState.SharedInstance.AddBikeToUserProfile(bikes[2]);
+		UserState.SharedInstance.SelectedBike.Id = "3_*_1";
+		// The first rider comes from a bundle too.
+		var riders = WorldsManager.SharedInstance.characters;
+		riders[0].assetURL = "http://game-server.example/bundles/rider1";
+		foreach (StoreItemsModel r in riders)
+		{
+			Game.RiderPrefab(r.assetURL);
+			MainGameManagers.SharedInstance.SetCharacterAssetDownloaded(r.ItemId);
+		}
+		GarageController g = GarageScene();
+		CharacterController c = g.GetComponentInChildren<CharacterController>();
+		Game.Steps(1);
+		// Next and back while the first rider is still loading.
+		Game.Click(c, "OnClickNextButton");
+		Game.Click(c, "OnClickPreviousButton");
+
+		Click(g.Buttons[1]);
+		Click(g.Buttons[1]);
+		Assert.Equal("THE RED PANTHER", g.bikeName.text);
+		Assert.Equal("3_*_1", UserState.SharedInstance.SelectedBike.Id);
+		// Bike 3 downloads while bike 2, not downloaded, is shown.
+		Click(g.Buttons[4]);
+		Click(g.Buttons[0]);
+		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("3"));
+		Assert.False(g.Buttons[3].activeSelf);
+		Assert.True(g.QuickInfo.activeSelf);
+		// Bike 3's bundle arrives after the user is back on bike 2, and both riders' bundles arrive.
+		Click(g.Buttons[1]);
+		Click(g.Buttons[0]);
+		Func<object, string, int> loaded = (o, field) => ((System.Collections.ICollection)o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o)).Count;
+		Game.StepUntil(() => loaded(g, "bikesObjects") == 2 && loaded(c, "characterObjects") == 2);
+		Assert.Same(g.dummyBikeGameObject, g.currentBikeGameObject);
+		Assert.Equal("THE PHANTOM", g.bikeName.text);
+		Click(g.Buttons[1]);
+		Assert.Equal(bikes[2].UrlAnd + "(Clone)", g.currentBikeGameObject.name);
+		Assert.True(g.currentBikeGameObject.activeSelf && g.Buttons[3].activeSelf);
+		Assert.Equal("THE RED PANTHER", g.bikeName.text);
+
+		Assert.Equal("FEMALE", c.characterName.text);
+		Assert.Same(riders[0], GameManager.instance.currentcharacter);
+		Game.Click(c, "OnClickNextButton");
+		Assert.Equal("RACER", c.characterName.text);
+		Assert.Same(riders[1], GameManager.instance.currentcharacter);
+		Assert.Equal(new[] { riders[1].assetURL + "(Clone)" }, Array.ConvertAll((Animator[])UnityEngine.Object.FindObjectsOfType(typeof(Animator)), a => a.name));
+	}
+
+	[Fact]
 	public void Store_BuyDownloadSellBike_ShowDownloadCharacter_BuyFuel_ShowInventory()
 	{
 		string user = StartSignedIn();
@@ -514,7 +605,7 @@ public class SelectionTests
 
 		Click(st.Buttons[4]);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("2"));
-		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[4].activeSelf);
+		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[4].activeSelf || st.calledOnce);
 
 		Click(st.Buttons[5]);
 		Game.StepUntil(() => Popup == "BIKE SOLD");
@@ -529,7 +620,7 @@ public class SelectionTests
 		Click(st.Buttons[7]);
 		Assert.True(st.downloadingCoolider.activeSelf);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsCharacterAssetDownloaded(2));
-		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[7].activeSelf);
+		Assert.False(st.downloadingCoolider.activeSelf || st.Buttons[7].activeSelf || st.calledOnce);
 
 		Click(st.Buttons[8]);
 		Game.StepUntil(() => UserState.SharedInstance.Data.Coins == 700);
@@ -592,12 +683,39 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void Store_PurchaseOrDownloadFailed_KeepsTheCoins_LeavesTheStoreFree()
+	{
+		StartSignedIn();
+		StoreController st = StoreScene();
+		Click(StoreButton("BikePanel", 1));
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+		Click(st.Buttons[2]);
+		Game.StepUntil(() => Popup.Contains("INTERNET"));
+		Game.Steps(100);
+		Assert.Equal(new[] { 1000, 1000, 1 }, new[] { UserState.SharedInstance.Data.Coins, PrefsManager.Load<UserModel>("user_prv_state").Coins, UserState.SharedInstance.Data.Bikes.Count });
+
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", Game.ServerUrl);
+		Click(st.Buttons[2]);
+		Game.StepUntil(() => Popup.StartsWith("CONGRATULATION") && st.totalCoins.text == "500");
+
+		Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
+		Click(st.Buttons[4]);
+		Game.StepUntil(() => Popup == "DOWNLOAD FAILER");
+		Assert.False(st.downloadingCoolider.activeSelf || MainGameManagers.SharedInstance.IsBikeDownloaded("2"));
+		UnityEngine.Input.SetKey("escape", true);
+		Engine.Step();
+		UnityEngine.Input.SetKey("escape", false);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void Quick_BikeRiderWorldLevel_SetTheRace_DownloadBikeAndWorld_NoFreeBikePops()
 	{
 		Game.Fresh();
 		Game.Start();
 		QuickDownloads();
 		UserState.SharedInstance.AddBikeToUserProfile(WorldsManager.SharedInstance.Bikes[1]);
+		UserState.SharedInstance.Data.Bikes[1].Id = "2_*_1";
 		UserState.SharedInstance.Data.totalWords = 2;
 		WorldsManager.SharedInstance.UnlockWorldLevel.UnlockLevels = 3;
 		QuickSelectionBike bike; QuickSelectionRider rider; QuickSelectionWorld world; QuickSelectionLevel level;
@@ -609,7 +727,7 @@ public class SelectionTests
 
 		Click(bike.buttonUp);
 		Assert.Equal(24.5f, GameManager.instance.topVelocity);
-		Assert.Equal("2", UserState.SharedInstance.SelectedBike.Id);
+		Assert.Equal("2_*_1", UserState.SharedInstance.SelectedBike.Id);
 		Assert.True(bike.quickInfo.activeSelf && bike.NextButtonCollider.enabled);
 		Click(bike.NextButtonCollider.gameObject);
 		Game.StepUntil(() => MainGameManagers.SharedInstance.IsBikeDownloaded("2"));
