@@ -30,7 +30,6 @@ public class CharacterController : MonoBehaviour
     private List<StoreItemsModel> charactersNew;
     private int totalcharacters;
     private StoreItemsModel currentcharacter;
-    private WWW www;
     private AssetBundle garageCharacterAsset;
 
 

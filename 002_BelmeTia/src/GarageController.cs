@@ -17,7 +17,6 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
     public Sprite FillSprite,EmptySprite;
     public GameObject downloadingCoolider;
     public GameObject[] Buttons;
-    WWW www;
     public tk2dUIProgressBar progressBar;
     public bool calledOnce;
 
@@ -460,7 +459,8 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             currentBikeGameObject.transform.localPosition = bikePositionInGarage;
             bikeNames.Add(loadingBike.Id, loadingBike.Name);
 
-            bikeName.text = loadingBike.Name.Trim().ToUpper();
+            // The name shown is the shown bike's, which may no longer be the one loaded.
+            bikeName.text = currentBike.Name.Trim().ToUpper();
 
             //Disabling componnents which are not in use when instantiating bike in garage
             Rigidbody bike = currentBikeGameObject.GetComponentInChildren<Rigidbody>();
@@ -476,7 +476,6 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             {
                 currentBikeGameObject.SetActive(false);
                 currentBikeGameObject = shownBike;
-                bikeName.text = currentBike.Name.Trim().ToUpper();
             }
             // Unload(false) frees the bundle but keeps the instantiated bike and its assets alive.
             www.assetBundle.Unload(false);
