@@ -286,7 +286,7 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             JsonData jData = JsonMapper.ToObject(dataString.ToString());
 
             //create instance of NetworkHandler
-            NetworkHandler networkHandler = new NetworkHandler(1, "https://api.example/bike/purchase", (CallBackDelegate)this);
+            NetworkHandler networkHandler = new NetworkHandler(1, "https://api.example/bike/purchase", this);
             // Tag 1 marks this as a purchase; NetworkCallSuccess uses it to route the response.
             networkHandler.PostDataToServer(jData);
         }
@@ -463,8 +463,8 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
             bikeName.text = currentBike.Name.Trim().ToUpper();
 
             //Disabling componnents which are not in use when instantiating bike in garage
-            Rigidbody bike = currentBikeGameObject.GetComponentInChildren<Rigidbody>();
-            bike.isKinematic = true;
+            Rigidbody bikeRigidbody = currentBikeGameObject.GetComponentInChildren<Rigidbody>();
+            bikeRigidbody.isKinematic = true;
             currentBikeGameObject.GetComponentInChildren<VehicleParent>().enabled = false;
             currentBikeGameObject.GetComponentInChildren<UserBikeParticles>().enabled = false;
             currentBikeGameObject.GetComponentInChildren<SwipeControl>().enabled = false;
@@ -522,7 +522,7 @@ public class GarageController : BelmeTia.CallBackDelegate, QuickDownloadManager.
         // The server reports its result in the body's status_code; the HTTP success alone does not
         // mean the purchase succeeded.
         int status = (int)data["status_code"];
-        if (status == 200)
+        if (status == Constants.GameConstants.SC_200)
         {
             if (tag == 1)
             {
