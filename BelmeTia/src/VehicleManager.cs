@@ -275,40 +275,40 @@ public class VehicleManager : MonoBehaviour {
 	}
 
 	//insted of changing the character position in prefab everytime the bike type is changed we change the pos according to each type
-	void SetCharacterPositionAndAnimation(GameObject obj)
+	void SetCharacterPositionAndAnimation(GameObject rider)
 	{
 		if(MainGameManagers.IsLogEnabled)
 			Debug.Log( "GameManager.instance.currentBike.Type =" + GameManager.instance.currentBike.Type.Trim() );
 		// The animator bool names match the trimmed bike type strings, for example "type2".
-		Animator anim = obj.GetComponent<Animator>() ;
+		Animator anim = rider.GetComponent<Animator>() ;
 		
 		switch ( GameManager.instance.currentBike.Type.Trim() )
 		{
 		case "type1":
 			anim.SetBool(GameManager.instance.currentBike.Type.Trim(), true );
 
-			obj.transform.localPosition = new Vector3( -0.0002f, -0.2749f, -0.1904f );
+			rider.transform.localPosition = new Vector3( -0.0002f, -0.2749f, -0.1904f );
 			break;
 		case "type2":
 			anim.SetBool(GameManager.instance.currentBike.Type.Trim(), true );
-			obj.transform.localPosition = new Vector3( 0f, -0.43f,-0.17f );
+			rider.transform.localPosition = new Vector3( 0f, -0.43f,-0.17f );
 			if(MainGameManagers.IsLogEnabled)
 				Debug.Log("type2 switch");
 			break;
 		case "type3":
-			obj.transform.localPosition =  new Vector3( 0, -0.255f, -0.113f) ;
+			rider.transform.localPosition =  new Vector3( 0, -0.255f, -0.113f) ;
 			anim.SetBool(GameManager.instance.currentBike.Type.Trim(), true );
 			break; 
 		case "type4":
-			obj.transform.localPosition =  new Vector3( 0, -0.428f, -0.06f );
+			rider.transform.localPosition =  new Vector3( 0, -0.428f, -0.06f );
 			anim.SetBool(GameManager.instance.currentBike.Type.Trim(), true );
 			break; 
 		case "type5":
-			obj.transform.localPosition =  new Vector3( 0, -0.475f, -0.1f );
+			rider.transform.localPosition =  new Vector3( 0, -0.475f, -0.1f );
 			anim.SetBool(GameManager.instance.currentBike.Type.Trim(), true );
 			break;
 		case "type6":
-			obj.transform.localPosition =  new Vector3( 0, -0.448f, -0.17f );
+			rider.transform.localPosition =  new Vector3( 0, -0.448f, -0.17f );
 			anim.SetBool(GameManager.instance.currentBike.Type.Trim(), true );
 			break; 
 			
@@ -322,6 +322,6 @@ public class VehicleManager : MonoBehaviour {
 		}
 		
 		// Rotation is reset after positioning so the rider faces along the bike's local axes.
-		obj.transform.localEulerAngles = new Vector3( 0,0,0 );
+		rider.transform.localEulerAngles = new Vector3( 0,0,0 );
 	}
 }
