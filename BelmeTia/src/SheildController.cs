@@ -42,11 +42,11 @@ public class SheildController : MonoBehaviour
 				character [1].renderer.enabled = true;
 		}
 
-		public IEnumerator PhysicsEffect (GameObject obj, float waitTime)
+		public IEnumerator PhysicsEffect (GameObject bike, float waitTime)
 		{
-				SetLayerRecursively (obj, 12);
+				SetLayerRecursively (bike, 12);
 				yield return new WaitForSeconds (waitTime);
-				SetLayerRecursively (obj, 8);
+				SetLayerRecursively (bike, 8);
 				equipShield = false;
 		}
 
