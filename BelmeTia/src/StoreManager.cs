@@ -81,8 +81,8 @@ public class StoreManager  {
 			bool isFound = false;
 
 			for (int k = 0; k < storeListCount; k ++) {
-				StoreModel tempStore = storeList[k];
-				if (tempStore.StoreID == storeModel.StoreID) {
+				StoreModel existingStore = storeList[k];
+				if (existingStore.StoreID == storeModel.StoreID) {
 					isFound = true;
 					storeList.RemoveAt(k);
 					storeList.Insert(k, storeModel);
