@@ -151,7 +151,7 @@ public class RaceTests
 		game.boostTime = 3;
 		Game.StepUntil(() => s.vehicles.hudSpawn.activeSelf);
 		Game.Steps(1);
-		s.root = HUDController.bike_121.transform.parent.gameObject;
+		s.root = HUDController.userBike.transform.parent.gameObject;
 		s.player = s.root.GetComponent<PlayerController>();
 		s.userBike = s.player.bike;
 		s.swipe = s.player.swipe;

@@ -10,7 +10,7 @@ public class HUDController : MonoBehaviour {
 	public static event Action EquipShield_Event;
 	public static event Action RaceStart_Event;
 	// The player's "UserBike" part, set by VehicleManager when the bike spawns.
-	public static GameObject bike_121;
+	public static GameObject userBike;
 
 	public AudioSource highJumpAudio;
 	public AudioSource distanceJumpAudio;

@@ -107,7 +107,7 @@ public class VehicleManager : MonoBehaviour {
 			bike = Instantiate(Resources.Load<GameObject>("PlayerBike1")) as GameObject;
 			// Every bike prefab must contain a child named "UserBike", because the HUD and the
 			// rider both attach to it.
-			HUDController.bike_121 = bike.transform.FindChild("UserBike").gameObject;
+			HUDController.userBike = bike.transform.FindChild("UserBike").gameObject;
 			SetBikePhysics(bike,GameManager.instance.accel,GameManager.instance.topVelocity,GameManager.instance.steeringSpeed,GameManager.instance.boostTime);
 
 			//enabling hudspawn manager inorder to start spawning the dynamic fixtures such as nitro,coins
@@ -122,7 +122,7 @@ public class VehicleManager : MonoBehaviour {
 		else if(GameManager.instance.GetBikeSelection()== BIKE_TYPE.Bike2)
 		{
 			bike = Instantiate(Resources.Load<GameObject>("PlayerBike2")) as GameObject;
-			HUDController.bike_121 = bike.transform.FindChild("UserBike").gameObject;
+			HUDController.userBike = bike.transform.FindChild("UserBike").gameObject;
 			SetBikePhysics(bike,GameManager.instance.accel,GameManager.instance.topVelocity,GameManager.instance.steeringSpeed,GameManager.instance.boostTime);
 			hudSpawn.SetActive(true);
 			BikePoolManager.SetActive(true);
@@ -139,7 +139,7 @@ public class VehicleManager : MonoBehaviour {
 		else if(GameManager.instance.GetBikeSelection()== BIKE_TYPE.Bike3)
 		{
 			bike = Instantiate(Resources.Load("PlayerBike3", typeof(GameObject))) as GameObject;
-			HUDController.bike_121 = bike.transform.FindChild("UserBike").gameObject;
+			HUDController.userBike = bike.transform.FindChild("UserBike").gameObject;
 			SetBikePhysics(bike,GameManager.instance.accel,GameManager.instance.topVelocity,GameManager.instance.steeringSpeed,GameManager.instance.boostTime);
 			hudSpawn.SetActive(true);
 			BikePoolManager.SetActive(true);
@@ -149,7 +149,7 @@ public class VehicleManager : MonoBehaviour {
 		else if(GameManager.instance.GetBikeSelection()== BIKE_TYPE.Bike4)
 		{
 			bike = Instantiate(Resources.Load("PlayerBike4", typeof(GameObject))) as GameObject;
-			HUDController.bike_121 = bike.transform.FindChild("UserBike").gameObject;
+			HUDController.userBike = bike.transform.FindChild("UserBike").gameObject;
 			SetBikePhysics(bike,GameManager.instance.accel,GameManager.instance.topVelocity,GameManager.instance.steeringSpeed,GameManager.instance.boostTime);
 			hudSpawn.SetActive(true);
 			BikePoolManager.SetActive(true);
@@ -229,7 +229,7 @@ public class VehicleManager : MonoBehaviour {
 			if (www.error != null)
 				throw new Exception("WWW download had an error:" + www.error); 
 			bike = Instantiate(www.assetBundle.mainAsset) as GameObject;
-			HUDController.bike_121 = bike.transform.FindChild("UserBike").gameObject;
+			HUDController.userBike = bike.transform.FindChild("UserBike").gameObject;
 			SetBikePhysics(bike,GameManager.instance.accel,GameManager.instance.topVelocity,GameManager.instance.steeringSpeed,GameManager.instance.boostTime);
 			www.assetBundle.Unload(false);
 		
