@@ -122,14 +122,14 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
         else
         {
             challengeContentView.Clear();
-            List<ChallengeRace> challenge1 = new List<ChallengeRace>();
+            List<ChallengeRace> filteredChallenges = new List<ChallengeRace>();
             for (int i = 0; i < challenges.Count; i++)
             {
                 // The all-bets tab shows every wager type and leaves out only no-bet challenges.
                 if (challenges[i].BetType != Constants.BetType.Nothing)
-                    challenge1.Add(challenges[i]);
+                    filteredChallenges.Add(challenges[i]);
             }
-            challengeContentView.PopulateCells(challenge1);
+            challengeContentView.PopulateCells(filteredChallenges);
             loadingPleaseWait.SetActive(false);
         }
     }
@@ -150,13 +150,13 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
     private void PopulateCellsWithType(Constants.BetType betType)
     {
         challengeContentView.Clear();
-        List<ChallengeRace> challenge1 = new List<ChallengeRace>();
+        List<ChallengeRace> filteredChallenges = new List<ChallengeRace>();
         for (int i = 0; i < challenges.Count; i++)
         {
             if (challenges[i].BetType == betType)
-                challenge1.Add(challenges[i]);
+                filteredChallenges.Add(challenges[i]);
         }
-        challengeContentView.PopulateCells(challenge1);
+        challengeContentView.PopulateCells(filteredChallenges);
         // Hiding the loader here also ends the wait started by RefreshChallenges.
         loadingPleaseWait.SetActive(false);
     }
@@ -172,18 +172,18 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
     private void FetchAllChallenges(bool withBet)
     {
         // challange_type is 1 for wagered challenges and -1 otherwise.
-        int k = 1;
-        if (withBet) k = 1;
-        else k = -1;
+        int challengeType = 1;
+        if (withBet) challengeType = 1;
+        else challengeType = -1;
         // Sent as a string under world_id, taken from totalWords.
-        int v = UserState.SharedInstance.Data.totalWords;
+        int unlockedWorlds = UserState.SharedInstance.Data.totalWords;
         StringBuilder sb = new StringBuilder ();
 		JsonWriter jW = new JsonWriter(sb);
 		jW.WriteObjectStart ();
 		jW.WritePropertyName ("world_id");
-		jW.Write(v.ToString());
+		jW.Write(unlockedWorlds.ToString());
 		jW.WritePropertyName ("challange_type");
-		jW.Write(k);
+		jW.Write(challengeType);
 		jW.WriteObjectEnd ();
 		JsonData jd = JsonMapper.ToObject (sb.ToString ());
 
