@@ -12,7 +12,7 @@ using Constants;
 /// </summary>
 public class ChallengesLayout : BaseLayout , IGetChallenges
 {
-    private const int NETWORK_POOL_RACES = 1;
+    private const int NETWORK_POOL_RACES = GameConstants.TAG_GET_CHALLANGES;
 
     public List<ChallengeRace> challenges = new List<ChallengeRace>();
     public ContentListView challengeContentView;

@@ -16,7 +16,7 @@ public class PvpChallengesLayout : BaseLayout
 	public GameObject loadingPleaseWait;
 	public ChallengeCardLayout challengeCard;
 
-	const int NETWORK_POOL_RACES = 1;
+	const int NETWORK_POOL_RACES = Constants.GameConstants.TAG_GET_CHALLANGES;
 
 	public override void OnAppear ()
 	{
