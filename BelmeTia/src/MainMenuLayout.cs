@@ -120,10 +120,10 @@ public class MainMenuLayout:BaseLayout, BelmeTia.IGetChallenges
         {
             yield return new WaitForSeconds(0.03f);
         }
-        // Only signed-in users request challenges; tag 1 matches the check in
+        // Only signed-in users request challenges; the tag TAG_GET_CHALLANGES matches the check in
         // OnGetChallengesSuccess.
         if(UserState.SharedInstance.Data.UserId != string.Empty)
-            GameManager.instance.raceManager.GetPvpChallenges(1, this);
+            GameManager.instance.raceManager.GetPvpChallenges(GameConstants.TAG_GET_CHALLANGES, this);
         if (UserState.SharedInstance.Data.UserId.Trim() != string.Empty)
         {
             MainGameManagers.SharedInstance.username.gameObject.SetActive(true);
@@ -143,7 +143,7 @@ public class MainMenuLayout:BaseLayout, BelmeTia.IGetChallenges
     public void OnGetChallengesSuccess(int tag, LitJson.JsonData data)
     {
         int statusCode = data["status_code"].AsInt();
-        if (statusCode == GameConstants.SC_200 && tag == 1)
+        if (statusCode == GameConstants.SC_200 && tag == GameConstants.TAG_GET_CHALLANGES)
         {
             LitJson.JsonData challengesData = data["challanges"];
             if (challengesData.Count > 0)
