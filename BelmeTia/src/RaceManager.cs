@@ -66,7 +66,7 @@ public class RaceManager : BelmeTia.CallBackDelegate {
 		// A reply without status_code, or with a non-integer value, throws here.
 		int status_code = (int)data["status_code"];
 		
-		if (status_code == 200) {
+		if (status_code == GameConstants.SC_200) {
 			if(tag == GameConstants.TAG_POST_SCORE){
 				Debug.Log("Score Posting Successed " + data.ToJson());
 			}
