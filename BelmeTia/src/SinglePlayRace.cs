@@ -70,7 +70,7 @@ class SinglePlayRace : BaseRace
 		
 		// Solo races carry no bet, so bet type and amount are always 0.
 		writer.WritePropertyName("bet_type");
-		writer.Write(0);
+		writer.Write((int)Constants.BetType.Nothing);
 		
 		writer.WritePropertyName("bet_ammount");
 		writer.Write(0);
