@@ -22,14 +22,14 @@ public class ChallengeRace:BaseRace,ICellData
 
 	public ChallengeRace(JsonData data)
     {
-        opponentScore = (double)data["score"].AsDouble();
-        LevelId = (int)data["level_id"].AsInt();
-		string scoreCreatedOnAsInt =  data["score_created_on"].AsString();
+        opponentScore = data["score"].AsDouble();
+        LevelId = data["level_id"].AsInt();
+		string scoreCreatedOnText =  data["score_created_on"].AsString();
 		ScoreCreatedOn = DateTime.Now;
 		Bike = new UserBikeModel(data["bikes"]);
-		WorldId = (int) data["world_id"].AsInt();
+		WorldId = data["world_id"].AsInt();
 		BetType = (Constants.BetType)  data["bet_type"].AsInt();
-		BetAmount = BetType==Constants.BetType.Nothing?0: (int) data["bet_ammount"].AsInt();
+		BetAmount = BetType==Constants.BetType.Nothing?0: data["bet_ammount"].AsInt();
 		UserName = data["user_name"].AsString();
 		ChallengeId = data["challange_id"].AsString();
 	}
@@ -67,14 +67,14 @@ public class ChallengeRace:BaseRace,ICellData
                 {
                     isDay = true;
                 }
-               string[] worldName = world.WorldName.Split(new string[]{"-"},System.StringSplitOptions.RemoveEmptyEntries);
-               if (worldName == null || worldName.Length != 2)
+               string[] nameParts = world.WorldName.Split(new string[]{"-"},System.StringSplitOptions.RemoveEmptyEntries);
+               if (nameParts == null || nameParts.Length != 2)
                {
                    return world.WorldName;
                }
                else
                {
-                   return worldName[0].Trim();
+                   return nameParts[0].Trim();
                }
             }
         }
