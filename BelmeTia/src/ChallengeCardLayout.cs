@@ -29,11 +29,11 @@ public class ChallengeCardLayout:BaseLayout
 
         // The score's decimal text is split on '.', so 83.45 shows as 83'45" and a whole 83 shows
         // as 83'; the split follows the current culture's number format.
-        string[] temp = this.race.opponentScore.ToString().Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
-        if (temp.Length > 1)
-            time.text = (temp[0]+"\'"+temp[1]+"\"");
+        string[] scoreParts = this.race.opponentScore.ToString().Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+        if (scoreParts.Length > 1)
+            time.text = (scoreParts[0]+"\'"+scoreParts[1]+"\"");
         else
-            time.text = (temp[0] + "\'");
+            time.text = (scoreParts[0] + "\'");
         worldName.text = this.race.GetWorldName().Trim().ToUpper()+" - "+this.race.LevelId;
         bikeName.text = this.race.Bike.Name.Trim().ToUpper();
         string name = this.race.UserName.Trim();
