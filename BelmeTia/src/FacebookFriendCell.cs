@@ -17,10 +17,10 @@ public class FacebookFriendCell : Cell {
     {
         friend = (FBWrapper.FBFriend) cellData;
 
-		string temp  = friend.Name;
-		if(temp.Length>UsernamMaxLength)
+		string friendName  = friend.Name;
+		if(friendName.Length>UsernamMaxLength)
 		{
-			facebookName.text = temp.Substring(0,UsernamMaxLength)+"..";
+			facebookName.text = friendName.Substring(0,UsernamMaxLength)+"..";
 
 		}else
 		{
