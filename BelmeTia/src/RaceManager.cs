@@ -25,8 +25,8 @@ public class RaceManager : BelmeTia.CallBackDelegate {
 		this.challengesDelegate = challengesDelegate;
 		NetworkHandler handler = new NetworkHandler (tag, GameConstants.PVP_CHALLENGES, this);
 		// The user id is sent as a query string, so the server gets no request body here.
-		string GetString = "?user_id=" + UserState.SharedInstance.Data.UserId;
-		handler.GetDataFromServer (GetString);
+		string query = "?user_id=" + UserState.SharedInstance.Data.UserId;
+		handler.GetDataFromServer (query);
 	}
 	
 	public MultiplayerMode mode;
