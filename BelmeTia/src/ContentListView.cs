@@ -34,8 +34,7 @@ public class ContentListView: MonoBehaviour{
 		{
             cell = (GameObject)Instantiate(cellPrefab);
 			cell.transform.SetParent(transform);
-			float y = firstCellPosition.y;
-			Vector3 newPosition = new Vector3(firstCellPosition.x+(i*verticalSpacing),y,firstCellPosition.z);
+			Vector3 newPosition = new Vector3(firstCellPosition.x+(i*verticalSpacing),firstCellPosition.y,firstCellPosition.z);
 			print(newPosition);
 			cell.transform.localPosition = newPosition;
 			cell.transform.localScale = Vector3.one;
