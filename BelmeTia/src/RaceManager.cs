@@ -25,8 +25,8 @@ public class RaceManager : BelmeTia.CallBackDelegate {
 		this.challengesDelegate = challengesDelegate;
 		NetworkHandler handler = new NetworkHandler (tag, GameConstants.PVP_CHALLENGES, this);
 		// The user id is sent as a query string, so the server gets no request body here.
-		string GetString = "?user_id=" + UserState.SharedInstance.Data.UserId;
-		handler.GetDataFromServer (GetString);
+		string query = "?user_id=" + UserState.SharedInstance.Data.UserId;
+		handler.GetDataFromServer (query);
 	}
 	
 	public MultiplayerMode mode;
@@ -66,7 +66,7 @@ public class RaceManager : BelmeTia.CallBackDelegate {
 		// A reply without status_code, or with a non-integer value, throws here.
 		int status_code = (int)data["status_code"];
 		
-		if (status_code == 200) {
+		if (status_code == GameConstants.SC_200) {
 			if(tag == GameConstants.TAG_POST_SCORE){
 				Debug.Log("Score Posting Successed " + data.ToJson());
 			}
