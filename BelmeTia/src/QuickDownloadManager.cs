@@ -65,17 +65,17 @@ public class QuickDownloadManager : BelmeTia.CallBackDelegate
 
 		// Truncated, not rounded, so 0.599 shows 59% and stays white; 60 and above is green, below
 		// 30 red.
-		int aa = (int)(progress*100);
+		int percent = (int)(progress*100);
 
-		if (aa >= 60) {
+		if (percent >= 60) {
 			_percentageText.color = Color.green;
-		} else if (aa >= 30) {
+		} else if (percent >= 30) {
 			_percentageText.color = Color.white;
 		} else {
 			_percentageText.color = Color.red;
 		}
 			
-		_percentageText.text = aa.ToString () + "%";
+		_percentageText.text = percent.ToString () + "%";
 		if(MainGameManagers.IsLogEnabled) Debug.Log("Downloading Progress ="+_progressBar.Value);
 	}
 	
