@@ -504,9 +504,9 @@ public class WorldsUIController : CallBackDelegate
     IEnumerator SlideRight()
     {
         Vector3 pos = worldPanel.transform.position;
-        float leftLimit = pos.x + 2.0f;
+        float rightLimit = pos.x + 2.0f;
         transformY = pos.y;
-        while (pos.x < leftLimit)
+        while (pos.x < rightLimit)
         {
             pos.x += MoveSpeed * Time.deltaTime;
             worldPanel.transform.position = pos;
@@ -611,13 +611,13 @@ public class WorldsUIController : CallBackDelegate
         lower = WorldsManager.SharedInstance.CurrentWorld.Levels[level].LevelTimeLowerLimit;
         // Prefs key format is "W{worldId}L{levelNumber}" with a 1-based level number, matching the
         // keys written by SaveLevelsScoreLocally.
-        LevelBestScore _sc = PrefsManager.Load<LevelBestScore>("W" + WorldsManager.SharedInstance.CurrentWorld.WorldId + "L" + (level + 1));
+        LevelBestScore savedScore = PrefsManager.Load<LevelBestScore>("W" + WorldsManager.SharedInstance.CurrentWorld.WorldId + "L" + (level + 1));
         if (level == 3)
         {
             level4isClear = false;
-            if (_sc != null)
+            if (savedScore != null)
             {
-                if (_sc.score <upper) {
+                if (savedScore.score <upper) {
                      level4isClear = true;
                 }
             }
@@ -628,18 +628,18 @@ public class WorldsUIController : CallBackDelegate
         {
             Debug.Log("WorldsManager.SharedInstance.CurrentWorld.WorldId:" + WorldsManager.SharedInstance.CurrentWorld.WorldId);
         }
-        if (_sc != null)
+        if (savedScore != null)
         {
             if (MainGameManagers.IsLogEnabled)
             {
                 Debug.Log("Upper:" + upper + "Med:" + med + "Lower:" + lower);
-                Debug.Log("Level:" + (level + 1) + " Best Score:" + _sc.score);
+                Debug.Log("Level:" + (level + 1) + " Best Score:" + savedScore.score);
                 Debug.Log(level + "<color=yellow>upper" + upper + ":</color> ");
                 Debug.Log(level + "<color=yellow>medium" + med + ":</color> ");
                 Debug.Log(level + "<color=yellow>lower" + lower + ":</color> ");
 
             }
-            bestScore = _sc.score;
+            bestScore = savedScore.score;
             if (MainGameManagers.IsLogEnabled)
             {
                 Debug.Log("<color=white>bestScore" + bestScore + " :</color> ");
@@ -733,10 +733,10 @@ public class WorldsUIController : CallBackDelegate
                 {
                     if (WorldsManager.SharedInstance.CurrentWorld.WorldId != 1)
                     {
-                        double _upper = WorldsManager.SharedInstance.CurrentWorld.Levels[4].LevelTimeUpperLimit;
-                        LevelBestScore _sc1 = PrefsManager.Load<LevelBestScore>("W" + (WorldsManager.SharedInstance.CurrentWorldNo - 1) + "L" + 5);
+                        double cupUpperLimit = WorldsManager.SharedInstance.CurrentWorld.Levels[4].LevelTimeUpperLimit;
+                        LevelBestScore previousCupScore = PrefsManager.Load<LevelBestScore>("W" + (WorldsManager.SharedInstance.CurrentWorldNo - 1) + "L" + 5);
 
-                        if (_sc1 != null && _sc1.score <= _upper)
+                        if (previousCupScore != null && previousCupScore.score <= cupUpperLimit)
                         {
                             Buttons[0].GetComponent<BoxCollider>().enabled = true;
                             Buttons[0].transform.FindChild("Locked").gameObject.SetActive(false);
@@ -1050,15 +1050,15 @@ public class WorldsUIController : CallBackDelegate
     {
         if (data["user_score"] != null)
         {
-            LevelBestScore _sc = new LevelBestScore();
+            LevelBestScore levelScore = new LevelBestScore();
             for (int index = 0; index < data["user_score"].Count; index++)
             {
-                _sc.score = data["user_score"][index].AsDouble();
+                levelScore.score = data["user_score"][index].AsDouble();
                 if (MainGameManagers.IsLogEnabled)
                 {
-                    Debug.Log("Total Records Found: " + data["user_score"].Count + " ----- Level " + (index + 1) + "High Score:" + _sc.score);
+                    Debug.Log("Total Records Found: " + data["user_score"].Count + " ----- Level " + (index + 1) + "High Score:" + levelScore.score);
                 }
-                PrefsManager.Save<LevelBestScore>("W" + WorldsManager.SharedInstance.CurrentWorld.WorldId + "L" + (index + 1), _sc);
+                PrefsManager.Save<LevelBestScore>("W" + WorldsManager.SharedInstance.CurrentWorld.WorldId + "L" + (index + 1), levelScore);
             }
         }
     }
