@@ -935,7 +935,7 @@ public class WorldsUIController : CallBackDelegate
         }
     }
 
-    #region DOWnModall Methods
+    #region Download Methods
     public override void DownloadFailure(string errorMsg)
     {
         MainGameManagers.SharedInstance.ShowInfoPopup("Download failer".ToUpper(), string.Empty);
