@@ -88,14 +88,14 @@ public class WorldsManager {
 			// Read again for every incoming world, so worlds appended earlier in this call are
 			// also matched by id.
 			int prevCnt = worldsList.Count;
-			bool isNewWorld = false;
+			bool hasWorld = false;
 			for (int j = 0; j < prevCnt; j++) {
 				WorldModel oldWorld = worldsList[j];
 				// A match replaces the stored world at the same index, its levels keeping their saved
 				// best scores. Before that, higher version numbers flag the world for download: the
 				// asset version for the world itself and the revision for its UI assets.
 				if(oldWorld.WorldId == newWorld.WorldId){
-					isNewWorld = true;
+					hasWorld = true;
 					if(newWorld.WorldAssetVersion > oldWorld.WorldAssetVersion){
 						MainGameManagers.SharedInstance.SetWorldDownloadable(oldWorld.WorldId);
 					}
@@ -112,7 +112,7 @@ public class WorldsManager {
 				}
 
 			}
-			if(isNewWorld == false){
+			if(hasWorld == false){
 				worldsList.Add(newWorld);
 			}
 		}
