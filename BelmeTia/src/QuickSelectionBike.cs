@@ -31,8 +31,8 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
 
             // The part before the first "_*_" is the catalogue id, so "7_*_x" matches bike "7".
             // The split depends only on id and could run once before the loop.
-            string _id = id.Split (new string[] { "_*_" }, System.StringSplitOptions.RemoveEmptyEntries) [0];
-            if (_id == WorldsManager.SharedInstance.Bikes [i].Id) {
+            string catalogueId = id.Split (new string[] { "_*_" }, System.StringSplitOptions.RemoveEmptyEntries) [0];
+            if (catalogueId == WorldsManager.SharedInstance.Bikes [i].Id) {
                 return WorldsManager.SharedInstance.Bikes [i];
             }
         }
@@ -63,12 +63,12 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
                 if (!IsBikeOnBet (UserBikes [j]) && UserState.SharedInstance.Data.Bikes [j].Id != "1") {
 
 
-                    BikeModel b = GetBikeModelFromId (UserBikes [j].Id);
+                    BikeModel bike = GetBikeModelFromId (UserBikes [j].Id);
 
-                    if (b == null)
+                    if (bike == null)
                         continue;
 
-                    userBikes.Add (b);
+                    userBikes.Add (bike);
                 }
                 
             }
@@ -87,11 +87,11 @@ public class QuickSelectionBike : QuickSelection,QuickDownloadManager.IQuickDown
             for (int i = 0; i < UserBikes.Count; i++) {
 
                 if (!IsBikeOnBet (UserBikes [i])) {
-                    BikeModel b = GetBikeModelFromId (UserBikes [i].Id);
-                    if (b == null)
+                    BikeModel bike = GetBikeModelFromId (UserBikes [i].Id);
+                    if (bike == null)
                         continue;
 
-                    userBikes.Add (b);
+                    userBikes.Add (bike);
                 }
                 
             }
