@@ -9,7 +9,7 @@ using BelmeTia;
 
 public class MainGameManagers : BelmeTia.CallBackDelegate
 {
-	#region typedefs,Enigmas
+	#region typedefs,Enums
 	public delegate void OnDialogOK(bool OK);
 	#endregion
 	
@@ -998,7 +998,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
     public override void NetworkCallSuccess(int tag, JsonData data)
     {
         int statusCode = (int)data["status_code"];
-        if (statusCode == 200)
+        if (statusCode == Constants.GameConstants.SC_200)
         {
 
             if (tag == 1)
