@@ -352,7 +352,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 
 		if(tag == 1)
 		{
-			if(statusCode == 200 || statusCode == 3)
+			if(statusCode == Constants.GameConstants.SC_200 || statusCode == 3)
 			{
 				PopulateUserData(data);
 				
@@ -371,7 +371,7 @@ public class GameManager : BelmeTia.CallBackDelegate {
 				MainGameManagers.SharedInstance.HideLoadingPopUp();
 				_onSignUpDelegate(false);
 			}
-			else if(statusCode == 1 || statusCode == 200)
+			else if(statusCode == 1 || statusCode == Constants.GameConstants.SC_200)
 			{
 				Debug.Log("Signup Success : " + data.ToJson());
 				string userId = data["user_id"].AsString();
