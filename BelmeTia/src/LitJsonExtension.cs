@@ -15,19 +15,16 @@ public static class LitJsonExtension
 	/// </summary>
 	public static int AsInt(this JsonData data)
 	{
-		int x = int.Parse(data.ToString());
-		return x;
+		return int.Parse(data.ToString());
 	}
 
     public static float AsFloat(this JsonData data)
     {
-        float x = float.Parse(data.ToString());
-        return x;
+        return float.Parse(data.ToString());
     }
 	
     public static double AsDouble(this JsonData data)
     {
-        double x = double.Parse(data.ToString());
-        return x;
+        return double.Parse(data.ToString());
     }
 }
