@@ -156,8 +156,7 @@ public class UserState {
         this.data.achivementState = AchievmentsManager.SharedInstance.GetUserAchievementsAsJsonString();
         jsonWriter.Write(this.data.achivementState);
 		jsonWriter.WriteObjectEnd();
-		JsonData newJSONData = JsonMapper.ToObject(sb.ToString());
-		return newJSONData;
+		return JsonMapper.ToObject(sb.ToString());
     }
 
 }
