@@ -99,23 +99,23 @@ namespace BelmeTia{
 
 	        var timeStamp = DateTime.Today.ToString();
 			var appCode = UnityEngine.Random.Range(0f, 1f).ToString();
-			var dev = Application.platform.ToString();
+			var devicePlatform = Application.platform.ToString();
 			var appVer = "1.0";
 
-			var text = "YOUR_CHECKSUM_SALT" + appCode + timeStamp + appVer + userKey + dev;
+			var checksumSource = "YOUR_CHECKSUM_SALT" + appCode + timeStamp + appVer + userKey + devicePlatform;
 
-			var check = GameUtills.Md5Sum(text);
-			if(MainGameManagers.IsLogEnabled) Debug.Log (check);
+			var checksum = GameUtills.Md5Sum(checksumSource);
+			if(MainGameManagers.IsLogEnabled) Debug.Log (checksum);
 		 
 	        var headers = new Hashtable();
 			headers.Add("Content-Type", "application/json");
 			headers.Add("N-EB-APP-ID", appId);
 			headers.Add("N-EB-APP-CODE", appCode);
-			headers.Add("N-EB-CHECKSUM", check);
+			headers.Add("N-EB-CHECKSUM", checksum);
 			headers.Add("N-EB-TIMESTAMP", timeStamp);
 			headers.Add("N-EB-APP-VERSION", appVer);
 			headers.Add("N-EB-USER-KEY", userKey);
-			headers.Add("N-EB-DEVICE-PLATFORM", dev);
+			headers.Add("N-EB-DEVICE-PLATFORM", devicePlatform);
 	        return headers;
 	    }
 
@@ -141,10 +141,10 @@ namespace BelmeTia{
 
 		public void OnResponse(WWW www) {
 			GameObject.Destroy (this.requestObject);
-			this.WaitForRequest(www);
+			this.HandleResponse(www);
 		}
 
-		private void WaitForRequest(WWW www) {
+		private void HandleResponse(WWW www) {
 
 			if (this.callBackDelegate) {            
 
