@@ -25,8 +25,8 @@ public class SwipeControl : MonoBehaviour {
 	public static event Action BikeBoost_OffEvent;
 
 
-	Vector3 fp;
-	Vector3 lp;
+	Vector3 touchStartPos;
+	Vector3 touchEndPos;
 	public float dragDistance;
 	public float topVelocity;
 	public bool distance_jump_handler=true;
@@ -158,8 +158,8 @@ public class SwipeControl : MonoBehaviour {
 		wheely = false;
 	}
 
-	float GenRandomNum( float num1,float num2){
-		return UnityEngine.Random.Range(num1,num2);
+	float GenRandomNum( float min,float max){
+		return UnityEngine.Random.Range(min,max);
 	}
 
 	public void HoldOnLane () {
@@ -340,11 +340,11 @@ public class SwipeControl : MonoBehaviour {
 				foreach (Touch touch in Input.touches)
 				{
 					if (touch.phase == TouchPhase.Began)
-						fp = touch.position;
+						touchStartPos = touch.position;
 					if (touch.phase == TouchPhase.Ended)
 					{
-						lp = touch.position;
-						if (Vector3.Distance(fp, lp) > dragDistance)
+						touchEndPos = touch.position;
+						if (Vector3.Distance(touchStartPos, touchEndPos) > dragDistance)
 							Controls_swipe();
 					}
 					
@@ -479,14 +479,14 @@ public class SwipeControl : MonoBehaviour {
 				// The distance is the gap between the absolute x values at landing and take-off;
 				// for example take-off x -100 and landing x -135 give 35, which is above 30 and
 				// plays the distance sound.
-				var track1 = Mathf.Abs(distance_jump_onground_temp);
-				var track2 = Mathf.Abs(distance_jump_temp);
-				var track3 = track1 - track2;
-				if (track3>30){
+				var landingDistance = Mathf.Abs(distance_jump_onground_temp);
+				var takeOffDistance = Mathf.Abs(distance_jump_temp);
+				var jumpDistance = landingDistance - takeOffDistance;
+				if (jumpDistance>30){
 					hud.distanceJumpSound();
 				}
-				if(track3 > distance_jump){
-					distance_jump = track3;
+				if(jumpDistance > distance_jump){
+					distance_jump = jumpDistance;
 				}
 			}
 		}
@@ -538,18 +538,18 @@ public class SwipeControl : MonoBehaviour {
 			if (left || right) {
 				if (GameManager.instance.start && !finish)
 				{
-					float v = 0;
+					float newZ = 0;
 					if(isCrashed){
 						// A crashed bike gets a wider z range, -2.2 to 3.23, than the normal track
 						// range of -0.55 to 2.55.
-						v = Mathf.Clamp (rigidbody.position.z + speed.z * Time.deltaTime, -2.2f,3.23f);
+						newZ = Mathf.Clamp (rigidbody.position.z + speed.z * Time.deltaTime, -2.2f,3.23f);
 					}
 					else{
 						
-						v = Mathf.Clamp (rigidbody.position.z + speed.z * Time.deltaTime, -0.55f,2.55f);
+						newZ = Mathf.Clamp (rigidbody.position.z + speed.z * Time.deltaTime, -0.55f,2.55f);
 					}
 					
-					bike.rigidbody.MovePosition (new Vector3 (rigidbody.position.x,rigidbody.position.y,v));
+					bike.rigidbody.MovePosition (new Vector3 (rigidbody.position.x,rigidbody.position.y,newZ));
 					
 					
 				}
@@ -559,8 +559,8 @@ public class SwipeControl : MonoBehaviour {
 			if (left || right) {
 				if (GameManager.instance.start && !finish)
 				{
-					float v = Mathf.Clamp (rigidbody.position.z + speed.z * Time.deltaTime, -0.55f,2.55f);
-					bike.rigidbody.MovePosition (new Vector3 (rigidbody.position.x,rigidbody.position.y,v));
+					float newZ = Mathf.Clamp (rigidbody.position.z + speed.z * Time.deltaTime, -0.55f,2.55f);
+					bike.rigidbody.MovePosition (new Vector3 (rigidbody.position.x,rigidbody.position.y,newZ));
 					
 					
 				}
@@ -571,12 +571,12 @@ public class SwipeControl : MonoBehaviour {
 	public void Controls_swipe()
 	{
 		// Horizontal swipes are ignored; up means turnLeft and down means turnRight.
-		if (Mathf.Abs(lp.x - fp.x) > Mathf.Abs(lp.y - fp.y))
+		if (Mathf.Abs(touchEndPos.x - touchStartPos.x) > Mathf.Abs(touchEndPos.y - touchStartPos.y))
 		{
 		}
 		else
 		{
-			if (lp.y > fp.y)  //If the movement was up
+			if (touchEndPos.y > touchStartPos.y)  //If the movement was up
 			{
 				turnLeft();
 			}
@@ -710,16 +710,16 @@ public class SwipeControl : MonoBehaviour {
 
 	
 	public string RandomAnim(){
-		// Range with int arguments excludes 5, so rr is 1 to 4 and the last branch is never
+		// Range with int arguments excludes 5, so stuntNumber is 1 to 4 and the last branch is never
 		// reached.
-		int rr = UnityEngine.Random.Range (1 ,5);
-		if (rr == 1) {
+		int stuntNumber = UnityEngine.Random.Range (1 ,5);
+		if (stuntNumber == 1) {
 			return "Stunt1";		
-		} else if (rr == 2) {
+		} else if (stuntNumber == 2) {
 			return "Stunt2";
-		} else if (rr == 3) {
+		} else if (stuntNumber == 3) {
 			return "Stunt3";
-		} else if (rr == 4) {
+		} else if (stuntNumber == 4) {
 			return "Stunt3";
 		} else {
 			return "Stunt1";		
@@ -1009,9 +1009,9 @@ public class SwipeControl : MonoBehaviour {
 		if (MainGameManagers.IsLogEnabled) Debug.Log("ABSSSSSSSSSSSSSSS" + 100f * Input.acceleration.x);
 		// Maps tilt to pitch speed: acceleration.x 0.3 gives 60 degrees/s, and values at 0.45 or
 		// above clamp to 90.
-		float dknf = 200f * Input.acceleration.x;
-		dknf = Mathf.Clamp(dknf, -90f, 90f);
-		eulerAngleVelocity = new Vector3(dknf, 0, 0);
+		float pitchSpeed = 200f * Input.acceleration.x;
+		pitchSpeed = Mathf.Clamp(pitchSpeed, -90f, 90f);
+		eulerAngleVelocity = new Vector3(pitchSpeed, 0, 0);
 	}
 	
 	public void achivmentstore(){
