@@ -11,9 +11,9 @@ public class SwipeManager: MonoBehaviour {
     private Vector2 _firstPressPos;
     private Vector2 _secondPressPos;
     private Vector2 _currentSwipe;
-    private float _newDistance;
-    private float startPos;
-    private float endPos;
+    private float _swipeSpeed;
+    private float swipeStartTime;
+    private float swipeDuration;
     int moveSpeed = 1;
     public static event Action SwipeLeftEvent; 
     public static event Action SwipeRightEvent;
@@ -47,18 +47,18 @@ public class SwipeManager: MonoBehaviour {
         // touches.
         if(Input.touches.Length > 0)
         {
-            Touch t = Input.GetTouch(0);
+            Touch touch = Input.GetTouch(0);
             
-            if(t.phase == TouchPhase.Began)
+            if(touch.phase == TouchPhase.Began)
             {
-                _firstPressPos = new Vector2(t.position.x, t.position.y);
-                startPos = Time.time;
+                _firstPressPos = new Vector2(touch.position.x, touch.position.y);
+                swipeStartTime = Time.time;
             }
-            if(t.phase == TouchPhase.Ended)
+            if(touch.phase == TouchPhase.Ended)
             {
                 // Seconds between touch begin and end, used as the divisor for swipe speed below.
-                endPos = Time.time - startPos;
-                _secondPressPos = new Vector2(t.position.x, t.position.y);
+                swipeDuration = Time.time - swipeStartTime;
+                _secondPressPos = new Vector2(touch.position.x, touch.position.y);
                 _currentSwipe = new Vector3(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
                 
                 // Make sure it was a legit swipe, not a tap
@@ -70,24 +70,24 @@ public class SwipeManager: MonoBehaviour {
                 
                 // Speed in pixels per second over the whole gesture, e.g. 400 px in 0.1 s gives
                 // 4000, which maps to moveSpeed 3.
-                _newDistance = Vector2.Distance(_firstPressPos, _secondPressPos)/endPos;
+                _swipeSpeed = Vector2.Distance(_firstPressPos, _secondPressPos)/swipeDuration;
                 
                 // Bands use strict comparisons, so a speed of exactly 3500, 4500 or 5500, or
                 // anything up to 3000, leaves moveSpeed at 1, which each swipe starts from.
                 moveSpeed = 1;
-                if ( _newDistance > 3000 && _newDistance < 3500 ) 
+                if ( _swipeSpeed > 3000 && _swipeSpeed < 3500 ) 
                 {
                 	moveSpeed = 2;
                 }
-                else if ( _newDistance > 3500 && _newDistance < 4500 ) 
+                else if ( _swipeSpeed > 3500 && _swipeSpeed < 4500 ) 
                 {
                 	moveSpeed = 3;
                 }
-                else if ( _newDistance > 4500 && _newDistance < 5500 ) 
+                else if ( _swipeSpeed > 4500 && _swipeSpeed < 5500 ) 
                 {
                 	moveSpeed = 4;
                 }
-                else if ( _newDistance > 5500 ) 
+                else if ( _swipeSpeed > 5500 ) 
                 {
                 	moveSpeed = 5;
                 }
@@ -188,7 +188,7 @@ public class SwipeManager: MonoBehaviour {
             
             if (Input.GetMouseButtonDown(0)) 
             {
-                startPos = Time.time;
+                swipeStartTime = Time.time;
                 _firstPressPos = new Vector2(Input.mousePosition.x,Input.mousePosition.y);
             }
             else
@@ -201,7 +201,7 @@ public class SwipeManager: MonoBehaviour {
             
             if(Input.GetMouseButtonUp(0))
             {
-                endPos = Time.time - startPos;
+                swipeDuration = Time.time - swipeStartTime;
                 _secondPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 _currentSwipe = new Vector3(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
                 
@@ -212,22 +212,22 @@ public class SwipeManager: MonoBehaviour {
                     return;
                 }
                 
-                _newDistance = Vector2.Distance(_firstPressPos, _secondPressPos)/endPos;
+                _swipeSpeed = Vector2.Distance(_firstPressPos, _secondPressPos)/swipeDuration;
                 
                 moveSpeed = 1;
-                if ( _newDistance > 3000 && _newDistance < 3500 ) 
+                if ( _swipeSpeed > 3000 && _swipeSpeed < 3500 ) 
                 {
                 	moveSpeed = 2;
                 }
-                else if ( _newDistance > 3500 && _newDistance < 4500 ) 
+                else if ( _swipeSpeed > 3500 && _swipeSpeed < 4500 ) 
                 {
                 	moveSpeed = 3;
                 }
-                else if ( _newDistance > 4500 && _newDistance < 5500 ) 
+                else if ( _swipeSpeed > 4500 && _swipeSpeed < 5500 ) 
                 {
                 	moveSpeed = 4;
                 }
-                else if ( _newDistance > 5500 ) 
+                else if ( _swipeSpeed > 5500 ) 
                 {
                 	moveSpeed = 5;
                 }
