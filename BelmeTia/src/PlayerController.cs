@@ -32,7 +32,7 @@ public class PlayerController : MonoBehaviour
 	public GameObject pathPointer;
 	public MyCamera myCamera;
 	GameObject mainCamera;
-	bool bikeReseting;
+	bool canStartResetTimer;
 	public bool BikeGoesDown;
 	bool isLeftorRight;
 	public static event System.Action BikeReset_Event;
@@ -42,7 +42,7 @@ public class PlayerController : MonoBehaviour
 	{
 		BikeGoesDown = false;
 
-		bikeReseting=true;
+		canStartResetTimer=true;
 		staticBikerMesh [0] = staticCharacter.transform.FindChild ("face").gameObject;
 		staticBikerMesh [1] = staticCharacter.transform.FindChild ("Male_Biker").gameObject;
 		pathPointer = GameObject.Find ("PathPointer").gameObject;
@@ -85,8 +85,8 @@ public class PlayerController : MonoBehaviour
 			swipe.isBikeChangingLane =false;
 
 			// Create reset timer
-			if (bikeReseting) {
-				bikeReseting = false;
+			if (canStartResetTimer) {
+				canStartResetTimer = false;
 				StartCoroutine (Toggler (10));
 			}
 
@@ -242,7 +242,7 @@ public class PlayerController : MonoBehaviour
 		// After the loop count is always 0 or below, so this block always runs. It allows a new
 		// blink timer and restores visibility.
 		if (count <= 0) {
-			bikeReseting = true;
+			canStartResetTimer = true;
 			StartCoroutine (EnableMesh ());
 			pathPointer.SetActive (true);
 		}
