@@ -8,10 +8,10 @@ public class UserBikeParticles : MonoBehaviour {
 	public ParticleSystem dust;
 	public SwipeControl userControls;
 
-	int count;
-	int count1;
-	bool calledOnce = true;
-	bool onceCalled2 = true;
+	int flashFrames;
+	int dustFrames;
+	bool canStartFlame = true;
+	bool canStartWhiteFlash = true;
 	public bool hurdleJump;
 
 	// Use this for initialization
@@ -24,31 +24,31 @@ public class UserBikeParticles : MonoBehaviour {
 	}
 	IEnumerator BoostingWhiteFlash()
 	{
-		while(count<35)
+		while(flashFrames<35)
 		{
 			// A zero wait resumes next frame, so the flash grows for 35 frames, not a fixed time.
 			yield return new WaitForSeconds(0f);
 			boostWhiteFlash.startSize += Time.deltaTime;
-			count++;
+			flashFrames++;
 		}
 		boostWhiteFlash.startSize = 0f;
-		onceCalled2 = true;
-		count = 0;
+		canStartWhiteFlash = true;
+		flashFrames = 0;
 	}
-	IEnumerator HurdleFlame()
+	IEnumerator LandingDust()
 	{
 		// The landing ends the jump, so Update starts this once per landing.
 		hurdleJump = false;
-		while(count1<30)
+		while(dustFrames<30)
 		{
 			yield return new WaitForSeconds(0f);
 			// Dust emits at 32 for 30 frames after landing, then stops.
 			dust.emissionRate = 32;
-			count1++;
+			dustFrames++;
 		}
 		dust.emissionRate = 0;
 		hurdleJump = false;
-		count1 = 0;
+		dustFrames = 0;
 	}
 	// Update is called once per frame
 	void Update () 
@@ -56,16 +56,16 @@ public class UserBikeParticles : MonoBehaviour {
 
 		// Negative x velocity is forward here; the flame turns on once past 2 units per second and
 		// stays on.
-		if(rigidbody.velocity.x<-2f && calledOnce)
+		if(rigidbody.velocity.x<-2f && canStartFlame)
 		{
 			boostFlame.startSpeed = 2.01f;
-			calledOnce = false;
+			canStartFlame = false;
 		}
 
-		if(rigidbody.velocity.x<-24.5f && onceCalled2)
+		if(rigidbody.velocity.x<-24.5f && canStartWhiteFlash)
 		{
 
-			onceCalled2 = false;
+			canStartWhiteFlash = false;
 			StartCoroutine(BoostingWhiteFlash());
 
 		}
@@ -82,9 +82,9 @@ public class UserBikeParticles : MonoBehaviour {
 		if(hurdleJump)
 		{
 
-			// HurdleFlame clears hurdleJump as it starts, so one runs per landing.
+			// LandingDust clears hurdleJump as it starts, so one runs per landing.
 			if(transform.position.y<0.1f)
-				StartCoroutine(HurdleFlame());
+				StartCoroutine(LandingDust());
 		}
 	
 	}
