@@ -67,7 +67,7 @@ public class BikeFollowScript : MonoBehaviour {
 	
 	void Awake()
 	{
-		count = 0;
+		viewIndex = 0;
 		thisTransform = transform;
 		// velocity holds the SmoothDamp state, one component per axis.
 		velocity = new Vector3 (.5f,.5f,.5f);
@@ -121,7 +121,7 @@ public class BikeFollowScript : MonoBehaviour {
 	private bool shaking_Flag;
 	private Quaternion originRotation;
 	
-	int count = 0;
+	int viewIndex = 0;
 	Vector3 lastPos;
 	float xLerp = 0.0f;
 	float yLerp = 0.0f;
@@ -174,8 +174,8 @@ public class BikeFollowScript : MonoBehaviour {
 			
 			
 			float xAngle = t_target.localPosition.y * 2.5f + transform.rotation.x;
-			float tmp1 = t_target.position.y + transform.position.y;
-			tmp1 = Mathf.LerpAngle(tmp1, xAngle, 100f * Time.deltaTime);
+			float cameraPitch = t_target.position.y + transform.position.y;
+			cameraPitch = Mathf.LerpAngle(cameraPitch, xAngle, 100f * Time.deltaTime);
 			
 			// The bands overlap between +5.5 and +6, so the "up" branch takes priority there.
 			if(t_target.position.y >= _bikeStartY + 5.5f)
@@ -183,7 +183,7 @@ public class BikeFollowScript : MonoBehaviour {
 				Debug.Log("up");
 				xLerp += Time.deltaTime*1.2f*upDownSpeed;
 				xLerp = Mathf.Clamp(xLerp,t_target.position.y,cameraLimit);
-				camEuler.x =tmp1+5;
+				camEuler.x =cameraPitch+5;
 				
 				
 				t_camera.eulerAngles  =  camEuler;
@@ -193,36 +193,36 @@ public class BikeFollowScript : MonoBehaviour {
 				Debug.Log("down");
 				xLerp += Time.deltaTime*-2*upDownSpeed;
 				xLerp = Mathf.Clamp (xLerp,0f,cameraLimit);
-				camEuler.x =tmp1+5;
+				camEuler.x =cameraPitch+5;
 				t_camera.eulerAngles  =  camEuler;
 				
 			}
 			
 			camEuler = t_camera.eulerAngles;
-			// Each view change cycles count 0→1→2→0 and sets offset.x to 0, −0.5 or −2.5, playing
+			// Each view change cycles viewIndex 0→1→2→0 and sets offset.x to 0, −0.5 or −2.5, playing
 			// the matching camera animation.
 			if(changingView)
 			{	
 				changingView  = false;
 				
-				if(count == 0)
+				if(viewIndex == 0)
 				{
 					
-					count = 1;
+					viewIndex = 1;
 					offset.x =  0;
 					this.gameObject.animation.Stop();
 					this.gameObject.animation.Play("Cam_1stAnim");
 				}
-				else if(count == 1)
+				else if(viewIndex == 1)
 				{
-					count = 2;
+					viewIndex = 2;
 					offset.x =-.5f;
 					this.gameObject.animation.Stop();
 					this.gameObject.animation.Play("Cam_2ndAnim");
 				}
 				else
 				{
-					count = 0;
+					viewIndex = 0;
 					offset.x =-2.5f ;
 					this.gameObject.animation.Stop();
 					
