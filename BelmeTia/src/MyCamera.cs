@@ -99,19 +99,18 @@ public class MyCamera : MonoBehaviour
 		
 		currHeight = Mathf.Lerp(currHeight, wantedHeight, heightDamping*Time.deltaTime);
 		
-		float Height = currHeight;  
-		float X = transform.position.z;
+		float depth = transform.position.z;
 		
 		// Change camera distance wrt the bike velocity
 		if(target.rigidbody.velocity.x < -15f && target != null)
-			X = transform.position.z + 0.008f;
+			depth = transform.position.z + 0.008f;
 		else if(target.rigidbody.velocity.x > -15f && target != null)
-			X = transform.position.z - 0.025f;
+			depth = transform.position.z - 0.025f;
 		
 		// The depth stays between 10.3 and 12.5, so the per-frame steps cannot run away.
-		X = Mathf.Clamp(X, 10.3f, 12.5f);
+		depth = Mathf.Clamp(depth, 10.3f, 12.5f);
 		
-		transform.position = new Vector3(target.position.x - bikeXfixer, Height, X);
+		transform.position = new Vector3(target.position.x - bikeXfixer, currHeight, depth);
 	}
 
 	///Camera follow the bike 
