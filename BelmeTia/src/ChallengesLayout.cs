@@ -49,7 +49,7 @@ public class ChallengesLayout : BaseLayout , IGetChallenges
     public override void OnButtonBack()
     {
 		LayoutManager.instance.Pop ();
-        MainGameManagers.SharedInstance._userName(true);
+        MainGameManagers.SharedInstance.ShowUserName(true);
     }
 
     public void SwitchToWithCashBet()

@@ -756,7 +756,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
     #endregion
     //***************************************************
     #region UI Stuff
-    public void _userName(bool isEnable)
+    public void ShowUserName(bool isEnable)
     {
         username.gameObject.SetActive(isEnable);
     }

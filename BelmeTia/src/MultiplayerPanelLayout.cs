@@ -20,7 +20,7 @@ public class MultiplayerPanelLayout : BaseLayout
 		// follows read the chosen mode.
 		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.Throw;
 		LayoutManager.instance.Push (groupThrowChallengeLayout, 
-			() => MainGameManagers.SharedInstance._userName (false)
+			() => MainGameManagers.SharedInstance.ShowUserName (false)
 			);
 
 
@@ -31,7 +31,7 @@ public class MultiplayerPanelLayout : BaseLayout
 		gameObject.SetActive (false);
 		GameManager.instance.raceManager.mode = Constants.MultiplayerMode.Compete;
 		LayoutManager.instance.Push (groupChallengesLayout, 
-			() => MainGameManagers.SharedInstance._userName (false)
+			() => MainGameManagers.SharedInstance.ShowUserName (false)
 				);
 	}
 
@@ -121,7 +121,7 @@ public class MultiplayerPanelLayout : BaseLayout
 			(friends) => {
 			LayoutManager.instance.Push (groupFriendsLayout, () =>{
 				gameObject.SetActive (false);
-				MainGameManagers.SharedInstance._userName (false);
+				MainGameManagers.SharedInstance.ShowUserName (false);
 				groupFriendsLayout.PopulateFriends (friends);
 				MainGameManagers.SharedInstance.HideLoadingPopUp ();
 			});
@@ -135,7 +135,7 @@ public class MultiplayerPanelLayout : BaseLayout
 		// This flips the flag rather than setting it, so every back press toggles it.
 		ButonEventScript.isMainLaout = !ButonEventScript.isMainLaout;
 
-		MainGameManagers.SharedInstance._userName (true);
+		MainGameManagers.SharedInstance.ShowUserName (true);
 		base.OnButtonBack ();
 
 	}

@@ -20,7 +20,7 @@ public class PvpLayout : BaseLayout
 
 	public override void OnButtonBack ()
 	{
-		MainGameManagers.SharedInstance._userName (true);
+		MainGameManagers.SharedInstance.ShowUserName (true);
 		LayoutManager.instance.Pop ();
 	}
 

@@ -56,7 +56,7 @@ public class ThrowChallengeLayout : BaseLayout
 	public override void OnButtonBack()
 	{
 		LayoutManager.instance.Pop();
-		MainGameManagers.SharedInstance._userName(true);
+		MainGameManagers.SharedInstance.ShowUserName(true);
 	}
 
 	public override void OnButtonNext()
