@@ -97,7 +97,7 @@ public class MainGameManagers : BelmeTia.CallBackDelegate
         }
         else
         {
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
             if (sharedInstance == null)
             {
 
