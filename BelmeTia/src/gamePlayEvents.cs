@@ -11,7 +11,7 @@ public class gamePlayEvents : MonoBehaviour {
 	public static bool _NosPresed = false;
 	public tk2dButton nos_Button;
 	public GameObject BikeShield , StartGui,_mainCam,_animatedCam,AnimatedCamCollider;
-	GameObject _userBike ,dustClone ,CrashClone ,RespawnClone ,_BikeSpawnClone ,BikeTrackDustClone ;
+	GameObject _userBike ,dustClone ,CrashClone ,GroundHitClone ,_BikeSpawnClone ,BikeTrackDustClone ;
 	public GameObject MudParticle,BikeSpawn , CrashPrefab ,GoundHit,GroundDustPrefab;
 	public MotionBlur motionBlur;
 	public HUDController Hud;
@@ -136,25 +136,25 @@ public class gamePlayEvents : MonoBehaviour {
 			Debug.Log("<color=cyan>BIKE BOOOOST  OFFFFFF EVENT</color>");
 	}
 
-	void HandleBikeCrash_Event(GameObject _Obj)
+	void HandleBikeCrash_Event(GameObject crashedBike)
 	{
 		if(CrashClone == null)
 		{
 			// The crash effect is created once and reused, and each crash restarts its 1.5 s hide
 			// timer.
-			CrashClone = (GameObject)Instantiate(CrashPrefab,_Obj.transform.GetChild(0).transform.position,_Obj.transform.GetChild(0).transform.rotation);
+			CrashClone = (GameObject)Instantiate(CrashPrefab,crashedBike.transform.GetChild(0).transform.position,crashedBike.transform.GetChild(0).transform.rotation);
 			StartCoroutine(disableClone(CrashClone,1.5f));
 		}
 		else
 		{
-			Vector3 _to  = new Vector3(_Obj.transform.GetChild(0).transform.position.x,_Obj.transform.GetChild(0).transform.position.y,_Obj.transform.GetChild(0).transform.position.z);
+			Vector3 _to  = new Vector3(crashedBike.transform.GetChild(0).transform.position.x,crashedBike.transform.GetChild(0).transform.position.y,crashedBike.transform.GetChild(0).transform.position.z);
 			CrashClone.transform.position = _to;
 			CrashClone.SetActive(true);
 			
 			StartCoroutine(disableClone(CrashClone,1.5f));
 		}
 		if(MainGameManagers.IsLogEnabled)
-			Debug.Log("<color=cyan>BIKE CRASH EVENT TRIGGER</color>"+_Obj.name);
+			Debug.Log("<color=cyan>BIKE CRASH EVENT TRIGGER</color>"+crashedBike.name);
 
 		if(BikeTrackDustClone == null)
 		{
@@ -236,9 +236,9 @@ public class gamePlayEvents : MonoBehaviour {
 		StartCoroutine(Shield.PhysicsEffect(bike, Hud.shieldTime));
 	}
 	
-	void HandleBikePatch_Event (string str)
+	void HandleBikePatch_Event (string patchName)
 	{
-		if(str == "MudPatch")
+		if(patchName == "MudPatch")
 		{
 			if(dustClone == null)
 			{
@@ -253,17 +253,17 @@ public class gamePlayEvents : MonoBehaviour {
 		}
 		
 		if(MainGameManagers.IsLogEnabled)
-			Debug.Log("<color=cyan>BIKE PATCH EVENT TRIGGER</color>"+str);
+			Debug.Log("<color=cyan>BIKE PATCH EVENT TRIGGER</color>"+patchName);
 	}
 	
-	void HandlePatchExit_Event (string str)
+	void HandlePatchExit_Event (string patchName)
 	{
 		if(dustClone != null)
 		{
 			dustClone.SetActive(false);
 		}
 		if(MainGameManagers.IsLogEnabled)
-			Debug.Log("<color=cyan>BIKE PATCH EXIT EVENT TRIGGER</color>"+str);
+			Debug.Log("<color=cyan>BIKE PATCH EXIT EVENT TRIGGER</color>"+patchName);
 	}
 	
 	void HandleBikeHitGround_Event ()
@@ -281,17 +281,17 @@ public class gamePlayEvents : MonoBehaviour {
 				}
 			}
 		}
-		if(RespawnClone == null)
+		if(GroundHitClone == null)
 		{
 			
-			RespawnClone = Instantiate(GoundHit, _userBike.transform.FindChild("Back Shocks").transform.position, _userBike.transform.FindChild("Back Shocks").transform.rotation) as GameObject;
-			RespawnClone.transform.SetParent(_userBike.transform.FindChild("Back Shocks").transform);
-			StartCoroutine(disableClone(RespawnClone,1.5f));
+			GroundHitClone = Instantiate(GoundHit, _userBike.transform.FindChild("Back Shocks").transform.position, _userBike.transform.FindChild("Back Shocks").transform.rotation) as GameObject;
+			GroundHitClone.transform.SetParent(_userBike.transform.FindChild("Back Shocks").transform);
+			StartCoroutine(disableClone(GroundHitClone,1.5f));
 		}
 		else
 		{
-			RespawnClone.SetActive(true);
-			StartCoroutine(disableClone(RespawnClone,1.5f));	
+			GroundHitClone.SetActive(true);
+			StartCoroutine(disableClone(GroundHitClone,1.5f));	
 		}
 
 		if(BikeTrackDustClone == null)
