@@ -51,18 +51,18 @@ public class ServerTimer : MonoBehaviour
 		print("Current Server Date: " + oldDate);
 
         
-		long temp = 111;
+		long savedDateBinary = 111;
 		if (PlayerPrefs.GetString("datecheck") == string.Empty)
 		{
 			butn.SetActive(true);
 		}
 		else
 		{
-			temp = Convert.ToInt64(PlayerPrefs.GetString("datecheck"));
+			savedDateBinary = Convert.ToInt64(PlayerPrefs.GetString("datecheck"));
 			
 		}
         
-        DateTime oldserverDate = DateTime.FromBinary(temp);
+        DateTime oldserverDate = DateTime.FromBinary(savedDateBinary);
         if(MainGameManagers.IsLogEnabled)
 		print("old Server Date: " + oldserverDate);
 
@@ -146,8 +146,7 @@ public class ServerTimer : MonoBehaviour
 		timeText.SetActive (true);
 		PlayerPrefs.SetString("datecheck", oldDate.ToBinary().ToString());
 		//add to fuel
-		int rand = UserState.SharedInstance.Data.Fuel + 5;
-		UserState.SharedInstance.Data.Fuel = rand;
+		UserState.SharedInstance.Data.Fuel += 5;
 		int today_bonus;
 		//Achievment set for Daily Bonus
 		AchievmentsManager.SharedInstance.UpdateUserAchievement ("Daily Bonus Collected");
@@ -163,38 +162,38 @@ public class ServerTimer : MonoBehaviour
 		if (PlayerPrefs.GetInt ("day_chk") == 1) {
 			today_bonus =5;
 			save_fuel(today_bonus);
-			string bo = "fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
-			StartCoroutine (dailyPopup (bo));
+			string bonusMessage = "fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
+			StartCoroutine (dailyPopup (bonusMessage));
 		}
 		if (PlayerPrefs.GetInt ("day_chk") == 2) {
 			today_bonus =6;
 			save_fuel(today_bonus);
-			string bo = "fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
-			StartCoroutine (dailyPopup (bo));
+			string bonusMessage = "fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
+			StartCoroutine (dailyPopup (bonusMessage));
 		}
 		if (PlayerPrefs.GetInt ("day_chk") == 3) {
 			today_bonus =7;
 			save_fuel(today_bonus);
-			string bo = "fuel " + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
-			StartCoroutine (dailyPopup (bo));
+			string bonusMessage = "fuel " + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
+			StartCoroutine (dailyPopup (bonusMessage));
 		}
 		if (PlayerPrefs.GetInt ("day_chk") == 4) {
 			today_bonus =8;
 			save_fuel(today_bonus);
-			string bo = "fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
-			StartCoroutine (dailyPopup (bo));
+			string bonusMessage = "fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
+			StartCoroutine (dailyPopup (bonusMessage));
 		}
 		if (PlayerPrefs.GetInt ("day_chk") == 5) {
 			today_bonus =9;
 			save_fuel(today_bonus);
-			string bo ="fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
-			StartCoroutine (dailyPopup (bo));
+			string bonusMessage ="fuel" + today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
+			StartCoroutine (dailyPopup (bonusMessage));
 		}
 		if (PlayerPrefs.GetInt ("day_chk") == 6) {
 			today_bonus =10;
 			save_fuel(today_bonus);
-			string bo = "fuel"+ today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
-			StartCoroutine (dailyPopup (bo));
+			string bonusMessage = "fuel"+ today_bonus + "\n" + "day " + PlayerPrefs.GetInt ("day_chk");
+			StartCoroutine (dailyPopup (bonusMessage));
 		}
 
 		StartCoroutine ("getTime");
