@@ -182,29 +182,29 @@ public class AchievmentsManager {
 	public string GetUserAchievementsAsJsonString()
 	{
 		System.Text.StringBuilder strb = new System.Text.StringBuilder();
-		JsonWriter w = new JsonWriter(strb);							
-		w.WriteObjectStart();
-		w.WritePropertyName("achivement_state");
-		w.WriteArrayStart();
+		JsonWriter writer = new JsonWriter(strb);							
+		writer.WriteObjectStart();
+		writer.WritePropertyName("achivement_state");
+		writer.WriteArrayStart();
 		if(userAchievements!=null)
 		{
 			int _size = userAchievements.Count;
 			for(int i = 0; i < _size; i++)
 			{
 				AchievementCheckpoint _checkPoint = userAchievements[i];
-				w.WriteObjectStart();
-				w.WritePropertyName("id");
-				w.Write (_checkPoint.id);
-				w.WritePropertyName("claimedProgress");
-				w.Write (_checkPoint.claimedProgress);	
-				w.WritePropertyName("currentProgress");
-				w.Write (_checkPoint.currentProgress);				
-				w.WriteObjectEnd();
+				writer.WriteObjectStart();
+				writer.WritePropertyName("id");
+				writer.Write (_checkPoint.id);
+				writer.WritePropertyName("claimedProgress");
+				writer.Write (_checkPoint.claimedProgress);	
+				writer.WritePropertyName("currentProgress");
+				writer.Write (_checkPoint.currentProgress);				
+				writer.WriteObjectEnd();
 			}
 		}
 		
-		w.WriteArrayEnd();
-		w.WriteObjectEnd();
+		writer.WriteArrayEnd();
+		writer.WriteObjectEnd();
 		return strb.ToString();
 	}
 	
