@@ -35,15 +35,15 @@ public class AchievmentModel
         // The description field holds a nested JSON string; the multiplier factors and the
         // human-readable description are unpacked from it, and Description is overwritten with the
         // inner text.
-        JsonData tempData = JsonMapper.ToObject(Description.Trim());
-        if(tempData != null)
+        JsonData descriptionData = JsonMapper.ToObject(Description.Trim());
+        if(descriptionData != null)
         {
-            kNos = tempData["kNos"].AsFloat(); 
-            kFuel = tempData["kFuel"].AsFloat();
-            kCoins = tempData["kCoins"].AsFloat();
-            kBucks = tempData["kBucks"].AsFloat();
-            kShields = tempData["kShields"].AsFloat();
-            Description = tempData["Description"].AsString();
+            kNos = descriptionData["kNos"].AsFloat(); 
+            kFuel = descriptionData["kFuel"].AsFloat();
+            kCoins = descriptionData["kCoins"].AsFloat();
+            kBucks = descriptionData["kBucks"].AsFloat();
+            kShields = descriptionData["kShields"].AsFloat();
+            Description = descriptionData["Description"].AsString();
         }
         
 		AchievmentId = (int)achData ["achivements_id"];
