@@ -137,8 +137,8 @@ public class BikeAIPooling : MonoBehaviour {
 						
 			// A bike left behind is placed repositionBackDist ahead of the player on x, at its own
 			// y plus poCheckerUp, and the ray is cast down from there.
-			Vector3 tranform = new Vector3(playerBikePosition.x + repositionBackDist, BikeAI1Position.y + poCheckerUp, BikeAI1Position.z);
-			if (Physics.Raycast (tranform, Vector3.down , out hit,200f)) {
+			Vector3 rayOrigin = new Vector3(playerBikePosition.x + repositionBackDist, BikeAI1Position.y + poCheckerUp, BikeAI1Position.z);
+			if (Physics.Raycast (rayOrigin, Vector3.down , out hit,200f)) {
 								string tag = hit.collider.gameObject.tag;
 				if(tag != "Patch")
 				{
@@ -161,9 +161,9 @@ public class BikeAIPooling : MonoBehaviour {
 						
 						// A bike that ran too far ahead is placed repositionFrontDist behind the
 						// player on x.
-						Vector3 tranform = new Vector3 (playerBikePosition.x - repositionFrontDist, BikeAI1Position.y + poCheckerUp, BikeAI1Position.z);
+						Vector3 rayOrigin = new Vector3 (playerBikePosition.x - repositionFrontDist, BikeAI1Position.y + poCheckerUp, BikeAI1Position.z);
 
-						if (Physics.Raycast (tranform, Vector3.down, out hit, 200f)) {
+						if (Physics.Raycast (rayOrigin, Vector3.down, out hit, 200f)) {
 								string tag = hit.collider.gameObject.tag;
 				if(tag != "Patch")
 				{
@@ -182,8 +182,8 @@ public class BikeAIPooling : MonoBehaviour {
 
 		if(!isBike2Active && isThrowBike2Back)
 		{
-						Vector3 tranform = new Vector3 (playerBikePosition.x + repositionBackDist , BikeAI2Position.y + poCheckerUp , BikeAI2Position.z);
-						if (Physics.Raycast (tranform, Vector3.down , out hit,200f)) {
+						Vector3 rayOrigin = new Vector3 (playerBikePosition.x + repositionBackDist , BikeAI2Position.y + poCheckerUp , BikeAI2Position.z);
+						if (Physics.Raycast (rayOrigin, Vector3.down , out hit,200f)) {
 								string tag = hit.collider.gameObject.tag;
 								if(tag != "Patch")
 								{
@@ -199,9 +199,9 @@ public class BikeAIPooling : MonoBehaviour {
 
 		else if (!isBike2Active && isThrowBike2Front) {
 						
-						Vector3 tranform = new Vector3 (playerBikePosition.x - repositionFrontDist,BikeAI2Position.y + poCheckerUp, BikeAI2Position.z);
+						Vector3 rayOrigin = new Vector3 (playerBikePosition.x - repositionFrontDist,BikeAI2Position.y + poCheckerUp, BikeAI2Position.z);
 
-						if (Physics.Raycast (tranform, Vector3.down , out hit,200f)) {
+						if (Physics.Raycast (rayOrigin, Vector3.down , out hit,200f)) {
 								string tag = hit.collider.gameObject.tag;
 								if(tag != "Patch")
 								{
@@ -215,8 +215,8 @@ public class BikeAIPooling : MonoBehaviour {
 		}
 		if(!isBike3Active && isThrowBike3Back)
 		{
-						Vector3 tranform = new Vector3 (playerBikePosition.x + repositionBackDist , BikeAI3Position.y + poCheckerUp , BikeAI3Position.z);
-						if (Physics.Raycast (tranform, Vector3.down , out hit,200f)) {
+						Vector3 rayOrigin = new Vector3 (playerBikePosition.x + repositionBackDist , BikeAI3Position.y + poCheckerUp , BikeAI3Position.z);
+						if (Physics.Raycast (rayOrigin, Vector3.down , out hit,200f)) {
 								string tag = hit.collider.gameObject.tag;
 								if(tag != "Patch")
 								{
@@ -230,9 +230,9 @@ public class BikeAIPooling : MonoBehaviour {
 		
 		else if (!isBike3Active && isThrowBike3Front) {
 						
-						Vector3 tranform = new Vector3 (playerBikePosition.x - repositionFrontDist, BikeAI3Position.y + poCheckerUp, BikeAI3Position.z);
+						Vector3 rayOrigin = new Vector3 (playerBikePosition.x - repositionFrontDist, BikeAI3Position.y + poCheckerUp, BikeAI3Position.z);
 
-						if (Physics.Raycast (tranform, Vector3.down , out hit,200f)) {
+						if (Physics.Raycast (rayOrigin, Vector3.down , out hit,200f)) {
 								string tag = hit.collider.gameObject.tag;
 								if(tag != "Patch")
 								{
