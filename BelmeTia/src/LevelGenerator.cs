@@ -135,13 +135,13 @@ public class LevelGenerator : MonoBehaviour {
     {
         if (medium_orientation == "Offline")
         {
-            int x = 0;
-            int y = 0;
+            int previousX = 0;
+            int worldX = 0;
             for (int i = 0; i < world_counter; i++)
             {
-                y = x + 310 * i;
-                GameObject.Instantiate(Resources.Load<GameObject>("World"), new Vector3(y, 0, 0), Quaternion.identity);
-                x = y;
+                worldX = previousX + 310 * i;
+                GameObject.Instantiate(Resources.Load<GameObject>("World"), new Vector3(worldX, 0, 0), Quaternion.identity);
+                previousX = worldX;
             }
             yield return null;
         }
@@ -159,13 +159,13 @@ public class LevelGenerator : MonoBehaviour {
                     throw new System.Exception("WWW download had an error:" + www.error);
                 }
                 AssetBundle bundle = www.assetBundle;
-                int x = 0;
-                int y = 0;
+                int previousX = 0;
+                int worldX = 0;
                 for (int i = 0; i < world_counter; i++)
                 {
-                    y = x + 310 * i;
-                    GameObject.Instantiate(bundle.Load("World"), new Vector3(y, 0, 0), Quaternion.identity);
-                    x = y;
+                    worldX = previousX + 310 * i;
+                    GameObject.Instantiate(bundle.Load("World"), new Vector3(worldX, 0, 0), Quaternion.identity);
+                    previousX = worldX;
                 }
 
             }
