@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Cloud.Analytics;
 using LitJson;
 using System.Text;
+using Constants;
 
 public class StoreController : BelmeTia.CallBackDelegate
 {
@@ -1697,7 +1698,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 	public override void NetworkCallSuccess (int tag, JsonData data)
 	{
 		int statusCode = (int)data["status_code"];
-		if (statusCode == 200)
+		if (statusCode == GameConstants.SC_200)
 		{
 			if (tag == 1) 
 			{
