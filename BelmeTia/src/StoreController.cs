@@ -100,7 +100,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 
 	public tk2dTextMesh bikeSpaceTxt;
 
-	private GameObject selectedWorldB;
+	private GameObject selectedButton;
 
 	public Sprite bikeButtonUnselected;
 
@@ -268,11 +268,11 @@ public class StoreController : BelmeTia.CallBackDelegate
 			currentBikeGameObject.SetActive(false);
 		}
 
-		int num = currentCharNo - 1;
+		int characterIndex = currentCharNo - 1;
 		currentCharacter = characters [currentCharNo - 1];
 		if(MainGameManagers.IsLogEnabled)
 		{
-		Debug.Log("current character number is "+num);
+		Debug.Log("current character number is "+characterIndex);
 		}
 		
 		bikeName.text = currentCharacter.ItemName.Trim().ToUpper();
@@ -345,7 +345,7 @@ public class StoreController : BelmeTia.CallBackDelegate
 	// bike purchase api call
 	void  PurchaseBike()
 	{
-		string buttonType = selectedWorldB.GetComponent<CustomBikeButton>().buttonType;
+		string buttonType = selectedButton.GetComponent<CustomBikeButton>().buttonType;
 		switch (buttonType) 
 		{
 			
@@ -401,13 +401,13 @@ public class StoreController : BelmeTia.CallBackDelegate
 
 							AchievmentsManager.SharedInstance.UpdateUserAchievement ("Buy Bikes");
 
-							int num = PlayerPrefs.GetInt("Hold Maximum Bikes in Garage",1);
+							int heldBikesTarget = PlayerPrefs.GetInt("Hold Maximum Bikes in Garage",1);
 							
-							if(UserState.SharedInstance.Data.Bikes.Count >= num ){
+							if(UserState.SharedInstance.Data.Bikes.Count >= heldBikesTarget ){
 								
-							num ++;
+							heldBikesTarget ++;
 							AchievmentsManager.SharedInstance.UpdateUserAchievement ("Hold Maximum Bikes in Garage");
-							PlayerPrefs.SetInt("Hold Maximum Bikes in Garage", num);
+							PlayerPrefs.SetInt("Hold Maximum Bikes in Garage", heldBikesTarget);
 						}
 						
 						string eventName = "BikePurchase";
@@ -463,8 +463,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 							TotalRemaining.color = Color.white;
 						}
 
-					int tempcoins = UserState.SharedInstance.Data.Coins - 10;
-					StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+					int remainingCoins = UserState.SharedInstance.Data.Coins - 10;
+					StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 				}
 			
 			break;
@@ -496,8 +496,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 						TotalRemaining.color = Color.white;
 					}
 
-					int tempcoins = UserState.SharedInstance.Data.Coins - 15;
-					StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+					int remainingCoins = UserState.SharedInstance.Data.Coins - 15;
+					StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 				}
 				break;
 				
@@ -535,8 +535,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 						TotalRemaining.color = Color.white;
 					}
 
-					int tempcoins = UserState.SharedInstance.Data.Coins - 25;
-					StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+					int remainingCoins = UserState.SharedInstance.Data.Coins - 25;
+					StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 		
 				}
 				break;
@@ -605,8 +605,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 						isItemBuy = false;
 
 			UserState.SharedInstance.Data.Fuel ++ ;
-						int tempcoins = UserState.SharedInstance.Data.Coins - 50;
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 50;
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 				}
 	}
 
@@ -628,8 +628,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 		if (isItemBuy) {
 						isItemBuy = false;
 			UserState.SharedInstance.Data.Fuel = UserState.SharedInstance.Data.Fuel + 5;
-						int tempcoins = UserState.SharedInstance.Data.Coins - 200;
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 200;
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 				}
 	}
 
@@ -650,8 +650,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 		if (isItemBuy) {
 						isItemBuy = false;
 			UserState.SharedInstance.Data.Nos ++ ;
-						int tempcoins = UserState.SharedInstance.Data.Coins - 65;
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 65;
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 				}
 	}
 
@@ -672,8 +672,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 		if (isItemBuy) {
 						isItemBuy = false;
 			UserState.SharedInstance.Data.Nos = UserState.SharedInstance.Data.Nos + 5;
-						int tempcoins = UserState.SharedInstance.Data.Coins - 225;
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 225;
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 				}
 	}
 
@@ -695,8 +695,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 		if (isItemBuy) {
 						isItemBuy = false;
 			UserState.SharedInstance.Data.Shields ++ ;
-						int tempcoins = UserState.SharedInstance.Data.Coins - 55;
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 55;
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 				}
 	}
 
@@ -719,8 +719,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 		if (isItemBuy) {
 						isItemBuy = false;
 			UserState.SharedInstance.Data.Shields = UserState.SharedInstance.Data.Shields + 5;
-						int tempcoins = UserState.SharedInstance.Data.Coins - 210;
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 210;
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 				}
 	}
 
@@ -763,8 +763,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 							TotalRemaining.color = Color.white;
 						}
 						
-						int tempcoins = UserState.SharedInstance.Data.Coins - 45;
-						StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 45;
+						StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 					
 					}
 					break;
@@ -798,8 +798,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 							TotalRemaining.color = Color.white;
 						}
 						
-						int tempcoins = UserState.SharedInstance.Data.Coins - 60;
-						StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 60;
+						StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 					}
 					break;
 				
@@ -833,8 +833,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 							TotalRemaining.color = Color.white;
 						}
 						
-						int tempcoins = UserState.SharedInstance.Data.Coins - 100;
-						StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+						int remainingCoins = UserState.SharedInstance.Data.Coins - 100;
+						StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 					
 					}
 					break;
@@ -1075,34 +1075,34 @@ public class StoreController : BelmeTia.CallBackDelegate
 
 		Destroy (currentPanel);
 		float xPosition = 0f;
-		GameObject newWorld = Instantiate (bikePanel) as GameObject;
-		currentPanel = newWorld;
+		GameObject newPanel = Instantiate (bikePanel) as GameObject;
+		currentPanel = newPanel;
 		for (int i = 0; i < bikes.Count; i ++) 
 		{
-			GameObject newWorldButton = Instantiate (worldBPrefb) as GameObject;
-			newWorldButton.transform.parent = newWorld.transform;
-			Vector3 oldPos = newWorldButton.transform.position;
-			newWorldButton.transform.localScale = new Vector3(0.9f,0.9f,1f);
-			newWorldButton.transform.localPosition = new Vector3(xPosition,oldPos.y,oldPos.z);
-			CustomBikeButton world = newWorldButton.GetComponent<CustomBikeButton> ();
-			world.Populate (i + 1, bikes[i].Name, "Bike");
+			GameObject newButton = Instantiate (worldBPrefb) as GameObject;
+			newButton.transform.parent = newPanel.transform;
+			Vector3 oldPos = newButton.transform.position;
+			newButton.transform.localScale = new Vector3(0.9f,0.9f,1f);
+			newButton.transform.localPosition = new Vector3(xPosition,oldPos.y,oldPos.z);
+			CustomBikeButton buttonScript = newButton.GetComponent<CustomBikeButton> ();
+			buttonScript.Populate (i + 1, bikes[i].Name, "Bike");
 			if( bikes[i].Id != "1" && bikes[i].UrlAnd != null && bikes[i].UrlIos != null)
 			{
-				SpriteRenderer bikeImage  = newWorldButton.transform.GetChild(0).transform.gameObject.GetComponent<SpriteRenderer>();
-					bikeImage.sprite = world.LoadingSprite;
+				SpriteRenderer bikeImage  = newButton.transform.GetChild(0).transform.gameObject.GetComponent<SpriteRenderer>();
+					bikeImage.sprite = buttonScript.LoadingSprite;
 				bikeImage.gameObject.AddComponent<Spin>().speed = 300;
 					StartCoroutine(GetbuttonUI(bikes[i].BikeMetaAssestsUrlAnd,int.Parse(bikes[i].Id),bikeImage));
 			}
 			
 			if (i == 0) {
-				selectedWorldB = newWorldButton;
-				selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
-					newWorldButton.transform.localScale = new Vector3(1.1f,1.1f,1f);
+				selectedButton = newButton;
+				selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
+					newButton.transform.localScale = new Vector3(1.1f,1.1f,1f);
 
-				BikeButtonClick(world);
+				BikeButtonClick(buttonScript);
 			}
 			
-			newWorldButton.SetActive (true);
+			newButton.SetActive (true);
 			
 			
 			xPosition = xPosition + 6.0f;
@@ -1169,32 +1169,32 @@ public class StoreController : BelmeTia.CallBackDelegate
 		Debug.Log("int total = "+total);
 		}
 		float xPosition = 0f;
-		GameObject newWorld = Instantiate (characterPanel) as GameObject;
-		currentPanel = newWorld;
+		GameObject newPanel = Instantiate (characterPanel) as GameObject;
+		currentPanel = newPanel;
 		for (int i = 0; i < total; i ++)
 		{
-			GameObject newWorldButton = Instantiate (worldBPrefb) as GameObject;
-			newWorldButton.transform.parent = newWorld.transform;
-			Vector3 oldPos = newWorldButton.transform.position;
-			newWorldButton.transform.localScale = new Vector3(0.9f,0.9f,1f);
-			newWorldButton.transform.localPosition = new Vector3(xPosition,oldPos.y,oldPos.z);
-			CustomBikeButton world = newWorldButton.GetComponent<CustomBikeButton> ();
-			world.Populate (i + 1, characters[i].ItemName, "Character");
-			world.Populate (i + 1, "Character"+(i+1), "Character");
+			GameObject newButton = Instantiate (worldBPrefb) as GameObject;
+			newButton.transform.parent = newPanel.transform;
+			Vector3 oldPos = newButton.transform.position;
+			newButton.transform.localScale = new Vector3(0.9f,0.9f,1f);
+			newButton.transform.localPosition = new Vector3(xPosition,oldPos.y,oldPos.z);
+			CustomBikeButton buttonScript = newButton.GetComponent<CustomBikeButton> ();
+			buttonScript.Populate (i + 1, characters[i].ItemName, "Character");
+			buttonScript.Populate (i + 1, "Character"+(i+1), "Character");
 			if( characters[i].ItemId != 1 && characters[i].assetURL != null )
 			{
-				SpriteRenderer bikeImage  = newWorldButton.transform.GetChild(0).transform.gameObject.GetComponent<SpriteRenderer>();
-				StartCoroutine(GetbuttonUI(characters[i].assetMetaURL,characters[i].ItemId,bikeImage));
+				SpriteRenderer characterImage  = newButton.transform.GetChild(0).transform.gameObject.GetComponent<SpriteRenderer>();
+				StartCoroutine(GetbuttonUI(characters[i].assetMetaURL,characters[i].ItemId,characterImage));
 			}
 			
 			if (i == 0) {
-				selectedWorldB = newWorldButton;
-				selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
-					newWorldButton.transform.localScale = new Vector3(1.1f,1.1f,1f);
-				CharacterButtonClick(world);
+				selectedButton = newButton;
+				selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
+					newButton.transform.localScale = new Vector3(1.1f,1.1f,1f);
+				CharacterButtonClick(buttonScript);
 			}
 			
-			newWorldButton.SetActive (true);
+			newButton.SetActive (true);
 			
 			xPosition = xPosition + 6.0f;
 		}
@@ -1234,27 +1234,27 @@ public class StoreController : BelmeTia.CallBackDelegate
 		float xPosition = -12;
 		TotalRemaining.gameObject.SetActive (true);
 		TotalRemaining.text = "TOTAL :" + UserState.SharedInstance.Data.Fuel.ToString ();
-		GameObject newWorld = Instantiate (inventoryPanel) as GameObject;
-		currentPanel = newWorld;
+		GameObject newPanel = Instantiate (inventoryPanel) as GameObject;
+		currentPanel = newPanel;
 		for (int i = 0; i < 3; i ++) 
 		{
-			GameObject newWorldButton = Instantiate (worldBPrefb) as GameObject;
-			newWorldButton.transform.parent = newWorld.transform;
+			GameObject newButton = Instantiate (worldBPrefb) as GameObject;
+			newButton.transform.parent = newPanel.transform;
 			
-			newWorld.transform.parent = worldPanel.transform;
-			Vector3 oldPos = newWorldButton.transform.position;
-			newWorldButton.transform.localScale = new Vector3(0.9f,0.9f,1f);
-			newWorldButton.transform.localPosition = new Vector3(xPosition,oldPos.y,oldPos.z);
-			CustomBikeButton world = newWorldButton.GetComponent<CustomBikeButton> ();
-			world.Populate (i + 1, "Inventory" + (i+1), "Inventory");
+			newPanel.transform.parent = worldPanel.transform;
+			Vector3 oldPos = newButton.transform.position;
+			newButton.transform.localScale = new Vector3(0.9f,0.9f,1f);
+			newButton.transform.localPosition = new Vector3(xPosition,oldPos.y,oldPos.z);
+			CustomBikeButton buttonScript = newButton.GetComponent<CustomBikeButton> ();
+			buttonScript.Populate (i + 1, "Inventory" + (i+1), "Inventory");
 			if (i == 0) {
-				selectedWorldB = newWorldButton;
-				selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
-							newWorldButton.transform.localScale = new Vector3(1.1f,1.1f,1f);
-				InventoryButtonClick(world);
+				selectedButton = newButton;
+				selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
+							newButton.transform.localScale = new Vector3(1.1f,1.1f,1f);
+				InventoryButtonClick(buttonScript);
 			}
 			
-			newWorldButton.SetActive (true);
+			newButton.SetActive (true);
 			
 			xPosition = xPosition + 2.0f;
 
@@ -1280,11 +1280,11 @@ public class StoreController : BelmeTia.CallBackDelegate
 			currentBikeGameObject.SetActive(false);
 		}
 		
-		selectedWorldB.transform.localScale = new Vector3 (0.9f, 0.9f, 1);
-		selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonUnselected;
-		selectedWorldB = buttonScript.gameObject;
-		selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
-		selectedWorldB.gameObject.transform.localScale = new Vector3(1.1f,1.1f,1f);
+		selectedButton.transform.localScale = new Vector3 (0.9f, 0.9f, 1);
+		selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonUnselected;
+		selectedButton = buttonScript.gameObject;
+		selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
+		selectedButton.gameObject.transform.localScale = new Vector3(1.1f,1.1f,1f);
 		bikeSpaceTxt.text="BIKE SPACE :"+UserState.SharedInstance.Data.Bikes.Count +"/"+UserState.SharedInstance.Data.BikesSpace;
 		currentBikeNo = buttonScript.ButtonId;
 		bikeDescription.SetActive (true);
@@ -1300,13 +1300,13 @@ public class StoreController : BelmeTia.CallBackDelegate
 		Debug.Log("buttonScript.ButtonId "+buttonScript.ButtonId);
 		}
 		currentCharNo = buttonScript.ButtonId;
-		selectedWorldB.transform.localScale = new Vector3 (0.9f, 0.9f, 1);
-		selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonUnselected;
+		selectedButton.transform.localScale = new Vector3 (0.9f, 0.9f, 1);
+		selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonUnselected;
 
-		selectedWorldB = buttonScript.gameObject;
+		selectedButton = buttonScript.gameObject;
 		currentCharacterNumber = buttonScript.ButtonId;
-		selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
-		selectedWorldB.gameObject.transform.localScale = new Vector3(1.1f,1.1f,1);
+		selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
+		selectedButton.gameObject.transform.localScale = new Vector3(1.1f,1.1f,1);
 		bikeDescription.SetActive(false);
 
 		PopulateChar ();
@@ -1322,13 +1322,13 @@ public class StoreController : BelmeTia.CallBackDelegate
 		TotalRemaining.gameObject.SetActive (true);
 		currentBikeGameObject.SetActive (false);
 		
-		selectedWorldB.transform.localScale = new Vector3 (0.9f, 0.9f, 1);
-		selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonUnselected;
+		selectedButton.transform.localScale = new Vector3 (0.9f, 0.9f, 1);
+		selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonUnselected;
 
 		currentInventoryNumber = buttonScript.ButtonId;
-		selectedWorldB = buttonScript.gameObject;
-		selectedWorldB.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
-		selectedWorldB.gameObject.transform.localScale = new Vector3(1.1f,1.1f,1f);
+		selectedButton = buttonScript.gameObject;
+		selectedButton.GetComponent <SpriteRenderer> ().sprite = bikeButtonSelected;
+		selectedButton.gameObject.transform.localScale = new Vector3(1.1f,1.1f,1f);
 		bikeDescription.SetActive(false);
 		
 		InstantiateInventoryinStore ();
@@ -1350,10 +1350,10 @@ public class StoreController : BelmeTia.CallBackDelegate
 					
 					if (isItemBuy) {
 						isItemBuy = false;
-						int tempcoins = UserState.SharedInstance.Data.Coins - (UserState.SharedInstance.Data.BikesSpace*500);
+						int remainingCoins = UserState.SharedInstance.Data.Coins - (UserState.SharedInstance.Data.BikesSpace*500);
 						UserState.SharedInstance.Data.BikesSpace++ ;
 
-						StartCoroutine (MakeFlashText (tempcoins, UserState.SharedInstance.Data.Coins));
+						StartCoroutine (MakeFlashText (remainingCoins, UserState.SharedInstance.Data.Coins));
 						bikeSpaceTxt.text="BIKE SPACE :"+UserState.SharedInstance.Data.Bikes.Count +"/"+UserState.SharedInstance.Data.BikesSpace;
 
 						
@@ -1703,8 +1703,8 @@ public class StoreController : BelmeTia.CallBackDelegate
 			if (tag == 1) 
 			{
 					UserState.SharedInstance.AddBikeToUserProfile(currentBike);
-					int tempcoins = UserState.SharedInstance.Data.Coins - currentBike.BikePriceCoins;
-					StartCoroutine(MakeFlashText(tempcoins,UserState.SharedInstance.Data.Coins));
+					int remainingCoins = UserState.SharedInstance.Data.Coins - currentBike.BikePriceCoins;
+					StartCoroutine(MakeFlashText(remainingCoins,UserState.SharedInstance.Data.Coins));
 					Buttons [2].SetActive (false);
 					Buttons [5].SetActive (true);
 					MainGameManagers.SharedInstance.ShowInfoPopup("Congratulation\n you successfully purchased bike".ToUpper(), string.Empty); 
