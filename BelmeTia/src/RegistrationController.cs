@@ -3,6 +3,7 @@ using System.Text;
 using LitJson;
 using System.Text.RegularExpressions;
 using BelmeTia;
+using Constants;
 
 public class RegistrationController : CallBackDelegate {
 
@@ -230,7 +231,7 @@ public class RegistrationController : CallBackDelegate {
 			
 			int statusCode = (int)data ["status_code"];
 			if(tag == 1) {
-				if(statusCode == 200 || statusCode == 3) {
+				if(statusCode == GameConstants.SC_200 || statusCode == 3) {
 					GameManager.instance.PopulateUserData (data);
 					gameObject.transform.parent.gameObject.SetActive (false);
 					GameManager.instance.RunScene ("MainMenu");
@@ -258,10 +259,9 @@ public class RegistrationController : CallBackDelegate {
 					MainGameManagers.SharedInstance.HideLoadingPopUp ();
 					gameObject.transform.parent.gameObject.SetActive (true);
                     BtnEventHandler.ClearInputfields();
-				} else if(statusCode == 1 || statusCode == 200) {
+				} else if(statusCode == 1 || statusCode == GameConstants.SC_200) {
 					Debug.Log ("Signup Success : " + data.ToJson());
-                    string user_id = data["user_id"].AsString();
-                    UserState.SharedInstance.Data.UserId = user_id;
+                    UserState.SharedInstance.Data.UserId = data["user_id"].AsString();
                     UserState.SharedInstance.SaveUser();
 
                     MainGameManagers.SharedInstance.ServerCalls();
