@@ -238,9 +238,9 @@ public class ButtonEventsScript : MonoBehaviour {
 
                 // A failed server login is treated as an unknown user, and the player is signed up
                 // with the Facebook details instead.
-                GameManager.instance.LoginWithFb(FB.UserId, delegate(bool loginStatusCode)
+                GameManager.instance.LoginWithFb(FB.UserId, delegate(bool loginSucceeded)
                 {
-                    if (loginStatusCode)
+                    if (loginSucceeded)
                     {
                         GameManager.instance.RunScene("MainMenu");
                     }
@@ -249,7 +249,7 @@ public class ButtonEventsScript : MonoBehaviour {
                         MainGameManagers.SharedInstance.ShowLoadingPopUp();
                         GameManager.instance.facebook.CallFBGetUserDetails(delegate(FBWrapper.FBUserDetail userDetail)
                         {
-                            GameManager.instance.SignupWithFb(userDetail.fbId, userDetail.userName, userDetail.email, delegate(bool signupStatusCode)
+                            GameManager.instance.SignupWithFb(userDetail.fbId, userDetail.userName, userDetail.email, delegate(bool signupSucceeded)
                             {
                                 MainGameManagers.SharedInstance.HideLoadingPopUp();
                             });
