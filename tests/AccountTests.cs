@@ -79,7 +79,7 @@ public class AccountTests : IDisposable
 	static void Started()
 	{
 		Game.Fresh();
-		typeof(ButtonEventsScript).GetField("temp", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+		typeof(ButtonEventsScript).GetField("startedBefore", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 		Game.Start();
 	}
 

@@ -36,7 +36,7 @@ public class ButtonEventsScript : MonoBehaviour {
     static GameManager.OnGameServerSignUpResponse serverSignUpResponse;
 
 
-    static int temp = 0;
+    static int startedBefore = 0;
  
     [HideInInspector]
 	public bool isMainLaout=true;
@@ -48,10 +48,10 @@ public class ButtonEventsScript : MonoBehaviour {
     void Start()
     {
 		isMainLaout = true;		
-        // temp is static, so it survives scene loads. The first Start only sets it to 1, and the
+        // startedBefore is static, so it survives scene loads. The first Start only sets it to 1, and the
         // welcome text and sign-in button handling run only on later visits to a scene with this
         // script.
-        if (temp == 1)
+        if (startedBefore == 1)
         {
             if (UserState.SharedInstance.Data.UserName.Trim() != "Player")
             {
@@ -76,9 +76,9 @@ public class ButtonEventsScript : MonoBehaviour {
                 }
             }
         }
-        else if (temp == 0)
+        else if (startedBefore == 0)
         {
-            temp = 1;
+            startedBefore = 1;
            
         }
         // The sound icon is only synced on the main menu; sprite 4 marks sound on and 5 marks
