@@ -160,6 +160,7 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			smoothTime = Math.Max(0.0001f, smoothTime);
