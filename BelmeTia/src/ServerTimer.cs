@@ -4,7 +4,7 @@ using System;
 
 public class ServerTimer : MonoBehaviour
 {
-		public static DateTime oldDate;
+		public static DateTime serverDate;
 		string data;
 		public GameObject timeText;
 		public tk2dTextMesh bonustext;
@@ -46,9 +46,9 @@ public class ServerTimer : MonoBehaviour
         yield return(www);
         data = www.text;
 
-		oldDate = DateTime.Parse(data);
+		serverDate = DateTime.Parse(data);
         if(MainGameManagers.IsLogEnabled)
-		print("Current Server Date: " + oldDate);
+		print("Current Server Date: " + serverDate);
 
         
 		long savedDateBinary = 111;
@@ -66,7 +66,7 @@ public class ServerTimer : MonoBehaviour
         if(MainGameManagers.IsLogEnabled)
 		print("old Server Date: " + oldserverDate);
 
-        TimeSpan difference = oldDate.Subtract(oldserverDate);
+        TimeSpan difference = serverDate.Subtract(oldserverDate);
 
         if(difference.Days >=2)
         {
@@ -144,7 +144,7 @@ public class ServerTimer : MonoBehaviour
 		guitime = 0;
 			butn.SetActive (false);
 		timeText.SetActive (true);
-		PlayerPrefs.SetString("datecheck", oldDate.ToBinary().ToString());
+		PlayerPrefs.SetString("datecheck", serverDate.ToBinary().ToString());
 		//add to fuel
 		UserState.SharedInstance.Data.Fuel += 5;
 		int today_bonus;
